@@ -1,0 +1,6 @@
+/// <summary>
+/// Context modal for Action entries.
+/// </summary>
+public class ActionContextModal : ContextModal<AppSQL.Action>
+{
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace AppSQL {
+  /// <summary>
+  /// Add always inserts a new Images row and then renames the image from its new ID.
+  /// </summary>
+  public class Images : List<Image> {
+
+    ImageSource currentSource = ImageSource.None;
+
+    public Images( ImageSource source ) {
+      this.currentSource = source;
+      if ( source == ImageSource.BuildIn ) {
+        SelectQuery sq = new SelectQuery()
+          .S( "ID" )
+          .F( "Images" );
+        while ( sq.Fetch() ) { base.Add( new Image( sq.GetInt( "ID" ) ) ); }
+      }
+    }
+
+    public Images() {}
+
+    public void Update( Dictionary<Image, bool> list ) {
+      foreach ( KeyValuePair<Image, bool> kvp in list ) {
+        if ( kvp.Value == true ) { Add( kvp.Key ); } else { Remove( kvp.Key ); }
+      }
+    }
+
+    public void Add( Image image ) {
+      long lastID =  new InsertQuery( "Images" )
+        .Add( "Name",   image.Name )
+        .Add( "Small",  image.GetSmallImageAsString() )
+        .Add( "Medium", image.GetMediumImageAsString() )
+        .Add( "Large",  image.GetLargeImageAsString() )
+        .Execute()
+        .GetLastID();
+      image.InternalID = (int)lastID;
+      base.Add( image );
+      // Renaming after the InternalID is set makes the Name setter write "#<id>" back to the row,
+      // e.g. "#42".
+      image.Name = "#" + lastID;
+    }
+    
+    public new void Remove( Image image ) {
+      if ( image.ID != 0 ) {
+        new Query( " DELETE FROM Images WHERE ID=@ImageID " )
+          .Bind( "@ImageID", image.ID )
+          .Execute();
+        image.InternalID = 0;
+      }
+      base.Remove( image );
+    }
+    
+    public Images SortByName() {
+      this.Sort ( ( Image x, Image y ) => {
+        return x.Name.CompareTo ( y.Name );
+      } );
+      return this; // Its nice to get it back, especially in if statements...
+    }
+
+  }
+}

@@ -1,0 +1,24 @@
+using System.Reflection;
+
+public class Controller : AppUtils
+{
+    public T AddView<T>() where T : View, new()
+    {
+        return GetEngine.Invoke().GetContentHolder().AddView<T>();
+    }
+
+    /// <summary>
+    /// Copies every instance field by name from previous; previous must have a field of each name
+    /// this type declares, or GetField returns null and GetValue throws.
+    /// </summary>
+    public void Restore(Controller previous)
+    {
+        var fields = GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+        foreach (var field in fields)
+        {
+            var prF = previous.GetType().GetField(field.Name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            var obj = prF.GetValue(previous);
+            field.SetValue(this, obj);
+        }
+    }
+}

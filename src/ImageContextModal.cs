@@ -1,0 +1,6 @@
+/// <summary>
+/// Context modal for images.
+/// </summary>
+public class ImageContextModal : ContextModal<AppSQL.Image>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Context modal for locations.
+/// </summary>
+public class LocationContextModal : ContextModal<AppSQL.Location>
+{
+}

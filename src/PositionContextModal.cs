@@ -1,0 +1,6 @@
+/// <summary>
+/// Context modal for positions.
+/// </summary>
+public class PositionContextModal : ContextModal<AppSQL.Position>
+{
+}

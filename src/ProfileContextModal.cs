@@ -1,0 +1,6 @@
+/// <summary>
+/// Context modal for profiles.
+/// </summary>
+public class ProfileContextModal : ContextModal<AppSQL.Profile>
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// This modal is bound to Rule entries.
+/// </summary>
+public class TempRuleContextModal : ContextModal<AppSQL.Rule>
+{
+}

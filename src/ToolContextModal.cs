@@ -1,0 +1,6 @@
+/// <summary>
+/// Context modal for Tool entries.
+/// </summary>
+public class ToolContextModal : ContextModal<AppSQL.Tool>
+{
+}
