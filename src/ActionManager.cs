@@ -18,17 +18,17 @@ public class ActionManager : Controller
         // The tour shows once; the key is recorded after the first display.
         if (GetEngine.Invoke().settings.ShowTour && !GetEngine.Invoke().settings.ContainsKey("Tour_Actions"))
         {
-            Tour(GetWord.TOUR_ACTIONS);
+            Tour(_.TOUR_ACTIONS);
             GetEngine.Invoke().settings.Add("Tour_Actions", true);
         }
         GetEngine.Invoke().GetAdManager().TryInterstitial();
-        GetEngine.Invoke().SetTitle(GetWord.CONTENT.S + " » " + GetWord.ACTION.S);
+        GetEngine.Invoke().SetTitle(_.CONTENT.S + " » " + _.ACTION.S);
         // Name is the default order; the sort methods below re-sort this same list.
         actions = (AppSQL.Actions)new AppSQL.Actions(AppSQL.ActionSource.Actions).SortAsc(SortType.Name);
         if (actions.Count > 0)
         {
             // SORT_METHODS is indexed by SortMethod, so it needs one entry per SortType name.
-            AddView<IconTextView>().SetAlign(TextAnchor.MiddleCenter).SetIcon(AppIcon.FILTER).SetText((string)GetWord.SORT_METHOD + GetWord.SORT_METHODS[GetEngine.Invoke().settings.SortMethod]);
+            AddView<IconTextView>().SetAlign(TextAnchor.MiddleCenter).SetIcon(AppIcon.FILTER).SetText((string)_.SORT_METHOD + _.SORT_METHODS[GetEngine.Invoke().settings.SortMethod]);
             if (GetEngine.Invoke().settings.SortMethod == 2)
             {
                 actions.SortAsc(SortType.Category);
@@ -49,7 +49,7 @@ public class ActionManager : Controller
                     {
                         curCategory = action.Category;
                         // An empty category name shows as "none".
-                        IconButtonView btn = AddView<IconButtonView>().SetText(action.Category.Name == string.Empty ? GetWord.NONE : action.Category.Name).SetIcon(GetWord.Colorize(action.Category.Color, AppIcon.CATEGORY));
+                        IconButtonView btn = AddView<IconButtonView>().SetText(action.Category.Name == string.Empty ? _.NONE : action.Category.Name).SetIcon(_.Colorize(action.Category.Color, AppIcon.CATEGORY));
                         curLayout = AddView<VerticalLayoutView>().SetIndent(15);
                         last = curLayout;
                         btn.OnClick(() =>
@@ -115,8 +115,8 @@ public class ActionManager : Controller
         {
             // Empty state: the add button sits inline and no sort button is shown, since there is
             // nothing to sort.
-            AddView<TextView>().SetText(GetWord.EMPTY(GetWord.ACTION).S);
-            AddView<TextView>().SetText(GetWord.CREATE_REQUEST);
+            AddView<TextView>().SetText(_.EMPTY(_.ACTION).S);
+            AddView<TextView>().SetText(_.CREATE_REQUEST);
             AddView<ActionButtonView>().SetIcon(AppIcon.ADD).OnClick(() =>
             {
                 AddNewAction();
@@ -142,36 +142,36 @@ public class ActionManager : Controller
             // gets an Image.
             AppSQL.Image selectedImage = new AppSQL.Image();
             ModalView modal = GetEngine.Invoke().GetModalHolder().AddView<ModalView>();
-            modal.AddView<IconTextView>().SetIcon(AppIcon.ACTIONS).SetText(GetWord.CREATE(GetWord.ACTION));
-            InputView name = modal.AddView<InputView>().SetDescription(GetWord.NAME);
-            TextareaView desc = modal.AddView<TextareaView>().SetDescription(GetWord.DESCRIPTION);
+            modal.AddView<IconTextView>().SetIcon(AppIcon.ACTIONS).SetText(_.CREATE(_.ACTION));
+            InputView name = modal.AddView<InputView>().SetDescription(_.NAME);
+            TextareaView desc = modal.AddView<TextareaView>().SetDescription(_.DESCRIPTION);
             DropdownView category = modal.AddView<DropdownView>();
             // Option 0 is the "no category" sentinel; category IDs are expected to be non-zero.
-            category.AddOption(0, GetWord.NONE);
+            category.AddOption(0, _.NONE);
             category.SetValue(0);
             foreach (AppSQL.Category c in new AppSQL.Categories(AppSQL.CategorySource.Categories).SortByName())
             {
                 // Top-level categories get a marker; nested ones are indented instead.
                 if (!c.Name.Contains(":"))
                 {
-                    category.AddOption(c.ID, GetWord.Colorize(c.Color, "▼ " + c.Name));
+                    category.AddOption(c.ID, _.Colorize(c.Color, "▼ " + c.Name));
                 }
                 else
                 {
                     // Names with a colon are treated as nested; each "prefix:" segment becomes
                     // four spaces. For example, "A:B" shows as 8 spaces then "B", and "A:B:C"
                     // shows as 12 spaces then "C".
-                    category.AddOption(c.ID, GetWord.Colorize(c.Color, "    " + Regex.Replace(c.Name, ".*?\\:", "    ")));
+                    category.AddOption(c.ID, _.Colorize(c.Color, "    " + Regex.Replace(c.Name, ".*?\\:", "    ")));
                 }
             }
             HorizontalLayoutView item = modal.AddView<HorizontalLayoutView>();
-            InputView value = item.AddView<InputView>().SetDescription(GetWord.NUMBER_OF(new WORD())).SetValidation(UnityEngine.UI.InputField.CharacterValidation.Integer);
+            InputView value = item.AddView<InputView>().SetDescription(_.NUMBER_OF(new WORD())).SetValidation(UnityEngine.UI.InputField.CharacterValidation.Integer);
             DropdownView dropdown = item.AddView<DropdownView>();
             // The type options must be loaded before SetValue, or index 0 would not exist.
             AppSQL.Action.LoadActionTypes(dropdown);
             dropdown.SetValue(0);
-            InputView karma = modal.AddView<InputView>().SetDescription(GetWord.KARMA);
-            SpriteButtonView spriteBtn = modal.AddView<SpriteButtonView>().SetText(GetWord.NOTHING_CHOSEN(GetWord.IMAGE));
+            InputView karma = modal.AddView<InputView>().SetDescription(_.KARMA);
+            SpriteButtonView spriteBtn = modal.AddView<SpriteButtonView>().SetText(_.NOTHING_CHOSEN(_.IMAGE));
             spriteBtn.OnClick(() =>
             {
                 AddModal<SpriteChooserModal>().OnImageSelected((AppSQL.Image img) =>
@@ -184,33 +184,33 @@ public class ActionManager : Controller
             // Filled by the chooser with the positions the user toggled; it is only written back
             // if non-empty.
             Dictionary<AppSQL.Position, bool> positionsChanged = new Dictionary<AppSQL.Position, bool>();
-            modal.AddView<IconButtonView>().SetIcon(AppIcon.POSITIONS).SetText(GetWord.CHOOSE(GetWord.POSITION).S).OnClick(() =>
+            modal.AddView<IconButtonView>().SetIcon(AppIcon.POSITIONS).SetText(_.CHOOSE(_.POSITION).S).OnClick(() =>
             {
                 // The chooser is opened only when at least one position exists; otherwise an error
                 // is shown.
                 if (new AppSQL.Positions(AppSQL.PositionSource.Positions).Count == 0)
                 {
-                    NotifyError(GetWord.EMPTY(GetWord.POSITION).S);
+                    NotifyError(_.EMPTY(_.POSITION).S);
                 }
                 else
                 {
                     // A new action has no links yet, so the chooser starts with nothing selected.
-                    AddModal<PositionsChooser>().SetTitle(GetWord.CHOOSE(GetWord.POSITION).S).SetAll(new AppSQL.Positions(AppSQL.PositionSource.Positions)).SetChosen(new List<AppSQL.Position>()).SetDict(positionsChanged);
+                    AddModal<PositionsChooser>().SetTitle(_.CHOOSE(_.POSITION).S).SetAll(new AppSQL.Positions(AppSQL.PositionSource.Positions)).SetChosen(new List<AppSQL.Position>()).SetDict(positionsChanged);
                 }
             });
             Dictionary<AppSQL.Tool, bool> toolsChanged = new Dictionary<AppSQL.Tool, bool>();
-            modal.AddView<IconButtonView>().SetIcon(AppIcon.TOOLS).SetText(GetWord.CHOOSE(GetWord.TOY).S).OnClick(() =>
+            modal.AddView<IconButtonView>().SetIcon(AppIcon.TOOLS).SetText(_.CHOOSE(_.TOY).S).OnClick(() =>
             {
                 if (new AppSQL.Tools(AppSQL.ToolSource.Tools).Count == 0)
                 {
-                    NotifyError(GetWord.EMPTY(GetWord.TOY).S);
+                    NotifyError(_.EMPTY(_.TOY).S);
                 }
                 else
                 {
-                    AddModal<ToolsChooser>().SetTitle(GetWord.CHOOSE(GetWord.TOY).S).SetAll(new AppSQL.Tools(AppSQL.ToolSource.Tools)).SetChosen(new List<AppSQL.Tool>()).SetDict(toolsChanged);
+                    AddModal<ToolsChooser>().SetTitle(_.CHOOSE(_.TOY).S).SetAll(new AppSQL.Tools(AppSQL.ToolSource.Tools)).SetChosen(new List<AppSQL.Tool>()).SetDict(toolsChanged);
                 }
             });
-            modal.AddView<SplitButtonView>().SetLeftText(GetWord.CANCEL).SetRightText(GetWord.ACCEPT).OnClickLeftButton(() =>
+            modal.AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT).OnClickLeftButton(() =>
             {
                 modal.Close();
             }).OnClickRightButton(() =>
@@ -218,7 +218,7 @@ public class ActionManager : Controller
                 // Names must be at least 3 characters; the dialog stays open on failure.
                 if (name.GetValue().Length < 3)
                 {
-                    NotifyError(GetWord.TOO_SHORT(GetWord.NAME));
+                    NotifyError(_.TOO_SHORT(_.NAME));
                 }
                 else
                 {
@@ -257,9 +257,9 @@ public class ActionManager : Controller
         else
         {
             ModalView limitModal = AddModal<ModalView>();
-            limitModal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(GetWord.LIMIT_REACHED);
-            limitModal.AddView<DynamicTextView>().SetText(GetWord.YOU_HAVE_REACHED_LIMIT(GetWord.ACTION, actions.Count, GetEngine.Invoke().GetConfig().actionLimit));
-            limitModal.AddView<SplitButtonView>().SetLeftText(GetWord.BACK).SetRightText(GetWord.GET_PREMIUM).OnClickLeftButton(() =>
+            limitModal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(_.LIMIT_REACHED);
+            limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.ACTION, actions.Count, GetEngine.Invoke().GetConfig().actionLimit));
+            limitModal.AddView<SplitButtonView>().SetLeftText(_.BACK).SetRightText(_.GET_PREMIUM).OnClickLeftButton(() =>
             {
                 limitModal.Close();
             }).OnClickRightButton(() =>
@@ -274,31 +274,31 @@ public class ActionManager : Controller
         // Null means "keep the current image"; it is only set when the user picks one.
         AppSQL.Image newImage = null;
         ModalView modal = GetEngine.Invoke().GetModalHolder().AddView<ModalView>();
-        modal.AddView<IconTextView>().SetIcon(AppIcon.EDIT).SetText(GetWord.EDIT(GetWord.ACTION));
-        InputView name = modal.AddView<InputView>().SetDescription(GetWord.NAME).SetValue(action.RawName);
-        TextareaView desc = modal.AddView<TextareaView>().SetDescription(GetWord.DESCRIPTION).SetValue(action.RawDescription);
+        modal.AddView<IconTextView>().SetIcon(AppIcon.EDIT).SetText(_.EDIT(_.ACTION));
+        InputView name = modal.AddView<InputView>().SetDescription(_.NAME).SetValue(action.RawName);
+        TextareaView desc = modal.AddView<TextareaView>().SetDescription(_.DESCRIPTION).SetValue(action.RawDescription);
         DropdownView category = modal.AddView<DropdownView>();
-        category.AddOption(0, GetWord.NONE);
+        category.AddOption(0, _.NONE);
         foreach (AppSQL.Category c in new AppSQL.Categories(AppSQL.CategorySource.Categories).SortByName())
         {
             if (!c.Name.Contains(":"))
             {
-                category.AddOption(c.ID, GetWord.Colorize(c.Color, "▼ " + c.Name));
+                category.AddOption(c.ID, _.Colorize(c.Color, "▼ " + c.Name));
             }
             else
             {
-                category.AddOption(c.ID, GetWord.Colorize(c.Color, "    " + Regex.Replace(c.Name, ".*?\\:", "    ")));
+                category.AddOption(c.ID, _.Colorize(c.Color, "    " + Regex.Replace(c.Name, ".*?\\:", "    ")));
             }
         }
         // Set after all options are added so the stored category ID can match one of them.
         category.SetValue(action.Category.ID);
         HorizontalLayoutView item = modal.AddView<HorizontalLayoutView>();
-        InputView value = item.AddView<InputView>().SetDescription(GetWord.NUMBER_OF(new WORD())).SetValidation(UnityEngine.UI.InputField.CharacterValidation.Integer).SetValue(action.Value.ToString());
+        InputView value = item.AddView<InputView>().SetDescription(_.NUMBER_OF(new WORD())).SetValidation(UnityEngine.UI.InputField.CharacterValidation.Integer).SetValue(action.Value.ToString());
         DropdownView dropdown = item.AddView<DropdownView>();
         AppSQL.Action.LoadActionTypes(dropdown);
         // Relies on the same enum-to-index order as the create dialog.
         dropdown.SetValue((int)action.Type);
-        InputView karma = modal.AddView<InputView>().SetDescription(GetWord.KARMA).SetValue(action.Karma.ToString());
+        InputView karma = modal.AddView<InputView>().SetDescription(_.KARMA).SetValue(action.Karma.ToString());
         SpriteButtonView spriteBtn = modal.AddView<SpriteButtonView>().SetText(action.Image.Name).SetSprite(action.Image.GetSmallImage());
         spriteBtn.OnClick(() =>
         {
@@ -310,38 +310,38 @@ public class ActionManager : Controller
             });
         });
         Dictionary<AppSQL.Position, bool> positionsChanged = new Dictionary<AppSQL.Position, bool>();
-        modal.AddView<IconButtonView>().SetIcon(AppIcon.POSITIONS).SetText(GetWord.CHOOSE(GetWord.POSITION)).OnClick(() =>
+        modal.AddView<IconButtonView>().SetIcon(AppIcon.POSITIONS).SetText(_.CHOOSE(_.POSITION)).OnClick(() =>
         {
             if (new AppSQL.Positions(AppSQL.PositionSource.Positions).Count == 0)
             {
-                NotifyError(GetWord.EMPTY(GetWord.POSITION).S);
+                NotifyError(_.EMPTY(_.POSITION).S);
             }
             else
             {
                 // Preselects the positions already linked to this action.
-                AddModal<PositionsChooser>().SetTitle(GetWord.CHOOSE(GetWord.POSITION).S).SetAll(new AppSQL.Positions(AppSQL.PositionSource.Positions)).SetChosen(new AppSQL.Positions(AppSQL.PositionSource.Actions, action.ID, true)).SetDict(positionsChanged);
+                AddModal<PositionsChooser>().SetTitle(_.CHOOSE(_.POSITION).S).SetAll(new AppSQL.Positions(AppSQL.PositionSource.Positions)).SetChosen(new AppSQL.Positions(AppSQL.PositionSource.Actions, action.ID, true)).SetDict(positionsChanged);
             }
         });
         Dictionary<AppSQL.Tool, bool> toolsChanged = new Dictionary<AppSQL.Tool, bool>();
-        modal.AddView<IconButtonView>().SetIcon(AppIcon.TOOLS).SetText(GetWord.CHOOSE(GetWord.TOY).S).OnClick(() =>
+        modal.AddView<IconButtonView>().SetIcon(AppIcon.TOOLS).SetText(_.CHOOSE(_.TOY).S).OnClick(() =>
         {
             if (new AppSQL.Tools(AppSQL.ToolSource.Tools).Count == 0)
             {
-                NotifyError(GetWord.EMPTY(GetWord.TOY).S);
+                NotifyError(_.EMPTY(_.TOY).S);
             }
             else
             {
-                AddModal<ToolsChooser>().SetTitle(GetWord.CHOOSE(GetWord.TOY).S).SetAll(new AppSQL.Tools(AppSQL.ToolSource.Tools)).SetChosen(new AppSQL.Tools(AppSQL.ToolSource.Actions, action.ID, true)).SetDict(toolsChanged);
+                AddModal<ToolsChooser>().SetTitle(_.CHOOSE(_.TOY).S).SetAll(new AppSQL.Tools(AppSQL.ToolSource.Tools)).SetChosen(new AppSQL.Tools(AppSQL.ToolSource.Actions, action.ID, true)).SetDict(toolsChanged);
             }
         });
-        modal.AddView<SplitButtonView>().SetLeftText(GetWord.CANCEL).SetRightText(GetWord.ACCEPT).OnClickLeftButton(() =>
+        modal.AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT).OnClickLeftButton(() =>
         {
             modal.Close();
         }).OnClickRightButton(() =>
         {
             if (name.GetValue().Length < 3)
             {
-                NotifyError(GetWord.TOO_SHORT(GetWord.NAME));
+                NotifyError(_.TOO_SHORT(_.NAME));
             }
             else
             {

@@ -20,22 +20,22 @@ public class Aftercare : Controller
 	{
 		GetEngine().SendAnalytics("Aftercare", string.Empty);
 		
-		GetEngine().SetTitle(AFTERCARE);
+		GetEngine().SetTitle(_.AFTERCARE);
 
 		InputView date = AddView<InputView>().SetValue(DateTime.Now.ToString("dd.MM.yyyy"));
 		date.buttonComponent.interactable = false;
 		date.inputComponent.interactable = false;
 		
-		TextareaView note = AddView<TextareaView>().SetDescription(NOTE);
+		TextareaView note = AddView<TextareaView>().SetDescription(_.NOTE);
 		
-		InputView rating = AddView<InputView>().SetDescription(RATING).SetValidation(InputField.CharacterValidation.Integer);
+		InputView rating = AddView<InputView>().SetDescription(_.RATING).SetValidation(InputField.CharacterValidation.Integer);
 		// Two characters with integer validation limits ratings to between -9 and 99.
 		rating.inputComponent.characterLimit = 2;
 		
 		AddView<TextView>().SetText(string.Empty);
 		
 		
-		SplitButtonView btnView = AddView<SplitButtonView>().SetLeftText(EXITSAVE).SetRightText(EXITONLY)
+		SplitButtonView btnView = AddView<SplitButtonView>().SetLeftText(_.EXITSAVE).SetRightText(_.EXITONLY)
 					.OnClickLeftButton(delegate(){
                     // The session is captured from TempData before date, note and rating are
                     // filled in and it is saved.

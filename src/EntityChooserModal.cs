@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using AppSQL;
-using UnityEngine.Networking;
 
 public class EntityListEvent<T> : UnityEvent<List<T>>
 {

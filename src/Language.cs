@@ -522,11 +522,11 @@ public partial class Language : AppUtils
         }
 
         // Replace $num with Action-Number+Unit
-        if (caller is Action)
+        if (caller is AppSQL.Action)
         {
             // The value is followed directly by the short unit. Value 10 with the type at index 3
             // ("Minutes") gives "10m". Index 0 ("None") adds no suffix, giving "10".
-            name = name.Replace("$num", ((Action)caller).Value + string.Empty + ACTIONTYPESHORT(((Action)caller).Type));
+            name = name.Replace("$num", ((AppSQL.Action)caller).Value + string.Empty + ACTIONTYPESHORT(((AppSQL.Action)caller).Type));
         }
 
         // Replace $num with Rule-Number+Unit

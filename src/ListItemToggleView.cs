@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using SimpleJSON;
 
 /// <summary>
 /// Toggle row with image, title and description. Every setter returns this so calls can be chained.

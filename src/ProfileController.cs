@@ -31,17 +31,17 @@ public class ProfileController : Controller
 		// shared TempData profile.
 		AppSQL.Profile curProf = AppSQL.TempData.profile;
 		
-		GetEngine().SetTitle(PROFILE + " » " + curProf.Name);
+		GetEngine().SetTitle(_.PROFILE + " » " + curProf.Name);
 		
 		AddView<ProfileView>().SetName(curProf.Name)
-									.SetDesc(GENDER(curProf.Gender) + " / " + ROLETYPE(curProf.Role))
+									.SetDesc(_.GENDER(curProf.Gender) + " / " + _.ROLETYPE(curProf.Role))
 									.SetImage(curProf.Image)
 									.SetYellow(curProf.YellowWord)
 									.SetRed(curProf.RedWord)
 									.SetKarma(curProf.Karma);
 		AddView<TextView>().SetText(string.Empty);
 		
-		AddView<IconButtonView>().SetIcon(AppIcon.SESSION).SetText(NEW(SESSION)).OnClick(delegate(){
+		AddView<IconButtonView>().SetIcon(AppIcon.SESSION).SetText(_.NEW(_.SESSION)).OnClick(delegate(){
 				// Starting a new session clears the pending session state first, so the "continue"
 				// entry below only appears while a session is still in progress.
 				AppSQL.TempData.Reset();
@@ -51,24 +51,24 @@ public class ProfileController : Controller
 		// follows location selection.
 		if (!(AppSQL.TempData.location.DBID is AppSQL.NULL))
 		{
-			AddView<IconButtonView>().SetIcon(AppIcon.SESSION).SetText(CONTINUE(SESSION)).OnClick(delegate(){
+			AddView<IconButtonView>().SetIcon(AppIcon.SESSION).SetText(_.CONTINUE(_.SESSION)).OnClick(delegate(){
 					ChangeController<PlanRules>();
 			});
 
 		}
 		
 		
-		AddView<IconButtonView>().SetIcon(AppIcon.HISTORY).SetText(SESSION_HISTORY).OnClick(delegate(){
+		AddView<IconButtonView>().SetIcon(AppIcon.HISTORY).SetText(_.SESSION_HISTORY).OnClick(delegate(){
                SessionHistory();
      	});
 		
-		AddView<IconButtonView>().SetIcon(AppIcon.KARMA).SetText(KARMA).OnClick(delegate(){
+		AddView<IconButtonView>().SetIcon(AppIcon.KARMA).SetText(_.KARMA).OnClick(delegate(){
 				
 				// The karma tour runs once; the settings key marks it seen even if tours are later
 				// switched back on.
 				if (GetEngine().settings.ShowTour && !GetEngine().settings.ContainsKey("Tour_Karma"))
 				{
-					Tour(TOUR_KARMA);
+					Tour(_.TOUR_KARMA);
 					GetEngine().settings.Add("Tour_Karma", true);
 				}
 				
@@ -79,9 +79,9 @@ public class ProfileController : Controller
 				
 				HorizontalLayoutView hl = modal.AddView<HorizontalLayoutView>();
 				
-				InputView inp = hl.AddView<InputView>().SetValidation(InputField.CharacterValidation.Integer).SetDescription(MODIFY(KARMA) + "...");
+				InputView inp = hl.AddView<InputView>().SetValidation(InputField.CharacterValidation.Integer).SetDescription(_.MODIFY(_.KARMA) + "...");
 				
-				hl.AddView<ButtonView>().SetText(MODIFY(KARMA)).OnClick(delegate() {
+				hl.AddView<ButtonView>().SetText(_.MODIFY(_.KARMA)).OnClick(delegate() {
 					// An empty field is skipped. A lone "-" passes integer validation and would
 					// make int.Parse throw, as would a value beyond Int32.
 					if (inp.GetValue().Length > 0)
@@ -95,7 +95,7 @@ public class ProfileController : Controller
 				});
 				
 				modal.AddView<TextView>().SetText(string.Empty);
-				modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(CLOSE).OnClick(delegate(){RefreshController();});
+				modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(_.CLOSE).OnClick(delegate(){RefreshController();});
 				// Back and Close both rebuild the controller, so the tiles show the karma value as
 				// changed in the modal.
 				GetEngine().OverrideBackButton(delegate(){RefreshController();});
@@ -103,16 +103,16 @@ public class ProfileController : Controller
 
 		
 		
-		AddView<IconButtonView>().SetIcon(AppIcon.REGULATIONS).SetText(REGULATION.S).OnClick(delegate(){
+		AddView<IconButtonView>().SetIcon(AppIcon.REGULATIONS).SetText(_.REGULATION.S).OnClick(delegate(){
                	ChangeController<RulesController>();
      	});
 		
-		AddView<IconButtonView>().SetIcon(AppIcon.SOFT_LIMITS).SetText(SOFT_LIMIT.S).OnClick(delegate(){
+		AddView<IconButtonView>().SetIcon(AppIcon.SOFT_LIMITS).SetText(_.SOFT_LIMIT.S).OnClick(delegate(){
 				// Soft and hard limits share one "Tour_Limits" key, so whichever is opened first
 				// shows the tour for both.
 				if (GetEngine().settings.ShowTour && !GetEngine().settings.ContainsKey("Tour_Limits"))
 				{
-					Tour(TOUR_LIMTIS);
+					Tour(_.TOUR_LIMTIS);
 					GetEngine().settings.Add("Tour_Limits", true);
 				}
 			AppSQL.Actions actions = new AppSQL.Actions(AppSQL.ActionSource.Actions);
@@ -125,7 +125,7 @@ public class ProfileController : Controller
 					AppSQL.Actions curActions = curProf.SoftLimits;
 					// Hard limits are passed as ignored so one action cannot be both a soft and a
 					// hard limit; the hard-limit chooser mirrors this.
-					AddModal<ActionsChooser>().SetTitle(CHOOSE(SOFT_LIMIT).S).SetAll(actions).SetChosen(curActions).SetIgnored(curProf.HardLimits).SetDict(changedActions).OnConfirm(delegate(){
+					AddModal<ActionsChooser>().SetTitle(_.CHOOSE(_.SOFT_LIMIT).S).SetAll(actions).SetChosen(curActions).SetIgnored(curProf.HardLimits).SetDict(changedActions).OnConfirm(delegate(){
                 		// Changes are collected in the dictionary and written only on confirm;
                 		// cancelling leaves the profile's limits unchanged.
                 		curActions.Update(changedActions);
@@ -135,12 +135,12 @@ public class ProfileController : Controller
 			{
 				ModalView modal = AddModal<ModalView>();
 					
-					modal.AddView<IconTextView>().SetIcon(AppIcon.SOFT_LIMITS).SetText(SOFT_LIMIT.S).SetAlign(TextAnchor.MiddleCenter);
+					modal.AddView<IconTextView>().SetIcon(AppIcon.SOFT_LIMITS).SetText(_.SOFT_LIMIT.S).SetAlign(TextAnchor.MiddleCenter);
 					
 					PanelView v = modal.AddView<PanelView>();
 					
-					v.AddView<TextView>().SetText(EMPTY(ACTION).S);
-					v.AddView<TextView>().SetText(GOTO(CONTENT.L).S);
+					v.AddView<TextView>().SetText(_.EMPTY(_.ACTION).S);
+					v.AddView<TextView>().SetText(_.GOTO(_.CONTENT.L).S);
 					v.AddView<TextView>();
 					v.AddView<ActionButtonView>().SetIcon(AppIcon.CONTENT).OnClick(delegate(){
 							// The main menu becomes the root again before content opens, so back
@@ -150,14 +150,14 @@ public class ProfileController : Controller
 					});
 					
 					modal.AddView<TextView>();
-            		modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(CLOSE);
+            		modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(_.CLOSE);
 			}
 		});
 		
-		AddView<IconButtonView>().SetIcon(AppIcon.HARD_LIMITS).SetText(HARD_LIMIT.S).OnClick(delegate(){
+		AddView<IconButtonView>().SetIcon(AppIcon.HARD_LIMITS).SetText(_.HARD_LIMIT.S).OnClick(delegate(){
 				if (GetEngine().settings.ShowTour && !GetEngine().settings.ContainsKey("Tour_Limits"))
 				{
-					Tour(TOUR_LIMTIS);
+					Tour(_.TOUR_LIMTIS);
 					GetEngine().settings.Add("Tour_Limits", true);
 				}
 			AppSQL.Actions actions = new AppSQL.Actions(AppSQL.ActionSource.Actions);
@@ -166,7 +166,7 @@ public class ProfileController : Controller
 				Dictionary<AppSQL.Action, bool> changedActions = new Dictionary<AppSQL.Action, bool>();
 					
 					AppSQL.Actions curActions = curProf.HardLimits;
-					AddModal<ActionsChooser>().SetTitle(CHOOSE(HARD_LIMIT).S).SetAll(actions).SetChosen(curActions).SetIgnored(curProf.SoftLimits).SetDict(changedActions).OnConfirm(delegate(){
+					AddModal<ActionsChooser>().SetTitle(_.CHOOSE(_.HARD_LIMIT).S).SetAll(actions).SetChosen(curActions).SetIgnored(curProf.SoftLimits).SetDict(changedActions).OnConfirm(delegate(){
                 		curActions.Update(changedActions);
 					});
 			}
@@ -174,12 +174,12 @@ public class ProfileController : Controller
 			{
 				ModalView modal = AddModal<ModalView>();
 					
-					modal.AddView<IconTextView>().SetIcon(AppIcon.HARD_LIMITS).SetText(HARD_LIMIT.S).SetAlign(TextAnchor.MiddleCenter);
+					modal.AddView<IconTextView>().SetIcon(AppIcon.HARD_LIMITS).SetText(_.HARD_LIMIT.S).SetAlign(TextAnchor.MiddleCenter);
 					
 					PanelView v = modal.AddView<PanelView>();
 					
-					v.AddView<TextView>().SetText(EMPTY(ACTION).S);
-					v.AddView<TextView>().SetText(GOTO(CONTENT).S);
+					v.AddView<TextView>().SetText(_.EMPTY(_.ACTION).S);
+					v.AddView<TextView>().SetText(_.GOTO(_.CONTENT).S);
 					v.AddView<TextView>();
 					modal.AddView<ActionButtonView>().SetIcon(AppIcon.CONTENT).OnClick(delegate(){
 							ResetToController<MainMenu>()
@@ -187,22 +187,22 @@ public class ProfileController : Controller
 					});
 
 					modal.AddView<TextView>();
-            		modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(CLOSE);
+            		modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(_.CLOSE);
 			}
 		});
 		
-		AddView<IconButtonView>().SetIcon(AppIcon.NOTE).SetText(NOTE.S).OnClick(delegate(){
+		AddView<IconButtonView>().SetIcon(AppIcon.NOTE).SetText(_.NOTE.S).OnClick(delegate(){
 				
 				ModalView modal = AddModal<ModalView>();
 				
-				modal.AddView<IconTextView>().SetIcon(AppIcon.NOTE).SetText(NOTE.S);
+				modal.AddView<IconTextView>().SetIcon(AppIcon.NOTE).SetText(_.NOTE.S);
 				
 				TextareaView note = modal.AddView<TextareaView>().SetValue(curProf.Note);
 				// The note editor gets a 250 unit minimum height to leave room for multi-line
 				// text.
 				note.inputComponent.GetComponent<LayoutElement>().minHeight = 250;
 				
-				modal.AddView<SplitButtonView>().SetLeftText(CANCEL).SetRightText(ACCEPT)
+				modal.AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT)
 					.OnClickLeftButton(delegate(){modal.Close();})
 					.OnClickRightButton(delegate(){
 							curProf.Note = note.GetValue();
@@ -220,7 +220,7 @@ public class ProfileController : Controller
 	{
 		ModalView modalSessionHistory = AddModal<ModalView>();
 		int limitHistory = 0;
-		modalSessionHistory.AddView<IconTextView>().SetIcon(AppIcon.HISTORY).SetText(HISTORY);
+		modalSessionHistory.AddView<IconTextView>().SetIcon(AppIcon.HISTORY).SetText(_.HISTORY);
 		for (int i = AppSQL.TempData.serial.history.Count -1 ; i >= 0; i--)
 		{
 			// The counter goes up on every pass, so once 50 items are added the rest of the loop
@@ -242,7 +242,7 @@ public class ProfileController : Controller
 			}
 		}
 		modalSessionHistory.AddView<TextView>().SetText(string.Empty);
-		modalSessionHistory.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(CLOSE).OnClick(delegate(){modalSessionHistory.Close();});
+		modalSessionHistory.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(_.CLOSE).OnClick(delegate(){modalSessionHistory.Close();});
 		return;
 	}
 }

@@ -24,10 +24,10 @@ public class ProfilesController : Controller
 	private void Start()
 	{
 		GetEngine().GetAdManager().TryInterstitial();
-		GetEngine().SetTitle(PROFILE.S);
+		GetEngine().SetTitle(_.PROFILE.S);
 		if (GetEngine().settings.ShowTour && !GetEngine().settings.ContainsKey("Tour_Profiles"))
 		{
-			Tour(TOUR_PROFILES);
+			Tour(_.TOUR_PROFILES);
 			GetEngine().settings.Add("Tour_Profiles", true);
 		}
 		
@@ -39,7 +39,7 @@ public class ProfilesController : Controller
 			AppSQL.Profile curProfile = profile;
 			AddView<ListItemView>().SetImage(curProfile.Image)
 								   .SetTitle(curProfile.Name)
-								   .SetDescription(GENDER(curProfile.Gender) + " / " + ROLETYPE(curProfile.Role))
+								   .SetDescription(_.GENDER(curProfile.Gender) + " / " + _.ROLETYPE(curProfile.Role))
 								   .OnClick(delegate(){
 										AppSQL.TempData.profile = curProfile;
 										// The session history for the selected profile is loaded
@@ -55,8 +55,8 @@ public class ProfilesController : Controller
 		// the action holder.
 		if (profiles.Count == 0)
 		{
-			AddView<TextView>().SetText(EMPTY(PROFILE));
-			AddView<TextView>().SetText(CREATE_REQUEST);
+			AddView<TextView>().SetText(_.EMPTY(_.PROFILE));
+			AddView<TextView>().SetText(_.CREATE_REQUEST);
 			AddView<ActionButtonView>().SetIcon(AppIcon.ADD).OnClick(delegate(){AddNewProfile();});
 		}
 		else
@@ -78,9 +78,9 @@ public class ProfilesController : Controller
 		AppSQL.Image selectedImage = null;
 		ModalView modal = GetEngine().GetModalHolder().AddView<ModalView>();
 
-			modal.AddView<TextView>().SetText(CREATE(ACTION));
+			modal.AddView<TextView>().SetText(_.CREATE(_.ACTION));
 
-			InputView name = modal.AddView<InputView>().SetDescription(NAME).SetValue(profile.Name);
+			InputView name = modal.AddView<InputView>().SetDescription(_.NAME).SetValue(profile.Name);
 			HorizontalLayoutView hl = modal.AddView<HorizontalLayoutView>();
 			DropdownView gender = hl.AddView<DropdownView>();
 			AppSQL.Profile.LoadGenderTypes(gender);
@@ -92,23 +92,23 @@ public class ProfilesController : Controller
 			AppSQL.Profile.LoadOrientationTypes(orientation);
 			orientation.SetValue((int) profile.Orientation);
 			HorizontalLayoutView hl2 = modal.AddView<HorizontalLayoutView>();
-			InputView yellow = hl2.AddView<InputView>().SetDescription(YELLOW_WORD).SetValue(profile.YellowWord);
-			InputView red = hl2.AddView<InputView>().SetDescription(RED_WORD).SetValue(profile.RedWord);
+			InputView yellow = hl2.AddView<InputView>().SetDescription(_.YELLOW_WORD).SetValue(profile.YellowWord);
+			InputView red = hl2.AddView<InputView>().SetDescription(_.RED_WORD).SetValue(profile.RedWord);
 			SpriteButtonView imageView = modal.AddView<SpriteButtonView>().SetText(profile.Image.Name).SetSprite(profile.Image.GetSmallImage());
 			imageView.OnClick(delegate(){
 				AddModal<SpriteChooserModal>().OnImageSelected(delegate(AppSQL.Image image){imageView.SetSprite(image.GetSmallImage());imageView.SetText(image.Name); selectedImage = image;});
 			});
-			modal.AddView<SplitButtonView>().SetLeftText(CANCEL).SetRightText(ACCEPT)
+			modal.AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT)
 					.OnClickLeftButton(delegate(){modal.Close();})
 				.OnClickRightButton(delegate(){
 				// Names need at least 3 characters, for example "Al" fails with a too-short error.
 				if (name.GetValue().Length < 3)
 				{
-					NotifyError(TOO_SHORT(NAME));
+					NotifyError(_.TOO_SHORT(_.NAME));
 				}
 				else if (!NameEditValid(name.GetValue(), profile))
 				{
-					NotifyError(EXISTS_ALREADY(PROFILE, name.GetValue()));
+					NotifyError(_.EXISTS_ALREADY(_.PROFILE, name.GetValue()));
 				}
 				else
 				{
@@ -140,9 +140,9 @@ public class ProfilesController : Controller
 			AppSQL.Image selectedImage = new AppSQL.Image();
 			ModalView modal = GetEngine().GetModalHolder().AddView<ModalView>();
 
-			modal.AddView<TextView>().SetText(CREATE(PROFILE));
+			modal.AddView<TextView>().SetText(_.CREATE(_.PROFILE));
 
-			InputView name = modal.AddView<InputView>().SetDescription(NAME);
+			InputView name = modal.AddView<InputView>().SetDescription(_.NAME);
 			HorizontalLayoutView hl = modal.AddView<HorizontalLayoutView>();
 			DropdownView gender = hl.AddView<DropdownView>();
 			AppSQL.Profile.LoadGenderTypes(gender);
@@ -154,23 +154,23 @@ public class ProfilesController : Controller
 			AppSQL.Profile.LoadOrientationTypes(orientation);
 			orientation.SetValue(0);
 			HorizontalLayoutView hl2 = modal.AddView<HorizontalLayoutView>();
-			InputView yellow = hl2.AddView<InputView>().SetDescription(YELLOW_WORD);
-			InputView red = hl2.AddView<InputView>().SetDescription(RED_WORD);
+			InputView yellow = hl2.AddView<InputView>().SetDescription(_.YELLOW_WORD);
+			InputView red = hl2.AddView<InputView>().SetDescription(_.RED_WORD);
 			
-			SpriteButtonView imageView = modal.AddView<SpriteButtonView>().SetText(EMPTY(IMAGE));
+			SpriteButtonView imageView = modal.AddView<SpriteButtonView>().SetText(_.EMPTY(_.IMAGE));
 			imageView.OnClick(delegate(){
 				AddModal<SpriteChooserModal>().OnImageSelected(delegate(AppSQL.Image image){imageView.SetSprite(image.GetSmallImage());imageView.SetText(image.Name); selectedImage = image;});
 			});
-			modal.AddView<SplitButtonView>().SetLeftText(CANCEL).SetRightText(ACCEPT)
+			modal.AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT)
 					.OnClickLeftButton(delegate(){modal.Close();})
 				.OnClickRightButton(delegate(){
 				if (name.GetValue().Length < 3)
 				{
-					NotifyError(TOO_SHORT(NAME));
+					NotifyError(_.TOO_SHORT(_.NAME));
 				}
 				else if (!NameAddValid(name.GetValue()))
 				{
-					NotifyError(EXISTS_ALREADY(PROFILE, name.GetValue()));
+					NotifyError(_.EXISTS_ALREADY(_.PROFILE, name.GetValue()));
 				}
 				else
 				{
@@ -196,9 +196,9 @@ public class ProfilesController : Controller
 		else
 		{
 			ModalView modal = AddModal<ModalView>();
-			modal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(LIMIT_REACHED);
-			modal.AddView<DynamicTextView>().SetText(YOU_HAVE_REACHED_LIMIT(PROFILE, profiles.Count, GetEngine().GetConfig().profileLimit).S);
-			modal.AddView<SplitButtonView>().SetLeftText(BACK).SetRightText(GET_PREMIUM)
+			modal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(_.LIMIT_REACHED);
+			modal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.PROFILE, profiles.Count, GetEngine().GetConfig().profileLimit).S);
+			modal.AddView<SplitButtonView>().SetLeftText(_.BACK).SetRightText(_.GET_PREMIUM)
 					.OnClickLeftButton(delegate(){modal.Close();})
 					.OnClickRightButton(delegate(){GetEngine().GetAppLimits().BuyPremium();});
 		}

@@ -27,11 +27,11 @@ public class RulesController : Controller
 	{
 		GetEngine().SendAnalytics("ProfileRegulations", string.Empty);
 		
-		GetEngine().SetTitle(SESSION + " » " + REGULATION);
+		GetEngine().SetTitle(_.SESSION + " » " + _.REGULATION);
 		
 		if (GetEngine().settings.ShowTour && !GetEngine().settings.ContainsKey("Tour_ProfileRegulations"))
 		{
-			Tour(TOUR_PROFILE_REGULATION);
+			Tour(_.TOUR_PROFILE_REGULATION);
 			GetEngine().settings.Add("Tour_ProfileRegulations", true);
 		}
 
@@ -39,8 +39,8 @@ public class RulesController : Controller
 		
 		if (rules.Count == 0)
 		{
-			AddView<TextView>().SetText(EMPTY(REGULATION).S);
-			AddView<TextView>().SetText(ADD_ONE);
+			AddView<TextView>().SetText(_.EMPTY(_.REGULATION).S);
+			AddView<TextView>().SetText(_.ADD_ONE);
 		}
 		else
 		{
@@ -66,7 +66,7 @@ public class RulesController : Controller
 											AddNewRule();
 										}
 										else{
-											NotifyError(EMPTY(REGULATION).S);
+											NotifyError(_.EMPTY(_.REGULATION).S);
 										}
 									});
 		GetEngine().GetActionHolder().AddView<FloatView>();
@@ -80,8 +80,8 @@ public class RulesController : Controller
 		// The date field only displays the time; the stored date is taken again at accept.
 		date.buttonComponent.interactable = false;
 		date.inputComponent.interactable = false;
-		InputView note = modalNewHistoryItem.AddView<InputView>().SetDescription(NOTE);
-		modalNewHistoryItem.AddView<SplitButtonView>().SetLeftText(CANCEL).SetRightText(ACCEPT)
+		InputView note = modalNewHistoryItem.AddView<InputView>().SetDescription(_.NOTE);
+		modalNewHistoryItem.AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT)
 				.OnClickLeftButton(delegate(){modalNewHistoryItem.Close();})
 				.OnClickRightButton(delegate(){
             	AppSQL.RegulationHistory address = new AppSQL.RegulationHistory();
@@ -105,17 +105,17 @@ public class RulesController : Controller
 			AppSQL.RegulationHistory curHist = address;
 			ListItemView curItem = modal.AddView<ListItemView>().SetImage(rule.Image).SetTitle(address.Date.ToString()).SetDescription(address.Note).SetKarma(rule.Karma);
 			curItem.OnLongPress(delegate(){
-				ConfirmationModal confirmation = AddModal<ConfirmationModal>().SetText(ACCEPT);
+				ConfirmationModal confirmation = AddModal<ConfirmationModal>().SetText(_.ACCEPT);
 				// Deleting an entry undoes exactly one violation's karma on both rule and profile.
 				confirmation.OnConfirm(delegate(){new AppSQL.RegulationHistories(AppSQL.RuleHistorySource.RegulationHistory, rule.ID, AppSQL.TempData.profile.ID).Remove(curHist); curItem.Remove(); rule.CurrentKarma -= rule.Karma; AppSQL.TempData.profile.Karma -= rule.Karma;confirmation.Close();});
 			});
 		}
 		if (histories.Count == 0)
 		{
-			modal.AddView<TextView>().SetText(EMPTY(HISTORY));
+			modal.AddView<TextView>().SetText(_.EMPTY(_.HISTORY));
 		}
 		modal.AddView<TextView>().SetText(string.Empty);
-		modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(CLOSE).OnClick(delegate(){modal.Close();});
+		modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(_.CLOSE).OnClick(delegate(){modal.Close();});
 		return;
 	}
 	
@@ -124,12 +124,12 @@ public class RulesController : Controller
 		ModalView modal = AddModal<ModalView>();
 
 		modal.AddView<TextView>().SetText(rule.Name);
-		modal.AddView<IconButtonView>().SetIcon(AppIcon.NEW_FAILURE).SetText(NEW(FAILURE)).OnClick(delegate(){NewRuleHistory(rule);});
-		modal.AddView<IconButtonView>().SetIcon(AppIcon.HISTORY).SetText(REGULATION_HISTORY).OnClick(delegate(){DisplayRuleHistory(rule);});
+		modal.AddView<IconButtonView>().SetIcon(AppIcon.NEW_FAILURE).SetText(_.NEW(_.FAILURE)).OnClick(delegate(){NewRuleHistory(rule);});
+		modal.AddView<IconButtonView>().SetIcon(AppIcon.HISTORY).SetText(_.REGULATION_HISTORY).OnClick(delegate(){DisplayRuleHistory(rule);});
 		// Clearing removes history entries only; karma already applied to the rule and profile
 		// stays as it is.
-		modal.AddView<IconButtonView>().SetIcon(AppIcon.RESET).SetText(CLEAR(REGULATION_HISTORY)).OnClick(delegate(){
-			ConfirmationModal confirmation = AddModal<ConfirmationModal>().SetText(ACCEPT);
+		modal.AddView<IconButtonView>().SetIcon(AppIcon.RESET).SetText(_.CLEAR(_.REGULATION_HISTORY)).OnClick(delegate(){
+			ConfirmationModal confirmation = AddModal<ConfirmationModal>().SetText(_.ACCEPT);
 			confirmation.OnConfirm(delegate(){
 				AppSQL.RegulationHistories histories = new AppSQL.RegulationHistories(AppSQL.RuleHistorySource.RegulationHistory, rule.ID, AppSQL.TempData.profile.ID);
 				while (histories.Count >0)
@@ -142,8 +142,8 @@ public class RulesController : Controller
 			});
 		
 		});
-		modal.AddView<IconButtonView>().SetIcon(AppIcon.REMOVE).SetText(REMOVE_FROM(PROFILE)).OnClick(delegate(){
-			ConfirmationModal confirmation = AddModal<ConfirmationModal>().SetText(ACCEPT);
+		modal.AddView<IconButtonView>().SetIcon(AppIcon.REMOVE).SetText(_.REMOVE_FROM(_.PROFILE)).OnClick(delegate(){
+			ConfirmationModal confirmation = AddModal<ConfirmationModal>().SetText(_.ACCEPT);
 			confirmation.OnConfirm(delegate(){
 				// The rule is detached first, then its history for this profile is cleared so no
 				// entries are left without a rule.
@@ -158,14 +158,14 @@ public class RulesController : Controller
 		
 		});
 		modal.AddView<TextView>().SetText(string.Empty);
-		modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(CLOSE).OnClick(delegate(){modal.Close();});
+		modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(_.CLOSE).OnClick(delegate(){modal.Close();});
 
 	}
 	
 	private void AddNewRule()
 	{
 		ModalView modalAddNewRule = AddModal<ModalView>();
-		modalAddNewRule.AddView<TextView>().SetText(REGULATION);
+		modalAddNewRule.AddView<TextView>().SetText(_.REGULATION);
 		VerticalLayoutView currentLayout = null;
 		AppSQL.Category currentCat = null;
 		// The second sort is by category, giving one contiguous group per category with names
@@ -179,7 +179,7 @@ public class RulesController : Controller
 			if (currentCat == null || currentCat.ID != rule.Category.ID)
 			{
 				currentCat = rule.Category;
-				IconButtonView catButton = modalAddNewRule.AddView<IconButtonView>().SetText(rule.Category.Name == string.Empty ? NONE : rule.Category.Name).SetIcon(rule.Category.Color.Colorize(AppIcon.CATEGORY));
+				IconButtonView catButton = modalAddNewRule.AddView<IconButtonView>().SetText(rule.Category.Name == string.Empty ? _.NONE : rule.Category.Name).SetIcon(rule.Category.Color.Colorize(AppIcon.CATEGORY));
 				currentLayout = modalAddNewRule.AddView<VerticalLayoutView>().SetIndent(15);
 				last = currentLayout;
 				catButton.OnClick(delegate(){last.Toggle();});

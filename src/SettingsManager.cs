@@ -342,7 +342,7 @@ public class SettingsManager : Controller
                                         break;
                                 }
                                 GetEngine.Invoke().SendAnalytics("ConfigureAPI", "Error [" + inputAPIURL.GetValue() + "] - " + errorMessage);
-                                NotifyError.Invoke((string)_.SERVER_RESPONDED(error.error.code + ": " + errorMessage));
+                                NotifyError.Invoke((string)_.SERVER_RESPONDED(new WORD(error.error.code + ": " + errorMessage)));
                                 controlButton.SetRightInteractable(true);
                             }
                             catch (Exception)

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Networking;
 using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 using AppSQL;
 
 /// <summary>

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using AppSQL;
 using System.Text.RegularExpressions;
-using UnityEngine.Networking;
 
 /// <summary>
 /// Modal that creates one tool, or shows the limit notice when the free-tier count is used up and

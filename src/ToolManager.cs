@@ -150,7 +150,7 @@ public class ToolManager : Controller
        {
             // Starts as an empty Image, so a tool created without choosing a picture still gets an
             // Image object.
-            Image selectedImage = new Image();
+            AppSQL.Image selectedImage = new AppSQL.Image();
 
             var modal = GetEngine().GetModalHolder().AddView<ModalView>();
             modal.AddView<IconTextView>().SetIcon(AppIcon.TOOLS).SetText(_.CREATE(_.TOY).S);
@@ -180,7 +180,7 @@ public class ToolManager : Controller
             SpriteButtonView spriteBtn = modal.AddView<SpriteButtonView>().SetText(_.NOTHING_CHOSEN(_.IMAGE));
             spriteBtn.OnClick(() =>
             {
-                AddModal<SpriteChooserModal>().OnImageSelected((Image img) =>
+                AddModal<SpriteChooserModal>().OnImageSelected((AppSQL.Image img) =>
                 {
                     spriteBtn.SetSprite(img.GetSmallImage());
                     spriteBtn.SetText(img.Name);
@@ -275,7 +275,7 @@ public class ToolManager : Controller
     {
         // Stays null unless a picture is chosen, in which case the tool keeps its current image on
         // save.
-        Image newImage = null;
+        AppSQL.Image newImage = null;
 
         var modal = GetEngine().GetModalHolder().AddView<ModalView>();
         modal.AddView<IconTextView>().SetIcon(AppIcon.EDIT).SetText(_.CREATE(_.TOY));
@@ -302,7 +302,7 @@ public class ToolManager : Controller
         SpriteButtonView spriteBtn = modal.AddView<SpriteButtonView>().SetText(tool.Image.Name).SetSprite(tool.Image.GetSmallImage());
         spriteBtn.OnClick(() =>
         {
-            AddModal<SpriteChooserModal>().OnImageSelected((Image img) =>
+            AddModal<SpriteChooserModal>().OnImageSelected((AppSQL.Image img) =>
             {
                 spriteBtn.SetSprite(img.GetSmallImage());
                 spriteBtn.SetText(img.Name);

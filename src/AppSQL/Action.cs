@@ -15,7 +15,7 @@ namespace AppSQL {
     private Image    image      = new Image();
     private Category category   = new Category();
     private int      karma      = 0;
-    private ActionType type     = ActionType.Single;
+    private ActionType type     = ActionType.None;
     private int      val        = 0;
 
     /// <summary>

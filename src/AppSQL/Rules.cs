@@ -42,8 +42,8 @@ namespace AppSQL {
         public Rules(RuleSource source) {
             this.currentSource = source;
 
-            // The None source loads every rule in the table.
-            if (source == RuleSource.None) {
+            // The None and Rules sources load every rule in the table.
+            if (source == RuleSource.None || source == RuleSource.Rules) {
                 SelectQuery q = new SelectQuery()
                                 .S("ID")
                                 .F("Rules");

@@ -1,0 +1,11 @@
+namespace AppSQL
+{
+    /// <summary>
+    /// Which table a Profiles collection reads.
+    /// </summary>
+    public enum ProfileSource
+    {
+        None,
+        Profiles,
+    }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+namespace AppSQL
+{
+    /// <summary>
+    /// A position of a saved session: its ID and the IDs of the actions done in it.
+    /// </summary>
+    [Serializable]
+    public class SerialPosition : ISerial
+    {
+        public int id;
+        public List<SerialAction> actions = new List<SerialAction>();
+
+        public SerialPosition()
+        {
+        }
+
+        public int ID
+        {
+            get
+            {
+                return this.id;
+            }
+            set
+            {
+                this.id = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// A view with a description line.
+/// </summary>
+public interface IDescription<T>
+{
+    T SetDescription(string value);
+    string GetDescription();
+}

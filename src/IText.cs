@@ -1,0 +1,8 @@
+/// <summary>
+/// A view showing a text.
+/// </summary>
+public interface IText<T>
+{
+    T SetText(string value);
+    string GetText();
+}
