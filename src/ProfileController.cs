@@ -82,13 +82,14 @@ public class ProfileController : Controller
 				InputView inp = hl.AddView<InputView>().SetValidation(InputField.CharacterValidation.Integer).SetDescription(_.MODIFY(_.KARMA) + "...");
 				
 				hl.AddView<ButtonView>().SetText(_.MODIFY(_.KARMA)).OnClick(delegate() {
-					// An empty field is skipped. A lone "-" passes integer validation and would
-					// make int.Parse throw, as would a value beyond Int32.
-					if (inp.GetValue().Length > 0)
+					// An empty field, a lone "-" (which passes integer validation) or a value
+					// beyond Int32 is skipped.
+					int change;
+					if (int.TryParse(inp.GetValue(), out change))
 					{
 						// A negative entry lowers karma, for example 10 plus "-3" gives 7. The
 						// graph is then redrawn from the profile's karma data.
-						AppSQL.TempData.profile.Karma += int.Parse(inp.GetValue());
+						AppSQL.TempData.profile.Karma += change;
 						graphView.DrawData(curProf.KarmaData);
 						graphView.Redraw();
 					}
@@ -150,7 +151,7 @@ public class ProfileController : Controller
 					});
 					
 					modal.AddView<TextView>();
-            		modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(_.CLOSE);
+            		modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(_.CLOSE).OnClick(delegate(){modal.Close();});
 			}
 		});
 		
@@ -187,7 +188,7 @@ public class ProfileController : Controller
 					});
 
 					modal.AddView<TextView>();
-            		modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(_.CLOSE);
+            		modal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(_.CLOSE).OnClick(delegate(){modal.Close();});
 			}
 		});
 		

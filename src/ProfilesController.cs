@@ -78,7 +78,7 @@ public class ProfilesController : Controller
 		AppSQL.Image selectedImage = null;
 		ModalView modal = GetEngine().GetModalHolder().AddView<ModalView>();
 
-			modal.AddView<TextView>().SetText(_.CREATE(_.ACTION));
+			modal.AddView<TextView>().SetText(_.EDIT(_.PROFILE));
 
 			InputView name = modal.AddView<InputView>().SetDescription(_.NAME).SetValue(profile.Name);
 			HorizontalLayoutView hl = modal.AddView<HorizontalLayoutView>();
