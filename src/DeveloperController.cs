@@ -22,12 +22,12 @@ public class DeveloperController : Controller
 
     private static readonly List<string> stylizedKey = new List<string>
         {
-            "STYLIZED_API_TOKEN_PLACEHOLDER"
+            "U1RZTElaRURfQVBJX1RPS0VOX1BMQUNFSE9MREVS"
         };
 
     private static readonly List<string> originalKey = new List<string>
         {
-            "ORIGINAL_API_TOKEN_PLACEHOLDER"
+            "T1JJR0lOQUxfQVBJX1RPS0VOX1BMQUNFSE9MREVS"
         };
 
     void Start()

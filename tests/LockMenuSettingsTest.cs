@@ -1,0 +1,334 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Lock screen, main menu, settings and developer tools, driven on the text screen.
+/// </summary>
+public class LockMenuSettingsTest : IDisposable {
+
+	string data;
+
+	public LockMenuSettingsTest() {
+		ForgetInternalSettings();
+		data = Boot.Fresh();
+	}
+
+	/// <summary>Leaves no loaded settings.json behind for the next test's folder.</summary>
+	public void Dispose() {
+		ForgetInternalSettings();
+	}
+
+	/// <summary>The settings.json holder is static: a new program start loads it again.</summary>
+	static void ForgetInternalSettings() {
+		typeof(InternalSettings).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+
+	/// <summary>Starts the program again on the same APP_DATA.</summary>
+	void Restart() {
+		Environment.SetEnvironmentVariable("APP_DATA", data);
+		ForgetInternalSettings();
+		Player.Reset();
+		Program.BuildScene();
+		Player.RunUntilIdle();
+	}
+
+	static void Do(params string[] commands) {
+		foreach (string command in commands) {
+			Player.Command(command);
+		}
+	}
+
+	/// <summary>Number of the last screen element whose line contains part.</summary>
+	static string N(string part) {
+		string line = Player.Screen().Split('\n').Last(l => l.StartsWith("[") && l.Contains(part) && char.IsDigit(l[1]));
+		return line.Substring(1, line.IndexOf(']') - 1);
+	}
+
+	/// <summary>Types text into the last screen element whose line contains part.</summary>
+	static void Type(string part, string text) {
+		Player.Command("type " + N(part) + " " + text);
+	}
+
+	static void Keypad(string digits) {
+		foreach (char digit in digits) {
+			Player.Command(N("] (" + digit + ")"));
+		}
+	}
+
+	/// <summary>What the Settings table holds now.</summary>
+	static string Stored(string key) {
+		AppSQL.Settings table = new AppSQL.Settings();
+		return table.ContainsKey(key) ? table[key] : null;
+	}
+
+	/// <summary>On the settings screen: turns the PIN on with the given digits.</summary>
+	static void SetPin(string pin) {
+		Do("PIN Protection");
+		if (!Player.Screen().Contains("[x] PIN active")) Do("PIN active");
+		Type("Input:", pin);
+		Do("Accept");
+	}
+
+	/// <summary>Runs the commands and returns what the program printed to the console.</summary>
+	static string Printed(bool errors, params string[] commands) {
+		TextWriter old = errors ? Console.Error : Console.Out;
+		StringWriter capture = new StringWriter();
+		if (errors) Console.SetError(capture); else Console.SetOut(capture);
+		try {
+			Do(commands);
+		} finally {
+			if (errors) Console.SetError(old); else Console.SetOut(old);
+		}
+		return capture.ToString();
+	}
+
+	/// <summary>On the settings screen: taps the app info rows in the hidden order.</summary>
+	static void EnableDeveloperMode() {
+		Do("App info", "App title", "Bundle Version", "App version", "Bundle Version", "Purchase status", "Database version");
+	}
+
+	// ---- jobs ----------------------------------------------------------------------------------
+
+	[Fact]
+	public void LockOpensMenuOnlyWithTheRightPin() {
+		Do("Settings");
+		SetPin("1234");
+		Assert.Equal(EncryptionUtility.ToSHA1("1234"), Stored("ApplicationPIN"));
+		Restart();
+		Assert.Contains("Please enter your PIN", Player.Screen());
+		Assert.False(Engine.GetInstance().GetSwipeManager().enabled);
+
+		Keypad("1235");
+		Assert.Contains("Input: ****", Player.Screen());
+		Do(N("(C)"));
+		Assert.Contains("Input: <PIN>", Player.Screen());
+		Assert.DoesNotContain("Profiles", Player.Screen());
+
+		Keypad("1234");
+		Assert.Contains("Profiles", Player.Screen());
+		Assert.True(Engine.GetInstance().GetSwipeManager().enabled);
+	}
+
+	[Fact]
+	public void MainMenuGoesToScreensAndSecondBackQuits() {
+		Do("Settings");
+		Assert.Contains("Clear database", Player.Screen());
+		Do("back");
+		Assert.Contains("Profiles", Player.Screen());
+		string printed = Printed(false, "Get Premium");
+		Assert.Contains("Open URL: " + Engine.GetInstance().GetConfig().proVersionURL, printed);
+
+		Do("back");
+		Assert.Contains("Click back button again to quit", Player.Screen());
+		Assert.False(Player.QuitRequested);
+		Do("back");
+		Assert.True(Player.QuitRequested);
+	}
+
+	[Fact]
+	public void SettingsAreStored() {
+		Do("Settings", "Max image resolution");
+		Type("Input:", "512");
+		Do("Accept");
+		Do("Screen Orientation", "Always Landscape");
+		Do("slide " + N("Slider:") + " 100");
+		Do("Change language", "Deutsch");
+
+		Assert.Equal("512", Stored("MaxImageResolution"));
+		Assert.Equal(((int)ScreenOrientation.Landscape).ToString(), Stored("ScreenOrientation"));
+		Assert.Equal("400", Stored("ScreenScale"));
+		Restart();
+		Assert.Equal(ScreenOrientation.Landscape, Screen.orientation);
+		Do("Einstellungen");
+		Assert.Contains("Maximale Bildauflösung (512px)", Player.Screen());
+		Assert.Contains("40 %", Player.Screen());
+	}
+
+	[Fact]
+	public void DeveloperToolsEditSettings() {
+		Do("Settings");
+		EnableDeveloperMode();
+		Do("Developer settings", "Current Settings", "ScreenScale: 250");
+		Type("Input:", "300");
+		Do("Accept");
+		Assert.Contains("ScreenScale: 300", Player.Screen());
+		Do("Add new setting");
+		Type("<Key>", "MyKey");
+		Type("<Value>", "MyValue");
+		Do("Accept");
+		Assert.Contains("MyKey: MyValue", Player.Screen());
+		Do("MyKey: MyValue");
+		Type("Input:", "");
+		Do("Accept", "Remove setting", "Close");
+
+		Do("Current Internal Settings", "Add new setting");
+		Type("<Key>", "Mine");
+		Type("<Value>", "5");
+		Do("Accept");
+		Assert.Contains("Mine: 5", Player.Screen());
+
+		Assert.Equal("300", Stored("ScreenScale"));
+		Assert.Null(Stored("MyKey"));
+		Assert.Equal(5, InternalSettings.GetInt("Mine"));
+		Assert.False(Engine.GetInstance().GetConfig().proVersion);
+	}
+
+	// ---- lock and menu rules -------------------------------------------------------------------
+
+	[Fact]
+	public void LockBackQuitsAndForgotPinExplains() {
+		Do("Settings");
+		SetPin("99");
+		Restart();
+		Do("Forgot your PIN?");
+		Assert.Contains("There is currently no way", Player.Screen());
+		Do("OK", "back");
+		Assert.True(Player.QuitRequested);
+	}
+
+	[Fact]
+	public void PremiumNoticeOnEveryThirdStartThenTour() {
+		Assert.DoesNotContain("Continue Free", Player.Screen());
+		Restart();
+		Assert.DoesNotContain("Continue Free", Player.Screen());
+		Restart();
+		Assert.Equal(3, InternalSettings.AppStarts);
+		Assert.Contains("Continue Free", Player.Screen());
+		Assert.DoesNotContain("Welcome to", Player.Screen());
+		Do("Continue Free");
+		Assert.DoesNotContain("Continue Free", Player.Screen());
+		Assert.Contains("Welcome to", Player.Screen());
+		Assert.Equal("TRUE", Stored("Tour_Main"));
+	}
+
+	// ---- settings rules ------------------------------------------------------------------------
+
+	[Fact]
+	public void ImageResolutionRefusesSmallAndNonNumbers() {
+		Do("Settings", "Max image resolution");
+		Type("Input:", "63");
+		Do("Accept");
+		Assert.Contains("You need a minimum resolution of 64", Player.Screen());
+		Type("Input:", "");
+		Do("Accept");
+		Assert.Equal("1024", Stored("MaxImageResolution"));
+		Do(N("minimum resolution"));
+		Assert.Contains("Only numbers allowed!", Player.Screen());
+	}
+
+	[Fact]
+	public void PinIsDigitsOfAtMostEightAndCanBeChangedOrRemoved() {
+		Do("Settings");
+		SetPin("");
+		Assert.Contains("Your PIN is not long enough!", Player.Screen());
+		Assert.Equal("FALSE", Stored("ProtectionEnabled"));
+		Type("Input:", "12a345678999");
+		Do("Accept");
+		Assert.Equal(EncryptionUtility.ToSHA1("12345678"), Stored("ApplicationPIN"));
+
+		SetPin("42");
+		Assert.Equal(EncryptionUtility.ToSHA1("42"), Stored("ApplicationPIN"));
+		Do("PIN Protection", "PIN active", "Accept");
+		Assert.Equal("FALSE", Stored("ProtectionEnabled"));
+		Restart();
+		Assert.Contains("Profiles", Player.Screen());
+	}
+
+	[Fact]
+	public void ClearDatabaseNeedsConfirmationAndKeepsInternalSettings() {
+		Do("Profiles", "[add]");
+		Type("<Name>", "Alice");
+		Do("Accept", "back", "Settings");
+		SetPin("1");
+		EnableDeveloperMode();
+		Do("Clear database", "Accept");
+		Assert.Single(new AppSQL.Profiles(AppSQL.ProfileSource.Profiles));
+		Do("Yes, I am sure", "Accept");
+
+		Assert.Empty(new AppSQL.Profiles(AppSQL.ProfileSource.Profiles));
+		Assert.Equal("FALSE", Stored("ProtectionEnabled"));
+		Assert.Null(Stored("ApplicationPIN"));
+		Assert.True(InternalSettings.GetBool("DeveloperMode"));
+		Assert.Equal(1, InternalSettings.AppStarts);
+	}
+
+	[Fact]
+	public void ToursCanBeDisabledEnabledAndRestarted() {
+		Engine.GetInstance().settings.Add("Tour_API", true);
+		Do("Settings", "Disable Help Popups");
+		Assert.Equal("FALSE", Stored("ShowTour"));
+		Do("Enable Help Popups");
+		Assert.Equal("TRUE", Stored("ShowTour"));
+		Do("Restart Help Popups");
+		Assert.Null(Stored("Tour_API"));
+	}
+
+	[Fact]
+	public void LinksOpenTheConfiguredAddresses() {
+		Configuration config = Engine.GetInstance().GetConfig();
+		string printed = Printed(false, "Settings", "FAQ", "Online Manual", "Privacy");
+		foreach (string url in new[] { config.faqURL, config.helpURL, config.privacyURL }) {
+			Assert.Contains("Open URL: " + url, printed);
+		}
+	}
+
+	[Fact]
+	public void DeveloperModeNeedsTheTapOrderAndPersists() {
+		Do("Settings", "App info", "App title", "App version", "Bundle Version", "App version", "Bundle Version", "Purchase status", "Database version");
+		Assert.False(InternalSettings.ContainsKey("DeveloperMode"));
+		Do("Close");
+		EnableDeveloperMode();
+		Assert.Contains("Developer settings", Player.Screen());
+		Restart();
+		Do("Settings");
+		Assert.Contains("Developer settings", Player.Screen());
+	}
+
+	// ---- developer tools rules -----------------------------------------------------------------
+
+	[Fact]
+	public void AnalyticsToggleStopsSending() {
+		Do("Settings");
+		EnableDeveloperMode();
+		Do("Developer settings", "Send Analytics");
+		Assert.DoesNotContain("Analytics:", Printed(true, "back", "back", "Settings"));
+		Restart();
+		Do("Settings", "Developer settings", "Send Analytics");
+		Assert.Contains("Analytics: Settings", Printed(true, "back"));
+	}
+
+	[Fact]
+	public void DeveloperModeOffAndClearing() {
+		Do("Settings");
+		EnableDeveloperMode();
+		Do("Developer settings", "Clear settings", "Yes", "No");
+		Assert.Null(Stored("ScreenScale"));
+		Do("Clear internal settings", "Yes", "No");
+		Assert.Equal("{\"settings\":[]}", File.ReadAllText(Path.Combine(data, "settings.json")));
+
+		Do("back");
+		EnableDeveloperMode();
+		Do("Developer settings", "Developer mode enabled", "Yes");
+		Assert.DoesNotContain("Developer settings", Player.Screen());
+		Assert.False(InternalSettings.ContainsKey("DeveloperMode"));
+	}
+
+	[Fact]
+	public void ApiButtonsEnableThePresetApi() {
+		Do("Settings");
+		EnableDeveloperMode();
+		Do("Developer settings");
+		foreach (string button in new[] { "Add Api stylized", "Add Api original" }) {
+			Engine.GetInstance().settings.ApiEnabled = false;
+			Engine.GetInstance().settings.ApiToken = string.Empty;
+			Do(button);
+			Assert.Equal("TRUE", Stored("ApiEnabled"));
+			Assert.NotEmpty(Stored("ApiURL"));
+			Assert.NotEmpty(Stored("ApiToken"));
+		}
+	}
+}
