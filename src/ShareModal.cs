@@ -76,8 +76,7 @@ public class ShareModal : ModalView
         layout.AddView<TextView>().SetText(_.NAME).SetAlign(TextAnchor.MiddleLeft);
         layout.AddView<DynamicTextView>().SetText(context.Name);
         layout.AddView<TextView>().SetText(_.DESCRIPTION).SetAlign(TextAnchor.MiddleLeft);
-        // An empty description shows a placeholder here, but Share still sends the Description
-        // property as it is.
+        // An empty description shows a placeholder here; Share sends the raw description as it is.
         layout.AddView<DynamicTextView>().SetText(context.RawDescription.Length > 0 ? context.RawDescription : _.NO_(_.DESCRIPTION));
 
         // Regulation karma is also added by the block at the end of Start, so a Regulation shows
@@ -139,7 +138,7 @@ public class ShareModal : ModalView
 		// reach the upload.
 		form.AddField("type", GetAPIContext());
         form.AddField("name", context.Name);
-        form.AddField("description", context.Description);
+        form.AddField("description", context.RawDescription);
 
         if(context is Action) {
             form.AddField("actioncount", (context as Action).Value);
