@@ -278,7 +278,7 @@ public class ToolManager : Controller
         AppSQL.Image newImage = null;
 
         var modal = GetEngine().GetModalHolder().AddView<ModalView>();
-        modal.AddView<IconTextView>().SetIcon(AppIcon.EDIT).SetText(_.CREATE(_.TOY));
+        modal.AddView<IconTextView>().SetIcon(AppIcon.EDIT).SetText(_.EDIT(_.TOY));
         InputView name = modal.AddView<InputView>().SetDescription(_.NAME).SetValue(tool.RawName);
         TextareaView desc = modal.AddView<TextareaView>().SetDescription(_.DESCRIPTION).SetValue(tool.RawDescription);
 
