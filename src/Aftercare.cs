@@ -45,8 +45,9 @@ public class Aftercare : Controller
                     session.rating = Parse(rating.GetValue());
                     AppSQL.TempData.SaveSerial(session);
                     // Session karma goes to the profile only on save; leaving without saving drops
-                    // it.
+                    // it. A saved session is over, so the profile offers no Continue for it.
                     AppSQL.TempData.profile.Karma += AppSQL.TempData.tempKarma;
+                    AppSQL.TempData.Reset();
                     ResetToController<MainMenu>()
                                 .ChangeController<ProfilesController>()
                                 .ChangeController<ProfileController>();

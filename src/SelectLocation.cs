@@ -22,7 +22,7 @@ public class SelectLocation : Controller
             GetEngine().settings.Add("Tour_SelectLocation", true);
         }
 
-        GetEngine().SetTitle(_.NEW(_.SESSION) + " » " + _.CHOOSE(_.LOCATION));
+        GetEngine().SetTitle(_.START_NEW(_.SESSION) + " » " + _.CHOOSE(_.LOCATION));
 
         locations = new Locations(LocationSource.Locations).SortByName();
 

@@ -54,6 +54,7 @@ namespace AppSQL
                SerialPosition serialPosition = new SerialPosition();
                serialPosition.ID = pa.position.ID;
                serialPosition.actions = ConvertToSerial<SerialAction>(pa.actions.Cast<IDBObject>().ToList());
+               serialPosition.open = pa.open;
                newSession.positions.Add(serialPosition);
            }
            return newSession;
@@ -79,6 +80,7 @@ namespace AppSQL
            foreach (SerialPosition position in session.positions)
            {
                PositionAction newPositionAction = new PositionAction(new Position(position.ID));
+               newPositionAction.open = position.open;
                
                foreach (SerialAction action in position.actions)
                {
@@ -87,7 +89,9 @@ namespace AppSQL
 
                positions.Add(newPositionAction);
            }
-
+           // The karma of the saved session went to the profile when it was saved; the restored
+           // one starts from nothing.
+           tempKarma = 0;
        }
 
        public static void SaveSerial(SerialSession newSession)
