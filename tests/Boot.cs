@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -7,21 +8,33 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Boots the program through start's scene builder with a fresh APP_DATA folder.
+/// Boots the program through start's scene builder, as a new start of the app would.
 /// </summary>
 public static class Boot {
 
+	/// <summary>Starts the program on a fresh APP_DATA folder and returns the folder.</summary>
 	public static string Fresh() {
 		string data = Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
-		Environment.SetEnvironmentVariable("APP_DATA", data);
 		// Keeps the program's own API on this machine: a closed local port unless a test sets it.
 		if (Environment.GetEnvironmentVariable("INTERNAL_API_URL") == null) {
 			Environment.SetEnvironmentVariable("INTERNAL_API_URL", "http://127.0.0.1:9/api");
 		}
+		Start(data);
+		return data;
+	}
+
+	/// <summary>
+	/// Starts the program on the given APP_DATA folder. The static session and settings.json
+	/// holders are emptied first, as a new process would have them.
+	/// </summary>
+	public static void Start(string data) {
+		Environment.SetEnvironmentVariable("APP_DATA", data);
+		typeof(InternalSettings).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		AppSQL.TempData.profile = new AppSQL.Profile();
+		AppSQL.TempData.Reset();
 		Player.Reset();
 		Program.BuildScene();
 		Player.RunUntilIdle();
-		return data;
 	}
 }

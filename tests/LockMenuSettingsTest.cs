@@ -1,39 +1,23 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// Lock screen, main menu, settings and developer tools, driven on the text screen.
 /// </summary>
-public class LockMenuSettingsTest : IDisposable {
+public class LockMenuSettingsTest {
 
 	string data;
 
 	public LockMenuSettingsTest() {
-		ForgetInternalSettings();
 		data = Boot.Fresh();
-	}
-
-	/// <summary>Leaves no loaded settings.json behind for the next test's folder.</summary>
-	public void Dispose() {
-		ForgetInternalSettings();
-	}
-
-	/// <summary>The settings.json holder is static: a new program start loads it again.</summary>
-	static void ForgetInternalSettings() {
-		typeof(InternalSettings).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	/// <summary>Starts the program again on the same APP_DATA.</summary>
 	void Restart() {
-		Environment.SetEnvironmentVariable("APP_DATA", data);
-		ForgetInternalSettings();
-		Player.Reset();
-		Program.BuildScene();
-		Player.RunUntilIdle();
+		Boot.Start(data);
 	}
 
 	static void Do(params string[] commands) {

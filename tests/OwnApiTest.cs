@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using LocalServer;
 using UnityEngine;
 using Xunit;
@@ -19,28 +18,18 @@ public class OwnApiTest : IDisposable {
 	public OwnApiTest() {
 		server = ApiServer.Start(0, folder, "unused");
 		Environment.SetEnvironmentVariable("INTERNAL_API_URL", "http://127.0.0.1:" + server.Port + "/api");
-		ForgetInternalSettings();
 	}
 
 	public void Dispose() {
 		server.Stop();
 		Environment.SetEnvironmentVariable("INTERNAL_API_URL", previousUrl);
-		ForgetInternalSettings();
-	}
-
-	/// <summary>settings.json is held in a static: a new program start reads it again.</summary>
-	static void ForgetInternalSettings() {
-		typeof(InternalSettings).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 	}
 
 	/// <summary>Starts the program again on the same data as its third start, when the free version
 	/// shows the premium notice, and after it the tour, the message of the day and the reply.</summary>
 	static void ThirdStart() {
 		InternalSettings.AppStarts = 2;
-		ForgetInternalSettings();
-		Player.Reset();
-		Program.BuildScene();
-		Player.RunUntilIdle();
+		Boot.Start(Environment.GetEnvironmentVariable("APP_DATA"));
 		Assert.Contains("You are using the free version", Player.Screen());
 		Player.Command("click Continue Free");
 	}
