@@ -98,7 +98,7 @@ public class OwnApiTest : IDisposable {
 		Assert.DoesNotContain("Twenty new toys", Player.Screen());
 		ThirdStart();
 		string screen = Player.Screen();
-		Assert.Contains("Welcome to PrineTo!", screen);
+		Assert.Contains("These notifications will guide you through the app.", screen);
 		Assert.Contains("New presets", screen);
 		Assert.Contains("Twenty new toys", screen);
 		Assert.DoesNotContain("Old news", screen);
