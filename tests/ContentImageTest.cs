@@ -129,6 +129,8 @@ public class ContentImageTest {
 		Assert.Contains("Method: Description", Player.Screen());
 		Assert.True(Num("(Bravo") < Num("(Alpha"));
 		Click("([filter])");
+		Click("[category] Aaa");
+		Click("[category] Beta");
 		Assert.True(Num("Aaa") < Num("(Bravo") && Num("(Bravo") < Num("Beta") && Num("Beta") < Num("(Alpha"));
 		Assert.Equal(2, Engine.GetInstance().settings.SortMethod);
 		Player.Command("back");

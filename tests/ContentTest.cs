@@ -39,9 +39,15 @@ public class ContentTest {
 		return (int)insert.Execute().GetLastID();
 	}
 
-	/// <summary>Toggles one entity in the chooser opened by the button, then accepts the chooser.</summary>
-	static void Choose(string button, string entity) {
+	/// <summary>Opens the chooser by its button and, where it groups by category, taps the "None" group's header (groups start collapsed).</summary>
+	static void Open(string button, bool grouped = true) {
 		Click(button);
+		if (grouped) Click("[category] None");
+	}
+
+	/// <summary>Toggles one entity in the chooser opened by the button, then accepts the chooser.</summary>
+	static void Choose(string button, string entity, bool grouped = true) {
+		Open(button, grouped);
 		Click(entity);
 		Click("(Accept)");
 	}
@@ -135,7 +141,7 @@ public class ContentTest {
 		Assert.Equal(new object[] { 5, AppSQL.ActionType.Minutes, 2, -3 }, new object[] { rule.Value, rule.Type, rule.GoodKarma, rule.BadKarma });
 		Assert.Equal(rope, new AppSQL.Tools(AppSQL.ToolSource.Rules, rule.ID, true).Single().ID);
 		Click("Silence");
-		Click("Choose toys");
+		Open("Choose toys");
 		Assert.Contains("[x] Rope", Player.Screen());
 		Click("(Cancel)");
 		Type("Input: Silence", "Quiet");
@@ -178,7 +184,7 @@ public class ContentTest {
 		int bedroom = Seed("Locations", "Bedroom");
 		int kneeling = Seed("Positions", "Kneeling");
 		StartCreate("Toys", "Rope");
-		Choose("Choose locations", "Bedroom");
+		Choose("Choose locations", "Bedroom", false);
 		Choose("Choose positions", "Kneeling");
 		Click("(Accept)");
 		int rope = new AppSQL.Tools(AppSQL.ToolSource.Tools).Single().ID;
@@ -204,7 +210,7 @@ public class ContentTest {
 		Player.Command("back");
 		Player.Command("click Actions");
 		Click("Spank");
-		Click("Choose position");
+		Open("Choose position");
 		Assert.Contains("[x] Kneeling", Player.Screen());
 		Assert.Contains("[ ] Standing", Player.Screen());
 		Click("(Cancel)");

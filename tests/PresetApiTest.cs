@@ -129,6 +129,7 @@ public class PresetApiTest : IDisposable {
 		}
 		Player.Command("click Toys");
 		Player.Command("click [bdsm-db]");
+		Player.Command("click Filter option");
 		LoadThumbnails();
 		string screen = Player.Screen();
 		Assert.Contains("Dropdown: No Filter {No Filter | Impact}", screen);

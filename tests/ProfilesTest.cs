@@ -26,6 +26,12 @@ public class ProfilesTest {
 		return said.ToString();
 	}
 
+	/// <summary>Runs the command that opens a chooser, then taps its group's header (groups start collapsed).</summary>
+	static void OpenChooser(string command) {
+		Player.Command(command);
+		Player.Command("[category] None");
+	}
+
 	static long Count(string table, int profileId) {
 		return (long)new AppSQL.Query(" SELECT COUNT(*) FROM " + table + " WHERE ProfileID=@ID ").Bind("@ID", profileId).FetchScalar();
 	}
@@ -222,14 +228,14 @@ public class ProfilesTest {
 			action.Name = name;
 			new AppSQL.Actions().Add(action);
 		}
-		Player.Command("[soft-limits]");
+		OpenChooser("[soft-limits]");
 		Player.Command("Spanking");
 		Player.Command("Accept");
-		Player.Command("[hard-limits]");
+		OpenChooser("[hard-limits]");
 		Assert.Contains("[ ] Spanking (disabled)", Player.Screen());
 		Player.Command("Tickling");
 		Player.Command("Accept");
-		Player.Command("[soft-limits]");
+		OpenChooser("[soft-limits]");
 		Assert.Contains("[x] Spanking\n", Player.Screen());
 		Assert.Contains("[ ] Tickling (disabled)", Player.Screen());
 		AppSQL.Profile alice = new AppSQL.Profile(1);
@@ -253,7 +259,7 @@ public class ProfilesTest {
 		OpenAlice();
 		AddRegulation("No talking", -5);
 		Player.Command("[regulations]");
-		Player.Command("[add]");
+		OpenChooser("[add]");
 		Player.Command("No talking");
 		Player.Command("No talking");
 		Player.Command("type " + (Num("(Note)") - 1) + " talked back");
@@ -299,9 +305,9 @@ public class ProfilesTest {
 		Assert.Contains("(You have no regulations)", Player.Screen());
 		AddRegulation("No talking", -5);
 		AddRegulation("Kneel down", -2);
-		Player.Command("[add]");
+		OpenChooser("[add]");
 		Player.Command("Kneel down");
-		Player.Command("[add]");
+		OpenChooser("[add]");
 		string screen = Player.Screen();
 		Assert.Contains("No talking", screen);
 		Assert.Equal(2, screen.Split("Kneel down").Length);

@@ -88,9 +88,14 @@ public class SessionTest {
 		Commands("click New session", "click " + location);
 	}
 
+	/// <summary>Opens a chooser and unfolds its group (groups start collapsed).</summary>
+	static void Open(string opener) {
+		Commands("click " + opener, "click [category] None");
+	}
+
 	/// <summary>Opens a chooser, unfolds its group, checks the items and accepts.</summary>
 	static void Choose(string opener, params string[] items) {
-		Commands("click " + opener, "click [category] None");
+		Open(opener);
 		Commands(items);
 		Player.Command("click Accept");
 	}
@@ -247,21 +252,22 @@ public class SessionTest {
 	[Fact]
 	public void OnlyItemsUsableAtTheLocationAreOffered() {
 		Session("Bedroom");
-		Player.Command("click rule at this location");
+		Open("rule at this location");
 		Shows("Silence");
 		Lacks("Chain rule");
 		Player.Command("back");
-		Player.Command("click Start session");
+		Open("Start session");
 		Shows("Kneel", "Tied");
 		Lacks("Chained");
 		Player.Command("back");
 		Choose("Start session", "Kneel");
-		Player.Command("click New action");
+		Open("New action");
 		Lacks("Chain act");
-		Commands("back", "back", "back", "New session", "Garden", "rule at this location");
+		Commands("back", "back", "back", "New session", "Garden");
+		Open("rule at this location");
 		Shows("Silence", "Chain rule");
 		Player.Command("back");
-		Player.Command("click Start session");
+		Open("Start session");
 		Shows("Kneel", "Tied", "Chained");
 	}
 
@@ -269,7 +275,7 @@ public class SessionTest {
 	public void HardLimitsAreNeverOffered() {
 		Session("Garden");
 		Choose("Start session", "Kneel");
-		Player.Command("click New action");
+		Open("New action");
 		Shows("Spank", "Still", "Blindfold", "Chain act");
 		Lacks("Forbidden");
 	}

@@ -1,5 +1,5 @@
 // Stand-in for the phone's display and touch (the Unity engine is not on this machine): prints the
-// active UI tree as text and reads one user command a line.
+// visible UI tree as text and reads one user command a line.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -56,13 +56,19 @@ namespace UnityEngine
 
         static bool Shown(Behaviour b) { return b != null && b.isActiveAndEnabled; }
 
+        /// <summary>Active and not collapsed to zero height or width (as VerticalLayoutView.Hide does).</summary>
+        static bool Visible(GameObject go) {
+            var s = go.transform.localScale;
+            return go.activeSelf && !go.destroyed && s.x != 0 && s.y != 0;
+        }
+
         static IEnumerable<GameObject> ActiveTree() {
             var stack = new Stack<GameObject>();
             var roots = Roots();
             for (int i = roots.Count - 1; i >= 0; i--) stack.Push(roots[i]);
             while (stack.Count > 0) {
                 var go = stack.Pop();
-                if (!go.activeSelf || go.destroyed) continue;
+                if (!Visible(go)) continue;
                 yield return go;
                 var kids = go.transform.ChildList();
                 for (int i = kids.Count - 1; i >= 0; i--) stack.Push(kids[i].gameObject);
@@ -70,7 +76,7 @@ namespace UnityEngine
         }
 
         static void TextsUnder(GameObject go, HashSet<Text> excluded, List<Text> into) {
-            if (!go.activeSelf) return;
+            if (!Visible(go)) return;
             foreach (var c in go.components) if (c is Text t && Shown(t) && !excluded.Contains(t) && Plain(t.text).Length > 0) into.Add(t);
             foreach (var child in go.transform.ChildList()) TextsUnder(child.gameObject, excluded, into);
         }
