@@ -98,7 +98,7 @@ public class ContentTest {
 		Player.Command("back");
 		Player.Command("click Toys");
 		Click("[add]");
-		Assert.Contains("▼ Work</color> | <color=\"#FFFFFF\">        Garden</color>}", Player.Screen());
+		Assert.Contains("▼ Work |         Garden}", Player.Screen());
 	}
 
 	[Fact]

@@ -163,9 +163,9 @@ namespace UnityEngine
                         label = inp.text.Length > 0 ? inp.text : ph;
                         line = "Input: " + (inp.text.Length > 0 ? shown : "<" + ph + ">") + (inp.interactable ? "" : " (disabled)");
                     } else if (c is Dropdown dd) {
-                        var cur = dd.value >= 0 && dd.value < dd.options.Count ? dd.options[dd.value].text : "";
+                        var cur = dd.value >= 0 && dd.value < dd.options.Count ? Plain(dd.options[dd.value].text) : "";
                         label = cur;
-                        line = "Dropdown: " + cur + " {" + string.Join(" | ", dd.options.Select(o => o.text)) + "}" + (dd.interactable ? "" : " (disabled)");
+                        line = "Dropdown: " + cur + " {" + string.Join(" | ", dd.options.Select(o => RichText.Replace(o.text, ""))) + "}" + (dd.interactable ? "" : " (disabled)");
                     } else if (c is Slider sl) {
                         label = go.name;
                         line = "Slider: " + Num(sl.value) + " (" + Num(sl.minValue) + ".." + Num(sl.maxValue) + ")" + (sl.interactable ? "" : " (disabled)");
