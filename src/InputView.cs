@@ -19,29 +19,8 @@ public class InputView : View, IValue<InputView, string>, IDescription<InputView
     public InputView SetDescription(string value)
     {
         this.descriptionComponent.text = value;
-        Placeholder().text = value;
+        ((Text)this.inputComponent.placeholder).text = value;
         return this;
-    }
-
-    /// <summary>
-    /// The placeholder as a Text; a missing or non-text placeholder is replaced by a Text child
-    /// of the field.
-    /// </summary>
-    private Text Placeholder()
-    {
-        Text placeholder = this.inputComponent.placeholder as Text;
-        if (placeholder == null)
-        {
-            if (this.inputComponent.placeholder != null)
-            {
-                Destroy(this.inputComponent.placeholder.gameObject);
-            }
-            GameObject holder = new GameObject("placeholder");
-            holder.transform.SetParent(this.inputComponent.transform, false);
-            placeholder = holder.AddComponent<Text>();
-            this.inputComponent.placeholder = placeholder;
-        }
-        return placeholder;
     }
 
     public string GetDescription()
