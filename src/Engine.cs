@@ -177,11 +177,7 @@ public class Engine : MonoBehaviour {
     /// {GET} The scrolling content area (the ad banner shrinks it from below).
     /// </summary>
     public RectTransform GetMainContent() {
-        RectTransform rect = scrollRect.transform as RectTransform;
-        if (rect == null) {
-            rect = scrollRect.GetComponent<RectTransform>();
-        }
-        return rect;
+        return scrollRect.GetComponent<RectTransform>();
     }
 
     /// <summary>
@@ -247,28 +243,18 @@ public class Engine : MonoBehaviour {
     /// {CHANGE} To a new screen of type T; back returns to the current one.
     /// </summary>
     public T ChangeController<T>() where T : Controller {
-        ClearScreen();
         if (controller != null) {
             controllerHistory.Add(controller.GetType());
-            RetireController(controller);
         }
-        T next = controllerObject.AddComponent<T>();
-        controller = next;
-        return next;
+        return (T)OpenController(typeof(T));
     }
 
     /// <summary>
     /// {RESET} To a new screen of type T with nothing to go back to.
     /// </summary>
     public T ResetToController<T>() where T : Controller {
-        ClearScreen();
         controllerHistory.Clear();
-        if (controller != null) {
-            RetireController(controller);
-        }
-        T next = controllerObject.AddComponent<T>();
-        controller = next;
-        return next;
+        return (T)OpenController(typeof(T));
     }
 
     /// <summary>
@@ -282,11 +268,7 @@ public class Engine : MonoBehaviour {
 
         System.Type previous = controllerHistory[controllerHistory.Count - 1];
         controllerHistory.RemoveAt(controllerHistory.Count - 1);
-        ClearScreen();
-        if (controller != null) {
-            RetireController(controller);
-        }
-        controller = (Controller)controllerObject.AddComponent(previous);
+        OpenController(previous);
     }
 
     /// <summary>
@@ -298,12 +280,21 @@ public class Engine : MonoBehaviour {
             return;
         }
 
-        ClearScreen();
         Controller old = controller;
-        Controller fresh = (Controller)controllerObject.AddComponent(old.GetType());
-        fresh.Restore(old);
-        controller = fresh;
-        RetireController(old);
+        OpenController(old.GetType()).Restore(old);
+    }
+
+    /// <summary>
+    /// Clears the screen, retires the current controller and makes a new one of the given type
+    /// the current one.
+    /// </summary>
+    private Controller OpenController(System.Type type) {
+        ClearScreen();
+        if (controller != null) {
+            RetireController(controller);
+        }
+        controller = (Controller)controllerObject.AddComponent(type);
+        return controller;
     }
 
     /// <summary>
