@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -36,5 +38,18 @@ public static class Boot {
 		Player.Reset();
 		Program.BuildScene();
 		Player.RunUntilIdle();
+	}
+
+	/// <summary>Numbers of the screen's elements whose line contains part, in screen order.</summary>
+	public static int[] Numbers(string part) {
+		return Player.Screen().Split('\n').Where(l => l.Contains(part))
+			.Select(l => Regex.Match(l, @"^\[(\d+)\]")).Where(m => m.Success).Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+	}
+
+	/// <summary>Runs text-screen commands in order.</summary>
+	public static void Commands(params string[] lines) {
+		foreach (string line in lines) {
+			Player.Command(line);
+		}
 	}
 }

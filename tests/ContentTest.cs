@@ -11,13 +11,9 @@ public class ContentTest {
 
 	/// <summary>Number of the last element (the topmost modal's) whose screen line contains text.</summary>
 	public static int Num(string text) {
-		int found = 0;
-		foreach (string line in Player.Screen().Split('\n')) {
-			int end = line.IndexOf(']');
-			if (line.StartsWith("[") && end > 0 && line.Contains(text) && int.TryParse(line.Substring(1, end - 1), out int n)) found = n;
-		}
-		if (found == 0) throw new Exception("No element " + text + " on\n" + Player.Screen());
-		return found;
+		int[] found = Boot.Numbers(text);
+		if (found.Length == 0) throw new Exception("No element " + text + " on\n" + Player.Screen());
+		return found.Last();
 	}
 
 	public static void Click(string text) { Player.Command("click " + Num(text)); }

@@ -20,16 +20,9 @@ public class LockMenuSettingsTest {
 		Boot.Start(data);
 	}
 
-	static void Do(params string[] commands) {
-		foreach (string command in commands) {
-			Player.Command(command);
-		}
-	}
-
 	/// <summary>Number of the last screen element whose line contains part.</summary>
 	static string N(string part) {
-		string line = Player.Screen().Split('\n').Last(l => l.StartsWith("[") && l.Contains(part) && char.IsDigit(l[1]));
-		return line.Substring(1, line.IndexOf(']') - 1);
+		return Boot.Numbers(part).Last().ToString();
 	}
 
 	/// <summary>Types text into the last screen element whose line contains part.</summary>
@@ -51,10 +44,10 @@ public class LockMenuSettingsTest {
 
 	/// <summary>On the settings screen: turns the PIN on with the given digits.</summary>
 	static void SetPin(string pin) {
-		Do("PIN Protection");
-		if (!Player.Screen().Contains("[x] PIN active")) Do("PIN active");
+		Boot.Commands("PIN Protection");
+		if (!Player.Screen().Contains("[x] PIN active")) Boot.Commands("PIN active");
 		Type("Input:", pin);
-		Do("Accept");
+		Boot.Commands("Accept");
 	}
 
 	/// <summary>Runs the commands and returns what the program printed to the console.</summary>
@@ -63,7 +56,7 @@ public class LockMenuSettingsTest {
 		StringWriter capture = new StringWriter();
 		if (errors) Console.SetError(capture); else Console.SetOut(capture);
 		try {
-			Do(commands);
+			Boot.Commands(commands);
 		} finally {
 			if (errors) Console.SetError(old); else Console.SetOut(old);
 		}
@@ -72,14 +65,14 @@ public class LockMenuSettingsTest {
 
 	/// <summary>On the settings screen: taps the app info rows in the hidden order.</summary>
 	static void EnableDeveloperMode() {
-		Do("App info", "App title", "Bundle Version", "App version", "Bundle Version", "Purchase status", "Database version");
+		Boot.Commands("App info", "App title", "Bundle Version", "App version", "Bundle Version", "Purchase status", "Database version");
 	}
 
 	// ---- jobs ----------------------------------------------------------------------------------
 
 	[Fact]
 	public void LockOpensMenuOnlyWithTheRightPin() {
-		Do("Settings");
+		Boot.Commands("Settings");
 		SetPin("1234");
 		Assert.Equal(EncryptionUtility.ToSHA1("1234"), Stored("ApplicationPIN"));
 		Restart();
@@ -88,7 +81,7 @@ public class LockMenuSettingsTest {
 
 		Keypad("1235");
 		Assert.Contains("Input: ****", Player.Screen());
-		Do(N("(C)"));
+		Boot.Commands(N("(C)"));
 		Assert.Contains("Input: <PIN>", Player.Screen());
 		Assert.DoesNotContain("Profiles", Player.Screen());
 
@@ -99,60 +92,60 @@ public class LockMenuSettingsTest {
 
 	[Fact]
 	public void MainMenuGoesToScreensAndSecondBackQuits() {
-		Do("Settings");
+		Boot.Commands("Settings");
 		Assert.Contains("Clear database", Player.Screen());
-		Do("back");
+		Boot.Commands("back");
 		Assert.Contains("Profiles", Player.Screen());
 		string printed = Printed(false, "Get Premium");
 		Assert.Contains("Open URL: " + Engine.GetInstance().GetConfig().proVersionURL, printed);
 
-		Do("back");
+		Boot.Commands("back");
 		Assert.Contains("Click back button again to quit", Player.Screen());
 		Assert.False(Player.QuitRequested);
-		Do("back");
+		Boot.Commands("back");
 		Assert.True(Player.QuitRequested);
 	}
 
 	[Fact]
 	public void SettingsAreStored() {
-		Do("Settings", "Max image resolution");
+		Boot.Commands("Settings", "Max image resolution");
 		Type("Input:", "512");
-		Do("Accept");
-		Do("Screen Orientation", "Always Landscape");
-		Do("slide " + N("Slider:") + " 100");
-		Do("Change language", "Deutsch");
+		Boot.Commands("Accept");
+		Boot.Commands("Screen Orientation", "Always Landscape");
+		Boot.Commands("slide " + N("Slider:") + " 100");
+		Boot.Commands("Change language", "Deutsch");
 
 		Assert.Equal("512", Stored("MaxImageResolution"));
 		Assert.Equal(((int)ScreenOrientation.Landscape).ToString(), Stored("ScreenOrientation"));
 		Assert.Equal("400", Stored("ScreenScale"));
 		Restart();
 		Assert.Equal(ScreenOrientation.Landscape, Screen.orientation);
-		Do("Einstellungen");
+		Boot.Commands("Einstellungen");
 		Assert.Contains("Maximale Bildauflösung (512px)", Player.Screen());
 		Assert.Contains("40 %", Player.Screen());
 	}
 
 	[Fact]
 	public void DeveloperToolsEditSettings() {
-		Do("Settings");
+		Boot.Commands("Settings");
 		EnableDeveloperMode();
-		Do("Developer settings", "Current Settings", "ScreenScale: 250");
+		Boot.Commands("Developer settings", "Current Settings", "ScreenScale: 250");
 		Type("Input:", "300");
-		Do("Accept");
+		Boot.Commands("Accept");
 		Assert.Contains("ScreenScale: 300", Player.Screen());
-		Do("Add new setting");
+		Boot.Commands("Add new setting");
 		Type("<Key>", "MyKey");
 		Type("<Value>", "MyValue");
-		Do("Accept");
+		Boot.Commands("Accept");
 		Assert.Contains("MyKey: MyValue", Player.Screen());
-		Do("MyKey: MyValue");
+		Boot.Commands("MyKey: MyValue");
 		Type("Input:", "");
-		Do("Accept", "Remove setting", "Close");
+		Boot.Commands("Accept", "Remove setting", "Close");
 
-		Do("Current Internal Settings", "Add new setting");
+		Boot.Commands("Current Internal Settings", "Add new setting");
 		Type("<Key>", "Mine");
 		Type("<Value>", "5");
-		Do("Accept");
+		Boot.Commands("Accept");
 		Assert.Contains("Mine: 5", Player.Screen());
 
 		Assert.Equal("300", Stored("ScreenScale"));
@@ -165,12 +158,12 @@ public class LockMenuSettingsTest {
 
 	[Fact]
 	public void LockBackQuitsAndForgotPinExplains() {
-		Do("Settings");
+		Boot.Commands("Settings");
 		SetPin("99");
 		Restart();
-		Do("Forgot your PIN?");
+		Boot.Commands("Forgot your PIN?");
 		Assert.Contains("There is currently no way", Player.Screen());
-		Do("OK", "back");
+		Boot.Commands("OK", "back");
 		Assert.True(Player.QuitRequested);
 	}
 
@@ -183,7 +176,7 @@ public class LockMenuSettingsTest {
 		Assert.Equal(3, InternalSettings.AppStarts);
 		Assert.Contains("Continue Free", Player.Screen());
 		Assert.DoesNotContain("Welcome to", Player.Screen());
-		Do("Continue Free");
+		Boot.Commands("Continue Free");
 		Assert.DoesNotContain("Continue Free", Player.Screen());
 		Assert.Contains("Welcome to", Player.Screen());
 		Assert.Equal("TRUE", Stored("Tour_Main"));
@@ -193,30 +186,30 @@ public class LockMenuSettingsTest {
 
 	[Fact]
 	public void ImageResolutionRefusesSmallAndNonNumbers() {
-		Do("Settings", "Max image resolution");
+		Boot.Commands("Settings", "Max image resolution");
 		Type("Input:", "63");
-		Do("Accept");
+		Boot.Commands("Accept");
 		Assert.Contains("You need a minimum resolution of 64", Player.Screen());
 		Type("Input:", "");
-		Do("Accept");
+		Boot.Commands("Accept");
 		Assert.Equal("1024", Stored("MaxImageResolution"));
-		Do(N("minimum resolution"));
+		Boot.Commands(N("minimum resolution"));
 		Assert.Contains("Only numbers allowed!", Player.Screen());
 	}
 
 	[Fact]
 	public void PinIsDigitsOfAtMostEightAndCanBeChangedOrRemoved() {
-		Do("Settings");
+		Boot.Commands("Settings");
 		SetPin("");
 		Assert.Contains("Your PIN is not long enough!", Player.Screen());
 		Assert.Equal("FALSE", Stored("ProtectionEnabled"));
 		Type("Input:", "12a345678999");
-		Do("Accept");
+		Boot.Commands("Accept");
 		Assert.Equal(EncryptionUtility.ToSHA1("12345678"), Stored("ApplicationPIN"));
 
 		SetPin("42");
 		Assert.Equal(EncryptionUtility.ToSHA1("42"), Stored("ApplicationPIN"));
-		Do("PIN Protection", "PIN active", "Accept");
+		Boot.Commands("PIN Protection", "PIN active", "Accept");
 		Assert.Equal("FALSE", Stored("ProtectionEnabled"));
 		Restart();
 		Assert.Contains("Profiles", Player.Screen());
@@ -224,14 +217,14 @@ public class LockMenuSettingsTest {
 
 	[Fact]
 	public void ClearDatabaseNeedsConfirmationAndKeepsInternalSettings() {
-		Do("Profiles", "[add]");
+		Boot.Commands("Profiles", "[add]");
 		Type("<Name>", "Alice");
-		Do("Accept", "back", "Settings");
+		Boot.Commands("Accept", "back", "Settings");
 		SetPin("1");
 		EnableDeveloperMode();
-		Do("Clear database", "Accept");
+		Boot.Commands("Clear database", "Accept");
 		Assert.Single(new AppSQL.Profiles(AppSQL.ProfileSource.Profiles));
-		Do("Yes, I am sure", "Accept");
+		Boot.Commands("Yes, I am sure", "Accept");
 
 		Assert.Empty(new AppSQL.Profiles(AppSQL.ProfileSource.Profiles));
 		Assert.Equal("FALSE", Stored("ProtectionEnabled"));
@@ -243,11 +236,11 @@ public class LockMenuSettingsTest {
 	[Fact]
 	public void ToursCanBeDisabledEnabledAndRestarted() {
 		Engine.GetInstance().settings.Add("Tour_API", true);
-		Do("Settings", "Disable Help Popups");
+		Boot.Commands("Settings", "Disable Help Popups");
 		Assert.Equal("FALSE", Stored("ShowTour"));
-		Do("Enable Help Popups");
+		Boot.Commands("Enable Help Popups");
 		Assert.Equal("TRUE", Stored("ShowTour"));
-		Do("Restart Help Popups");
+		Boot.Commands("Restart Help Popups");
 		Assert.Null(Stored("Tour_API"));
 	}
 
@@ -262,13 +255,13 @@ public class LockMenuSettingsTest {
 
 	[Fact]
 	public void DeveloperModeNeedsTheTapOrderAndPersists() {
-		Do("Settings", "App info", "App title", "App version", "Bundle Version", "App version", "Bundle Version", "Purchase status", "Database version");
+		Boot.Commands("Settings", "App info", "App title", "App version", "Bundle Version", "App version", "Bundle Version", "Purchase status", "Database version");
 		Assert.False(InternalSettings.ContainsKey("DeveloperMode"));
-		Do("Close");
+		Boot.Commands("Close");
 		EnableDeveloperMode();
 		Assert.Contains("Developer settings", Player.Screen());
 		Restart();
-		Do("Settings");
+		Boot.Commands("Settings");
 		Assert.Contains("Developer settings", Player.Screen());
 	}
 
@@ -276,40 +269,40 @@ public class LockMenuSettingsTest {
 
 	[Fact]
 	public void AnalyticsToggleStopsSending() {
-		Do("Settings");
+		Boot.Commands("Settings");
 		EnableDeveloperMode();
-		Do("Developer settings", "Send Analytics");
+		Boot.Commands("Developer settings", "Send Analytics");
 		Assert.DoesNotContain("Analytics:", Printed(true, "back", "back", "Settings"));
 		Restart();
-		Do("Settings", "Developer settings", "Send Analytics");
+		Boot.Commands("Settings", "Developer settings", "Send Analytics");
 		Assert.Contains("Analytics: Settings", Printed(true, "back"));
 	}
 
 	[Fact]
 	public void DeveloperModeOffAndClearing() {
-		Do("Settings");
+		Boot.Commands("Settings");
 		EnableDeveloperMode();
-		Do("Developer settings", "Clear settings", "Yes", "No");
+		Boot.Commands("Developer settings", "Clear settings", "Yes", "No");
 		Assert.Null(Stored("ScreenScale"));
-		Do("Clear internal settings", "Yes", "No");
+		Boot.Commands("Clear internal settings", "Yes", "No");
 		Assert.Equal("{\"settings\":[]}", File.ReadAllText(Path.Combine(data, "settings.json")));
 
-		Do("back");
+		Boot.Commands("back");
 		EnableDeveloperMode();
-		Do("Developer settings", "Developer mode enabled", "Yes");
+		Boot.Commands("Developer settings", "Developer mode enabled", "Yes");
 		Assert.DoesNotContain("Developer settings", Player.Screen());
 		Assert.False(InternalSettings.ContainsKey("DeveloperMode"));
 	}
 
 	[Fact]
 	public void ApiButtonsEnableThePresetApi() {
-		Do("Settings");
+		Boot.Commands("Settings");
 		EnableDeveloperMode();
-		Do("Developer settings");
+		Boot.Commands("Developer settings");
 		foreach (string button in new[] { "Add Api stylized", "Add Api original" }) {
 			Engine.GetInstance().settings.ApiEnabled = false;
 			Engine.GetInstance().settings.ApiToken = string.Empty;
-			Do(button);
+			Boot.Commands(button);
 			Assert.Equal("TRUE", Stored("ApiEnabled"));
 			Assert.NotEmpty(Stored("ApiURL"));
 			Assert.NotEmpty(Stored("ApiToken"));

@@ -35,7 +35,7 @@ public class OwnApiTest : IDisposable {
 	}
 
 	static void SendFeedback(string mail, string message) {
-		int[] inputs = PresetApiTest.Numbers("Input:");
+		int[] inputs = Boot.Numbers("Input:");
 		Player.Command("type " + inputs[0] + " " + mail);
 		Player.Command("type " + inputs[1] + " " + message);
 		Player.Command("click Send");

@@ -25,12 +25,6 @@ public class PresetApiTest : IDisposable {
 
 	string Url { get { return "http://127.0.0.1:" + server.Port + "/preset"; } }
 
-	/// <summary>Numbers of the screen's elements whose line contains part, in screen order.</summary>
-	internal static int[] Numbers(string part) {
-		return Player.Screen().Split('\n').Where(l => l.Contains(part))
-			.Select(l => Regex.Match(l, @"^\[(\d+)\]")).Where(m => m.Success).Select(m => int.Parse(m.Groups[1].Value)).ToArray();
-	}
-
 	/// <summary>Lets the catalogue list load its thumbnails, one at a time, until its spinner goes.</summary>
 	static void LoadThumbnails() {
 		for (int i = 0; i < 50 && Player.Screen().Contains("Loading..."); i++) Player.Command("wait 0.1");
@@ -44,11 +38,11 @@ public class PresetApiTest : IDisposable {
 
 	/// <summary>Settings › Configure Preset API with the two fields, then Accept; stays in Settings.</summary>
 	static void Configure(string url, string key) {
-		if (Numbers("Input:").Length == 0) {
+		if (Boot.Numbers("Input:").Length == 0) {
 			Player.Command("click Settings");
 			Player.Command("click Configure Preset API");
 		}
-		int[] inputs = Numbers("Input:");
+		int[] inputs = Boot.Numbers("Input:");
 		Player.Command("type " + inputs[0] + " " + url);
 		Player.Command("type " + inputs[1] + " " + key);
 		Player.Command("click Accept");
@@ -146,7 +140,7 @@ public class PresetApiTest : IDisposable {
 		Assert.DoesNotContain("Strap", Player.Screen());
 		Player.Command("type 3 12");
 		Player.Command("click Find");
-		Assert.Single(Numbers("(Paddle"));
+		Assert.Single(Boot.Numbers("(Paddle"));
 		Player.Command("type 3 Whip");
 		Player.Command("key Return");
 		Assert.Contains("No results", Player.Screen());
@@ -217,12 +211,12 @@ public class PresetApiTest : IDisposable {
 		Player.Command("click Toys");
 		foreach (string name in new[] { "Leather cuffs", "Silk ribbon" }) {
 			Player.Command("click [add]");
-			int[] inputs = Numbers("Input:");
+			int[] inputs = Boot.Numbers("Input:");
 			Player.Command("type " + inputs[0] + " " + name);
 			Player.Command("type " + inputs[1] + " A description longer than thirty-two characters");
 			Player.Command("click No image chosen yet");
 			Player.Command("click Gallery");
-			Player.Command("click " + Numbers("(buttonComponent)").Last());
+			Player.Command("click " + Boot.Numbers("(buttonComponent)").Last());
 			Player.Command("click Accept");
 		}
 		foreach (string name in new[] { "Leather cuffs", "Silk ribbon" }) {

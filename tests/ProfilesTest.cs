@@ -10,11 +10,9 @@ public class ProfilesTest {
 
 	/// <summary>Number of the first element whose screen line contains text.</summary>
 	static int Num(string text) {
-		foreach (string line in Player.Screen().Split('\n')) {
-			int end = line.IndexOf(']');
-			if (line.StartsWith("[") && end > 0 && line.Contains(text) && int.TryParse(line.Substring(1, end - 1), out int n)) return n;
-		}
-		throw new Exception("No element " + text + " on\n" + Player.Screen());
+		int[] found = Boot.Numbers(text);
+		if (found.Length == 0) throw new Exception("No element " + text + " on\n" + Player.Screen());
+		return found[0];
 	}
 
 	/// <summary>Runs a command and returns what it printed (an exception prints "Error:").</summary>

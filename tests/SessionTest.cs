@@ -85,25 +85,19 @@ public class SessionTest {
 	/// <summary>Seeds, opens Alex's new session and picks the location.</summary>
 	static void Session(string location) {
 		Seed();
-		Commands("click New session", "click " + location);
+		Boot.Commands("click New session", "click " + location);
 	}
 
 	/// <summary>Opens a chooser and unfolds its group (groups start collapsed).</summary>
 	static void Open(string opener) {
-		Commands("click " + opener, "click [category] None");
+		Boot.Commands("click " + opener, "click [category] None");
 	}
 
 	/// <summary>Opens a chooser, unfolds its group, checks the items and accepts.</summary>
 	static void Choose(string opener, params string[] items) {
 		Open(opener);
-		Commands(items);
+		Boot.Commands(items);
 		Player.Command("click Accept");
-	}
-
-	static void Commands(params string[] lines) {
-		foreach (string line in lines) {
-			Player.Command(line);
-		}
 	}
 
 	static void Shows(params string[] texts) {
@@ -152,7 +146,7 @@ public class SessionTest {
 		Profile alex = new Profile();
 		alex.Name = "Alex";
 		new Profiles(ProfileSource.Profiles).Add(alex);
-		Commands("Profiles", "Alex", "New session");
+		Boot.Commands("Profiles", "Alex", "New session");
 		Shows("You have no locations", "Please add one", "[locations] Go to location");
 		Player.Command("click Go to location");
 		Shows("Content » Locations");
@@ -176,11 +170,11 @@ public class SessionTest {
 		Randomize.Int = max => max - 1;
 		try {
 			Session("Garden");
-			Commands("[session-rules] Randomize", "[session-rules] Randomize", "[session-rules] Randomize");
+			Boot.Commands("[session-rules] Randomize", "[session-rules] Randomize", "[session-rules] Randomize");
 			Assert.Equal(new[] { "Chain rule", "Silence" }, TempData.tempRules.ConvertAll(rule => rule.Name));
 			Shows("You have no rules");
 			Randomize.Int = max => 0;
-			Commands("[positions] Randomize", "[actions] Randomize");
+			Boot.Commands("[positions] Randomize", "[actions] Randomize");
 			Assert.Equal("Kneel", TempData.positions[0].position.Name);
 			Assert.Equal("Spank", TempData.positions[0].actions[0].Name);
 		} finally {
@@ -194,9 +188,9 @@ public class SessionTest {
 		Choose("Start session", "Kneel");
 		Choose("New action", "Spank", "Still", "Blindfold");
 		Shows("(Spank -10)", "|||  (3)", "(Still 4)", "2 Seconds", "([soft-limits] Blindfold 2)");
-		Commands("Spank", "Spank", "Still");
+		Boot.Commands("Spank", "Spank", "Still");
 		Shows("|  (1)", "00:00:02");
-		Commands("wait 2.2");
+		Boot.Commands("wait 2.2");
 		Shows("00:00:00");
 		Choose("New position", "Tied");
 		Shows("(Kneel)", "(Tied)", "|  (1)", "00:00:00");
@@ -211,11 +205,11 @@ public class SessionTest {
 		Choose("Start session", "Kneel");
 		Choose("New action", "Spank");
 		Choose("rule at this location", "Silence");
-		Commands("Silence", "Failed rule", "End session?");
+		Boot.Commands("Silence", "Failed rule", "End session?");
 		Shows("End session?", "(No)", "(Yes)");
-		Commands("Yes");
+		Boot.Commands("Yes");
 		Shows("Aftercare", "Save in history");
-		Commands("type 3 good", "type 4 7", "Save in history");
+		Boot.Commands("type 3 good", "type 4 7", "Save in history");
 		return Environment.GetEnvironmentVariable("APP_DATA");
 	}
 
@@ -228,7 +222,7 @@ public class SessionTest {
 		Assert.Contains("\"rating\":7", File.ReadAllText(data + "/db/history." + TempData.profile.ID + ".db"));
 		Player.Command("click Sessionhistory");
 		Shows("[7] " + DateTime.Now.ToString("dd.MM.yyyy") + " good");
-		Commands("back", "back", "back");
+		Boot.Commands("back", "back", "back");
 		Shows("Do you like this App?");
 	}
 
@@ -236,7 +230,7 @@ public class SessionTest {
 	public void QuitWithoutSavingLeavesTheSessionToContinue() {
 		Session("Bedroom");
 		Choose("Start session", "Kneel");
-		Commands("End session?", "Yes", "Quit without saving", "Continue session");
+		Boot.Commands("End session?", "Yes", "Quit without saving", "Continue session");
 		Shows("Session » Planing", "(Bedroom)", "(Kneel)");
 		Assert.Equal(40, new Profile(TempData.profile.ID).Karma);
 	}
@@ -244,7 +238,7 @@ public class SessionTest {
 	[Fact]
 	public void HistoryRestoresTheSession() {
 		PlayAndSave();
-		Commands("Sessionhistory", "good");
+		Boot.Commands("Sessionhistory", "good");
 		Shows("Session » Planing", "(Bedroom)", "(Kneel)", "(Spank -10)", "|||  (3)", "Karma: 43", "No rules chosen yet");
 		Assert.True(TempData.positions[0].open);
 	}
@@ -263,7 +257,7 @@ public class SessionTest {
 		Choose("Start session", "Kneel");
 		Open("New action");
 		Lacks("Chain act");
-		Commands("back", "back", "back", "New session", "Garden");
+		Boot.Commands("back", "back", "back", "New session", "Garden");
 		Open("rule at this location");
 		Shows("Silence", "Chain rule");
 		Player.Command("back");
@@ -284,10 +278,10 @@ public class SessionTest {
 	public void KarmaFollowsRulesAndActions() {
 		Session("Bedroom");
 		Choose("rule at this location", "Silence");
-		Commands("Silence", "Succeded rule");
+		Boot.Commands("Silence", "Succeded rule");
 		Shows("Karma: 45");
 		Choose("rule at this location", "Silence");
-		Commands("Silence", "Failed rule");
+		Boot.Commands("Silence", "Failed rule");
 		Shows("Karma: 38");
 		Choose("Start session", "Kneel");
 		Choose("New action", "Still");
