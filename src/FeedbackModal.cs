@@ -50,27 +50,37 @@ public class FeedbackModal : ModalView
                 // that happens to include that word takes this path.
                 if (r.Contains("error"))
                 {
-                    DBErrorResponse response = JsonUtility.FromJson<DBErrorResponse>(r);
-                    string msg = response.error.message;
-                    // Known codes get a localised message; any other code keeps the server's own
-                    // text.
-                    switch (response.error.code)
+                    // An error reply that does not parse lands in the catch, and the user can
+                    // retry.
+                    try
                     {
-                        case 1337:
-                            msg = Language.ERROR_1337;
-                            break;
-                        case 20:
-                            msg = Language.ERROR_20;
-                            break;
-                        case 100:
-                            msg = Language.ERROR_100;
-                            break;
-                        case 948:
-                            msg = Language.ERROR_948;
-                            break;
+                        DBErrorResponse response = JsonUtility.FromJson<DBErrorResponse>(r);
+                        string msg = response.error.message;
+                        // Known codes get a localised message; any other code keeps the server's own
+                        // text.
+                        switch (response.error.code)
+                        {
+                            case 1337:
+                                msg = Language.ERROR_1337;
+                                break;
+                            case 20:
+                                msg = Language.ERROR_20;
+                                break;
+                            case 100:
+                                msg = Language.ERROR_100;
+                                break;
+                            case 948:
+                                msg = Language.ERROR_948;
+                                break;
+                        }
+                        NotifyError(Language.SERVER_RESPONDED(new WORD("" + response.error.code + ": " + msg)));
+                        splitButton.SetRightInteractable(true);
                     }
-                    NotifyError(Language.SERVER_RESPONDED(new WORD("" + response.error.code + ": " + msg)));
-                    splitButton.SetRightInteractable(true);
+                    catch (Exception)
+                    {
+                        NotifyError(Language.BAD_SERVER_RESPONSE + " " + Language.TRY_AGAIN_LATER);
+                        splitButton.SetRightInteractable(true);
+                    }
                 }
                 else
                 {

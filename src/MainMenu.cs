@@ -236,7 +236,8 @@ public class MainMenu : Controller
             if (!GetConfig().proVersion)
             {
                 // Free version: the premium notice appears on every third start (3, 6, 9 and so
-                // on), and the tour event waits until the notice is closed.
+                // on), and the tour event waits until the notice is closed; on other starts it
+                // fires at once.
                 if (InternalSettings.AppStarts % 3 == 0)
                 {
                     GetEngine().GetAppLimits().OnNotificationClose(() =>
@@ -244,6 +245,10 @@ public class MainMenu : Controller
                         tourStartEvent.Invoke();
                     });
                     GetEngine().GetAppLimits().NotifyNotPremium();
+                }
+                else
+                {
+                    tourStartEvent.Invoke();
                 }
             }
             else

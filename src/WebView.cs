@@ -40,9 +40,9 @@ public class WebView : View
 
 		}
 
-		// A response with no bytes takes the timeout path, so OnTimeout handlers also run for
-		// empty replies.
-		if (parent != null && webHandler.bytesDownloaded > 0) {
+		// A response with no bytes or with an error takes the timeout path, so OnTimeout handlers
+		// also run for empty replies and HTTP error statuses.
+		if (parent != null && webHandler.bytesDownloaded > 0 && string.IsNullOrEmpty(webHandler.error)) {
 
 			if (loadImage) {
 				// LoadImageIntoTexture resizes this 1x1 texture to the downloaded image.
@@ -85,7 +85,7 @@ public class WebView : View
 
 		}
 
-		if (parent != null &&  webHandler.bytesDownloaded > 0) {
+		if (parent != null &&  webHandler.bytesDownloaded > 0 && string.IsNullOrEmpty(webHandler.error)) {
 
 			if (loadImage) {
 				Texture2D texture = new Texture2D (1, 1);

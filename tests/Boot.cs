@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
 using System.Text.RegularExpressions;
 using System.Reflection;
 using UnityEngine;
@@ -14,8 +17,11 @@ using Xunit;
 /// </summary>
 public static class Boot {
 
-	/// <summary>Starts the program on a fresh APP_DATA folder and returns the folder.</summary>
-	public static string Fresh() {
+	/// <summary>
+	/// Starts the program on a fresh APP_DATA folder and returns the folder. The welcome tour of
+	/// the first start is tapped away, notice by notice, unless keepTour.
+	/// </summary>
+	public static string Fresh(bool keepTour = false) {
 		string data = Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(data);
 		// Keeps the program's own API on this machine: a closed local port unless a test sets it.
@@ -23,6 +29,9 @@ public static class Boot {
 			Environment.SetEnvironmentVariable("INTERNAL_API_URL", "http://127.0.0.1:9/api");
 		}
 		Start(data);
+		if (!keepTour) {
+			Commands("click \"Welcome to\"", "click \"help popups\"", "click \"online manual\"");
+		}
 		return data;
 	}
 
@@ -44,6 +53,27 @@ public static class Boot {
 	public static int[] Numbers(string part) {
 		return Player.Screen().Split('\n').Where(l => l.Contains(part))
 			.Select(l => Regex.Match(l, @"^\[(\d+)\]")).Where(m => m.Success).Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+	}
+
+	/// <summary>A web server on the loopback port that answers every request with status and body.</summary>
+	public static HttpListener Answer(int port, int status, string body) {
+		var listener = new HttpListener();
+		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		listener.Start();
+		new Thread(() => {
+			try {
+				while (true) {
+					HttpListenerContext context = listener.GetContext();
+					context.Response.StatusCode = status;
+					byte[] bytes = Encoding.UTF8.GetBytes(body);
+					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+					context.Response.Close();
+				}
+			} catch (Exception) {
+				// Stopped.
+			}
+		}) { IsBackground = true }.Start();
+		return listener;
 	}
 
 	/// <summary>Runs text-screen commands in order.</summary>

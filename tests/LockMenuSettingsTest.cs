@@ -168,18 +168,17 @@ public class LockMenuSettingsTest {
 	}
 
 	[Fact]
-	public void PremiumNoticeOnEveryThirdStartThenTour() {
+	public void PremiumNoticeOnEveryThirdStartAndTourOnTheFirst() {
+		Assert.Equal("TRUE", Stored("Tour_Main"));
 		Assert.DoesNotContain("Continue Free", Player.Screen());
 		Restart();
 		Assert.DoesNotContain("Continue Free", Player.Screen());
 		Restart();
 		Assert.Equal(3, InternalSettings.AppStarts);
 		Assert.Contains("Continue Free", Player.Screen());
-		Assert.DoesNotContain("Welcome to", Player.Screen());
 		Boot.Commands("Continue Free");
 		Assert.DoesNotContain("Continue Free", Player.Screen());
-		Assert.Contains("Welcome to", Player.Screen());
-		Assert.Equal("TRUE", Stored("Tour_Main"));
+		Assert.DoesNotContain("Welcome to", Player.Screen());
 	}
 
 	// ---- settings rules ------------------------------------------------------------------------

@@ -11,9 +11,10 @@ public class MainMenuTest {
 	}
 
 	[Fact]
-	public void BootShowsMainMenuAndProfilesGoesBack() {
-		Boot.Fresh();
+	public void BootShowsMainMenuWithTheTourAndProfilesGoesBack() {
+		Boot.Fresh(true);
 		AssertMainMenu();
+		Assert.Contains("These notifications will guide you through the app.", Player.Screen());
 		Player.Command("click Profiles");
 		Assert.DoesNotContain("Quit", Player.Screen());
 		Player.Command("back");

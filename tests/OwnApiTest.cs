@@ -26,7 +26,7 @@ public class OwnApiTest : IDisposable {
 	}
 
 	/// <summary>Starts the program again on the same data as its third start, when the free version
-	/// shows the premium notice, and after it the tour, the message of the day and the reply.</summary>
+	/// shows the premium notice, and after it the message of the day and the reply.</summary>
 	static void ThirdStart() {
 		InternalSettings.AppStarts = 2;
 		Boot.Start(Environment.GetEnvironmentVariable("APP_DATA"));
@@ -62,6 +62,14 @@ public class OwnApiTest : IDisposable {
 		Assert.Contains("Server Responded: \"1337: Missing Message!\"", Player.Screen());
 		Player.Command("click Server Responded");
 		server.Stop();
+		foreach (var (status, body, text) in new[] { (200, "Internal error", "Bad Server response."), (503, "<h1>Service Unavailable</h1>", "Server didn't respond.") }) {
+			var page = Boot.Answer(server.Port, status, body);
+			SendFeedback("", "Anyone there?");
+			Assert.Contains(text, Player.Screen());
+			Assert.Contains("(Send)", Player.Screen());
+			Player.Command("click " + text);
+			page.Stop();
+		}
 		SendFeedback("", "Anyone there?");
 		Assert.Contains("Server didn't respond.", Player.Screen());
 		Assert.Contains("(Send)", Player.Screen());
@@ -89,16 +97,16 @@ public class OwnApiTest : IDisposable {
 	}
 
 	[Fact]
-	public void MessageOfTheDayFollowsPremiumNoticeAndTourOnceUntilClosed() {
+	public void MessageOfTheDayShowsAtStartAndAfterThePremiumNoticeUntilClosed() {
 		new Data { motds = {
 			new Data.Motd { id = 1, title = "Old", message = "Old news" },
 			new Data.Motd { id = 2, title = "New presets", message = "Twenty new toys" },
 		} }.Save(folder);
-		Boot.Fresh();
-		Assert.DoesNotContain("Twenty new toys", Player.Screen());
+		Boot.Fresh(true);
+		Assert.Contains("These notifications will guide you through the app.", Player.Screen());
+		Assert.Contains("Twenty new toys", Player.Screen());
 		ThirdStart();
 		string screen = Player.Screen();
-		Assert.Contains("These notifications will guide you through the app.", screen);
 		Assert.Contains("New presets", screen);
 		Assert.Contains("Twenty new toys", screen);
 		Assert.DoesNotContain("Old news", screen);

@@ -155,6 +155,10 @@ public class PresetApiTest : IDisposable {
 		Player.Command("click Toys");
 		Player.Command("click [bdsm-db]");
 		Assert.Contains("No Internet", Player.Screen());
+		var page = Boot.Answer(server.Port, 503, "<h1>Service Unavailable</h1>");
+		Player.Command("click Try again");
+		Assert.Contains("No Internet", Player.Screen());
+		page.Stop();
 		server = ApiServer.Start(server.Port, folder, Key);
 		Player.Command("click Try again");
 		Assert.Contains("Rope", Player.Screen());

@@ -28,11 +28,12 @@ namespace LocalServer
         /// <summary>The port listened on (a free one when started with port 0).</summary>
         public int Port { get; }
 
-        /// <summary>An error reply of the APIs: {"error":{"code","message"}} with an HTTP status.</summary>
+        /// <summary>An error reply of the APIs: {"error":{"code","message"}}, sent with status 200 as
+        /// the app reads it from a loaded reply (an HTTP error status takes its failure path).</summary>
         class ApiError : Exception
         {
-            public readonly int code, http;
-            public ApiError(int code, int http, string message) : base(message) { this.code = code; this.http = http; }
+            public readonly int code;
+            public ApiError(int code, string message) : base(message) { this.code = code; }
         }
 
         ApiServer(int port, string folder, string key) {
@@ -82,7 +83,7 @@ namespace LocalServer
                 try {
                     Handle(ctx);
                 } catch (ApiError e) {
-                    SendJson(ctx, e.http, new { error = new { e.code, message = e.Message } });
+                    SendJson(ctx, 200, new { error = new { e.code, message = e.Message } });
                 } catch (Exception e) {
                     SendJson(ctx, 500, new { error = new { code = 500, message = e.Message } });
                 }
@@ -99,15 +100,15 @@ namespace LocalServer
                 return;
             }
             string auth = request.Headers["Authorization"];
-            if (string.IsNullOrEmpty(auth)) throw new ApiError(948, 401, "Missing token");
+            if (string.IsNullOrEmpty(auth)) throw new ApiError(948, "Missing token");
             object reply;
             if (path[0] == "preset") {
-                if (auth != "Bearer " + key) throw new ApiError(20, 401, "Invalid token");
+                if (auth != "Bearer " + key) throw new ApiError(20, "Invalid token");
                 reply = Preset(endpoint, request, data);
             } else if (path[0] == "api") {
                 reply = Own(endpoint, request, data);
             } else {
-                throw new ApiError(100, 404, "Invalid API call");
+                throw new ApiError(100, "Invalid API call");
             }
             SendJson(ctx, 200, reply);
         }
@@ -141,7 +142,7 @@ namespace LocalServer
                 case "featured":
                     return Page(data, request, items => items.Where(i => i.featured).OrderByDescending(i => i.id));
                 default:
-                    throw new ApiError(100, 404, "Invalid API call");
+                    throw new ApiError(100, "Invalid API call");
             }
         }
 
@@ -163,10 +164,10 @@ namespace LocalServer
         }
 
         object Import(HttpListenerRequest request, Data data) {
-            if (request.HttpMethod != "POST") throw new ApiError(100, 405, "Invalid API call");
+            if (request.HttpMethod != "POST") throw new ApiError(100, "Invalid API call");
             var form = ReadForm(request);
             string name = Text(form, "name");
-            if (name.Length == 0) throw new ApiError(100, 400, "Missing name");
+            if (name.Length == 0) throw new ApiError(100, "Missing name");
             var item = new Data.Item {
                 id = data.items.Select(i => i.id).DefaultIfEmpty(0).Max() + 1,
                 type = TypeOf(Text(form, "type")),
@@ -230,11 +231,11 @@ namespace LocalServer
 
         static Data.Item FindItem(Data data, string id) {
             int.TryParse(id, out int wanted);
-            return data.items.FirstOrDefault(i => i.id == wanted) ?? throw new ApiError(100, 404, "No such item");
+            return data.items.FirstOrDefault(i => i.id == wanted) ?? throw new ApiError(100, "No such item");
         }
 
         static string TypeOf(string type) {
-            if (Array.IndexOf(Types, type) < 0) throw new ApiError(100, 400, "Invalid type");
+            if (Array.IndexOf(Types, type) < 0) throw new ApiError(100, "Invalid type");
             return type;
         }
 
@@ -252,10 +253,10 @@ namespace LocalServer
                     Data.Reply reply = data.replies.FirstOrDefault(r => r.id == id);
                     return reply == null ? Status(1, "No response") : Status(0, reply.message);
                 case "feedback":
-                    if (request.HttpMethod != "POST") throw new ApiError(100, 405, "Invalid API call");
+                    if (request.HttpMethod != "POST") throw new ApiError(100, "Invalid API call");
                     var form = ReadForm(request);
                     string message = Text(form, "msg");
-                    if (message.Trim().Length == 0) throw new ApiError(1337, 400, "Missing message");
+                    if (message.Trim().Length == 0) throw new ApiError(1337, "Missing message");
                     var sent = new Data.Feedback {
                         id = data.feedback.Select(f => f.id).DefaultIfEmpty(0).Max() + 1,
                         mail = Text(form, "mail"),
@@ -266,7 +267,7 @@ namespace LocalServer
                     data.Save(folder);
                     return new { status = new { sent.id, code = 0, message = "OK" } };
                 default:
-                    throw new ApiError(100, 404, "Invalid API call");
+                    throw new ApiError(100, "Invalid API call");
             }
         }
 
