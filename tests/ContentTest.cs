@@ -180,7 +180,11 @@ public class ContentTest {
 		int bedroom = Seed("Locations", "Bedroom");
 		int kneeling = Seed("Positions", "Kneeling");
 		StartCreate("Toys", "Rope");
-		Choose("Choose locations", "Bedroom", false);
+		Open("Choose locations", false);
+		Click("Bedroom");
+		// Return accepts the chooser on top, not the toy form below it.
+		Player.Command("key Return");
+		Assert.Empty(new AppSQL.Tools(AppSQL.ToolSource.Tools));
 		Choose("Choose positions", "Kneeling");
 		Click("(Accept)");
 		int rope = new AppSQL.Tools(AppSQL.ToolSource.Tools).Single().ID;

@@ -246,6 +246,12 @@ namespace UnityEngine
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
+        /// <summary>True when this is parent or lies below it.</summary>
+        public bool IsChildOf(Transform parent) {
+            for (Transform t = this; (object)t != null; t = t.parentTransform) if (ReferenceEquals(t, parent)) return true;
+            return false;
+        }
+
         public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays) {
