@@ -104,8 +104,8 @@ public class ContextModal<T> : ModalView where T : IDBObject
                                                                                                                           });                    
                 }
 
-                // The clone reuses the same object: InternalID is reset to 0 and the name replaced
-                // before Add, so the entry shown here is changed in memory too.
+                // The clone is a copy of the entry loaded again by its ID, so the entry shown here
+                // keeps its own ID and name.
                 if(!reached) {
 	                ModalView cloneModal = this.AddModal<ModalView>();
 	                cloneModal.AddView<IconTextView>().SetIcon(AppIcon.COPY).SetText(_.NEW(_.NAME));
@@ -113,28 +113,29 @@ public class ContextModal<T> : ModalView where T : IDBObject
 	                cloneModal.AddView<ButtonView>().SetText(_.CLONE).OnClick(() => {
 	                    // Setting InternalID to 0 is what makes Add insert a new row rather than
 	                    // target the original one.
-	                    c.InternalID = 0;
-	                    c.Name = newName.GetValue();
+	                    IEntity copy = (IEntity)System.Activator.CreateInstance(c.GetType(), c.ID);
+	                    copy.InternalID = 0;
+	                    copy.Name = newName.GetValue();
 	                    
 	                    // Each collection receives the object only when the type matches; a type
 	                    // not listed here is renamed but never saved.
 	                    if(c is Location)
-	                        new Locations().Add(c as Location);
+	                        new Locations().Add(copy as Location);
 	                    
 	                    if(c is Tool)
-	                        new Tools().Add(c as Tool);
+	                        new Tools().Add(copy as Tool);
 	                    
 	                    if(c is Position)
-	                        new Positions().Add(c as Position);
+	                        new Positions().Add(copy as Position);
 	                    
 	                    if(c is Action)
-	                        new Actions().Add(c as Action);
+	                        new Actions().Add(copy as Action);
 
 	                    if(c is Regulation)
-	                        new Regulations().Add(c as Regulation);
+	                        new Regulations().Add(copy as Regulation);
 
 	                    if(c is Rule)
-	                        new Rules().Add(c as Rule);
+	                        new Rules().Add(copy as Rule);
 	                    
 	                    // Runs after saving so lists show the new entry; the clone dialog stays
 	                    // open.
@@ -199,13 +200,13 @@ public class ContextModal<T> : ModalView where T : IDBObject
                     cloneModal.AddView<IconTextView>().SetIcon(AppIcon.COPY).SetText(_.NEW(_.NAME));
                     InputView newName = cloneModal.AddView<InputView>().SetValue(c.Name).SetDescription(_.NEW(_.NAME));
                     cloneModal.AddView<ButtonView>().SetText(_.CLONE).OnClick(() => {
-                                                                                  // Same in-place cloning as above, so the current
-                                                                                  // profile object is renamed and given id 0 before
-                                                                                  // being added.
-                                                                                  c.InternalID = 0;
-                                                                                  c.Name = newName.GetValue();
+                                                                                  // Same cloning as above: a copy of the profile
+                                                                                  // is renamed and given id 0 before being added.
+                                                                                  Profile copy = new Profile(c.ID);
+                                                                                  copy.InternalID = 0;
+                                                                                  copy.Name = newName.GetValue();
                                                                                   
-                                                                                  new Profiles().Add(c);
+                                                                                  new Profiles().Add(copy);
                                                                                   
                                                                                   RefreshController.Invoke();
                     });
@@ -271,10 +272,11 @@ public class ContextModal<T> : ModalView where T : IDBObject
                     cloneModal.AddView<IconTextView>().SetIcon(AppIcon.COPY).SetText(_.NEW(_.NAME));
                     InputView newName = cloneModal.AddView<InputView>().SetValue(c.Name).SetDescription(_.NEW(_.NAME));
                     cloneModal.AddView<ButtonView>().SetText(_.CLONE).OnClick(() => {
-                                                                                  c.InternalID = 0;
-                                                                                  c.Name = newName.GetValue();
+                                                                                  Category copy = new Category(c.ID);
+                                                                                  copy.InternalID = 0;
+                                                                                  copy.Name = newName.GetValue();
                                                                                   
-                                                                                  new Categories().Add(c);
+                                                                                  new Categories().Add(copy);
                                                                                   
                                                                                   RefreshController.Invoke();
                     });
