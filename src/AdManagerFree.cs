@@ -32,7 +32,9 @@ public class AdManagerFree : AppUtils, IAdManager {
 
     public void GoogleBannerFailed(GoogleMobileAdBanner banner)
     {
-		this.banner = SA_Singleton<AndroidAdMobController>.Instance.CreateAdBanner( TextAnchor.LowerCenter, GADBannerSize.SMART_BANNER );
+		// The failed banner is destroyed, and its replacement gets the same handlers.
+		HideGoogleBanner ();
+		ShowGoogleBanner ();
 	}
 	
 	public void GoogleInterstitialFailed()

@@ -448,7 +448,8 @@ DROP TABLE [ProfileRules];
         // later script depends on the tables the earlier ones leave behind.
         foreach ( KeyValuePair<float,string> entry in actualUpdates.OrderBy( i => i.Key ) ) {
             // The stored version advances only when UpdateNextVersion returns true, and then only
-            // to this script's key.
+            // to this script's key. A failed script stops the update, so no later script runs on
+            // a half-changed schema and the failed one is tried again at the next start.
             if (UpdateNextVersion(entry)) {
                 DumpVersion(entry.Key);
                 if (type == UpdateType.Update) {
@@ -456,6 +457,8 @@ DROP TABLE [ProfileRules];
                     // produces one event per version.
                     GetEngine().SendAnalytics("DatabaseUpdate", entry.Key.ToString());
                 }
+            } else {
+                break;
             }
         }
     }
