@@ -59,7 +59,7 @@ public class ImageManager : Controller
 
         InputView name = modal.AddView<InputView>().SetDescription(_.NAME).SetValue(image.Name);
 
-        SpriteButtonView spriteBtn = modal.AddView<SpriteButtonView>().SetText(_.REPLACE(_.NAME)).SetSprite(image.GetSmallImage());
+        SpriteButtonView spriteBtn = modal.AddView<SpriteButtonView>().SetText(_.REPLACE(_.IMAGE)).SetSprite(image.GetSmallImage());
         spriteBtn.OnClick(() =>
         {
             // The picked image is only held here and in the button preview until accept; cancel

@@ -49,6 +49,7 @@ public class ListItemView : View, IImage<ListItemView>, ITitle<ListItemView>, ID
 	}
 
 	public ListItemView SetImage (Sprite value) {
+		imageReference = null;
 		spriteComponent.sprite = value;
 		return this;		
 	}
@@ -86,8 +87,8 @@ public class ListItemView : View, IImage<ListItemView>, ITitle<ListItemView>, ID
 				ImageView imgView;
 				FullscreenModalView modal = AddModal<FullscreenModalView> ();
 
-				// The stored image object wins. The bare sprite is used only when SetImage(Sprite)
-				// was the last image given.
+				// The stored image object is shown when SetImage(Image) was the last image given,
+				// else the bare sprite.
 				if (imageReference != null) {
 					imgView = modal.AddView<ImageView> ().SetImage (imageReference);
 				} else {

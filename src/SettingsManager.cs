@@ -356,10 +356,10 @@ public class SettingsManager : Controller
                         { 
                             try
                             {
-                                GetEngine.Invoke().SendAnalytics("ConfigureAPI", "API configured! [" + inputAPIURL.GetValue() + "]");
                                 DBCheckResponse checkResponse = JsonUtility.FromJson<DBCheckResponse>(response);
                                 if(checkResponse.status.code == 0 && checkResponse.status.message.Equals("OK"))
                                 {
+                                    GetEngine.Invoke().SendAnalytics("ConfigureAPI", "API configured! [" + inputAPIURL.GetValue() + "]");
                                     GetEngine.Invoke().settings.ApiURL = inputAPIURL.GetValue();
                                     GetEngine.Invoke().settings.ApiToken = inputToken.GetValue();
                                     GetEngine.Invoke().settings.ApiEnabled = true;

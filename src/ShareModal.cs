@@ -79,14 +79,6 @@ public class ShareModal : ModalView
         // An empty description shows a placeholder here; Share sends the raw description as it is.
         layout.AddView<DynamicTextView>().SetText(context.RawDescription.Length > 0 ? context.RawDescription : _.NO_(_.DESCRIPTION));
 
-        // Regulation karma is also added by the block at the end of Start, so a Regulation shows
-        // this pair twice.
-        if(context is Regulation) {
-            Regulation reg = context as Regulation;
-            layout.AddView<TextView>().SetText(_.KARMA).SetAlign(TextAnchor.MiddleLeft);
-            layout.AddView<DynamicTextView>().SetText(reg.Karma.ToString());
-        }
-
         if(context is Action) {
             Action action = context as Action;
             layout.AddView<TextView>().SetText(_.COUNT).SetAlign(TextAnchor.MiddleLeft);
@@ -112,7 +104,7 @@ public class ShareModal : ModalView
             h.AddView<TextView>().SetText(_.FAILED(_.KARMA)).SetAlign(TextAnchor.MiddleLeft);
 
             h = layout.AddView<HorizontalLayoutView>();
-            h.AddView<DynamicTextView>().SetText(_.Colorize(new Color(1, 0, 0, 1), action.GoodKarma.ToString()));
+            h.AddView<DynamicTextView>().SetText(_.Colorize(new Color(0, 1, 0, 1), action.GoodKarma.ToString()));
             h.AddView<DynamicTextView>().SetText(_.Colorize(new Color(1, 0, 0, 1), action.BadKarma.ToString()));
         }
 
