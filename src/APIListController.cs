@@ -93,8 +93,8 @@ public class APIListController : Controller {
     }
 
     private void Update() {
-        if (Input.GetKeyDown(KeyCode.Return)) {
-            // Return acts as the Find button.
+        if (Input.GetKeyDown(KeyCode.Return) && GetEngine.Invoke().GetModalHolder().transform.childCount == 0) {
+            // Return acts as the Find button while no modal is open.
             findButton.buttonComponent.onClick.Invoke();
         }
     }

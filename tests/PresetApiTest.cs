@@ -133,6 +133,11 @@ public class PresetApiTest : IDisposable {
 		Player.Command("click Load more...");
 		LoadThumbnails();
 		Assert.Contains("Paddle 2 ", Player.Screen());
+		Player.Command("click Paddle 2 ");
+		Player.Command("key Return");
+		Player.Command("back");
+		Player.Command("back");
+		Assert.Contains("Paddle 2 ", Player.Screen());
 		Assert.DoesNotContain("Load more...", Player.Screen());
 		Player.Command("pick 2 Most viewed");
 		Assert.Matches(@"\[\d+\] \(Strap 3 ", Player.Screen().Split('\n').First(l => l.Contains("Paddle") || l.Contains("Strap")));
