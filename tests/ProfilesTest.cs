@@ -296,6 +296,26 @@ public class ProfilesTest {
 	}
 
 	[Fact]
+	public void HistoryEntryDateAndNoteChangeThatEntryOnly() {
+		AppSQL.Profile alice = OpenAlice();
+		alice.Rules.Add(AddRegulation("No talking", -5));
+		Player.Command("[regulations]");
+		for (int i = 0; i < 2; i++) {
+			Player.Command("No talking");
+			Player.Command("Accept");
+		}
+		AppSQL.RegulationHistories history = new AppSQL.Profile(1).Rules[0].History;
+		history[0].Note = "talked back";
+		history[0].Date = new DateTime(2020, 1, 2);
+		AppSQL.RegulationHistory added = new AppSQL.RegulationHistory();
+		history.Add(added);
+		added.Note = "late";
+		history = new AppSQL.Profile(1).Rules[0].History;
+		Assert.Equal(new[] { "talked back", "", "late" }, history.ConvertAll(h => h.Note));
+		Assert.Equal(new[] { true, false }, new[] { history[0].Date == new DateTime(2020, 1, 2), history[1].Date == new DateTime(2020, 1, 2) });
+	}
+
+	[Fact]
 	public void RegulationAddNeedsRegulationsAndOffersOnlyUnattached() {
 		OpenAlice();
 		Player.Command("[regulations]");

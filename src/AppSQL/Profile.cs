@@ -818,14 +818,11 @@ namespace AppSQL
 			}
 			set{
 				date = value;
-				// The update filters on rule and profile only, not ID, so every history row for
-				// that pair is given this date.
-				if(RegulationID != 0 && ProfileID != 0)
+				if(ID != 0)
 				{
 					new UpdateQuery("RegulationHistory").
 						Add("Date",value).
-						Where("RegulationID=",regulationID).
-						Where("ProfileID=",this.profileId).
+						Where("ID=",ID).
 						Execute();
 				}
 			}
@@ -837,14 +834,11 @@ namespace AppSQL
 			}
 			set{
 				note = value;
-				// Like Date, this writes the note to all history rows of the same rule and
-				// profile.
-				if(RegulationID != 0 && ProfileID != 0)
+				if(ID != 0)
 				{
 					new UpdateQuery("RegulationHistory").
 						Add("Note",value).
-						Where("RegulationID=",regulationID).
-						Where("ProfileID=",this.profileId).
+						Where("ID=",ID).
 						Execute();
 				}
 			}
