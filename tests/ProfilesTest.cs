@@ -316,6 +316,16 @@ public class ProfilesTest {
 	}
 
 	[Fact]
+	public void RegulationAddedToProfileKeepsItsKarmaAndHistory() {
+		OpenAlice();
+		AppSQL.Regulation rule = AddRegulation("No talking", -5);
+		new AppSQL.Profile(1).Rules.Add(rule);
+		rule.CurrentKarma = -5;
+		Assert.NotNull(rule.History);
+		Assert.Equal(-5, new AppSQL.Profile(1).Rules[0].CurrentKarma);
+	}
+
+	[Fact]
 	public void RegulationAddNeedsRegulationsAndOffersOnlyUnattached() {
 		OpenAlice();
 		Player.Command("[regulations]");

@@ -409,8 +409,8 @@ namespace AppSQL
 	}
 	
 	/// <summary>
-	/// A rule may be loaded globally or for one profile; only the profile form sets profileId and a
-	/// CurrentKarma value kept in ProfileRegulations.
+	/// A rule may be loaded globally or for one profile; only the profile form, or adding it to a
+	/// profile's list, sets profileId and a CurrentKarma value kept in ProfileRegulations.
 	/// </summary>
 	public class Regulation : IEntity, IEquatable<Regulation>,IDBObject,ISortable,IApiContent
 	{
@@ -490,6 +490,12 @@ namespace AppSQL
 		public int InternalID{
 			set{
 				id = value;
+			}
+		}
+		
+		public int InternalProfileID{
+			set{
+				profileId = value;
 			}
 		}
 		
@@ -941,6 +947,7 @@ namespace AppSQL
 			switch(currentSource)
 			{
 				case RegulationSource.Profiles:
+					regulation.InternalProfileID = sourceID;
 					InsertQuery query = new InsertQuery("ProfileRegulations").
 								Add("ProfileID",sourceID).
 								Add("RegulationID",regulationId).
