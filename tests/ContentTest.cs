@@ -263,4 +263,17 @@ public class ContentTest {
 		Assert.Contains("Limit reached!", Player.Screen());
 		Assert.DoesNotContain("New name", Player.Screen());
 	}
+
+	// Removing and adding entities that were loaded separately from the list at hand.
+
+	[Fact]
+	public void RemovingASeparatelyLoadedEntityDropsItFromTheList() {
+		Boot.Fresh();
+		int work = Seed("Categories", "Work"), silence = Seed("Rules", "Silence");
+		AppSQL.Categories categories = new AppSQL.Categories(AppSQL.CategorySource.Categories);
+		categories.Remove(new AppSQL.Category(work));
+		AppSQL.Rules rules = new AppSQL.Rules(AppSQL.RuleSource.Rules);
+		rules.Remove(new AppSQL.Rule(silence));
+		Assert.Equal(new[] { 0, 0 }, new[] { categories.Count, rules.Count });
+	}
 }

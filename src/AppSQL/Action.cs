@@ -356,6 +356,7 @@ namespace AppSQL {
     /// the action keeps its ID.
     /// </summary>
     public new void Remove( Action action ) {
+      base.Remove( action );
       if ( action.ID != 0 ) {
         switch ( currentSource ) {
           case ActionSource.Actions:
@@ -401,7 +402,6 @@ namespace AppSQL {
           break;
         }
       }
-      base.Remove( action );
     }
     
   }

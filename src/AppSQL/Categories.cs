@@ -42,13 +42,13 @@ namespace AppSQL {
     }
     
     public new void Remove( Category category ) {
+      base.Remove( category );
       if ( category.ID != 0 ) {
         new Query( " DELETE FROM Categories WHERE ID=@CategoryID " )
           .Bind( "@CategoryID", category.ID )
           .Execute();
         category.InternalID = 0;
       }
-      base.Remove( category );
     }
     
     public Categories SortByName() {

@@ -44,13 +44,13 @@ namespace AppSQL {
     }
     
     public new void Remove( Image image ) {
+      base.Remove( image );
       if ( image.ID != 0 ) {
         new Query( " DELETE FROM Images WHERE ID=@ImageID " )
           .Bind( "@ImageID", image.ID )
           .Execute();
         image.InternalID = 0;
       }
-      base.Remove( image );
     }
     
     public Images SortByName() {

@@ -111,6 +111,7 @@ namespace AppSQL
 		/// </summary>
 		public void Remove(Location location)
 		{
+			base.Remove(location);
 			if(location.ID != 0)
 			{
 				switch(currentSource)
@@ -129,7 +130,6 @@ namespace AppSQL
 						break;
 				}
 			}
-			base.Remove(location);
 		}
 		
 		public Locations SortByName()

@@ -362,6 +362,7 @@ namespace AppSQL
 		
 		public void Remove(Position position)
 		{
+			base.Remove(position);
 			// An unsaved position has no rows, so it is only dropped from memory.
 			if(position.ID != 0)
 			{
@@ -393,7 +394,6 @@ namespace AppSQL
 						break;
 				}
 			}
-			base.Remove(position);
 		}
 	}
 }

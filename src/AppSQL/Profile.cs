@@ -389,13 +389,13 @@ namespace AppSQL
 		
 		public void Remove(Profile profile)
 		{
+			base.Remove(profile);
 			if(profile.ID != 0)
 			{
 				new Query(" DELETE FROM Profiles WHERE ID=@ProfileID ")
 						.Bind("@ProfileID",profile.ID).Execute();
 				profile.InternalID = 0;
 			}
-			base.Remove(profile);
 		}
 		
 		public Profiles SortByName()
@@ -728,6 +728,7 @@ namespace AppSQL
 		
 		public void Remove(RegulationHistory history)
 		{
+			base.Remove(history);
 			if(history.ID != 0)
 			{
 				new Query(" DELETE FROM RegulationHistory WHERE ID=@ID ")
@@ -735,7 +736,6 @@ namespace AppSQL
 					.Execute();
 				history.InternalID = 0;
 			}
-			base.Remove(history);
 		}
 		
 		/// <summary>
@@ -961,6 +961,7 @@ namespace AppSQL
 		
 		public void Remove(Regulation regulation)
 		{
+			base.Remove(regulation);
 			if(regulation.ID != 0)
 			{
 				switch(currentSource)
@@ -979,7 +980,6 @@ namespace AppSQL
 						break;
 				}
 			}
-			base.Remove(regulation);
 		}
 	}
 }

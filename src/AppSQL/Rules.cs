@@ -114,6 +114,8 @@ namespace AppSQL {
         /// Remove {rule}
         /// </summary>
         public new void Remove(Rule rule) {
+            // Runs even for unsaved rules, so the in-memory list stays in step.
+            base.Remove(rule);
             if(rule.ID != 0){
                 switch (currentSource) {
                     // For Rules and None, removing deletes the rule row itself and marks the
@@ -129,9 +131,6 @@ namespace AppSQL {
                         break;
                 }
             }
-
-            // Runs even for unsaved rules, so the in-memory list stays in step.
-            base.Remove(rule);
         }
     }
 }

@@ -162,6 +162,8 @@ namespace AppSQL {
         /// Drop {tool}
         /// </summary>
         public new void Remove(Tool tool) {
+            // The in-memory list is updated even for unsaved tools.
+            base.Remove(tool);
             //DELETE
             if(tool.ID != 0){
                 switch (currentSource) {
@@ -187,9 +189,6 @@ namespace AppSQL {
                         break;
                 }
             }
-
-            // The in-memory list is updated even for unsaved tools.
-            base.Remove(tool);
         }
     }
 }
