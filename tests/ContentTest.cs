@@ -276,4 +276,13 @@ public class ContentTest {
 		rules.Remove(new AppSQL.Rule(silence));
 		Assert.Equal(new[] { 0, 0 }, new[] { categories.Count, rules.Count });
 	}
+
+	[Fact]
+	public void AddingASavedImageKeepsItsRow() {
+		Boot.Fresh();
+		int id = Seed("Images", "Sunset");
+		AppSQL.Image image = new AppSQL.Image(id);
+		new AppSQL.Images().Add(image);
+		Assert.Equal(new object[] { id, "Sunset", 1L }, new object[] { image.ID, new AppSQL.Image(id).Name, Links("Images") });
+	}
 }

@@ -4,7 +4,8 @@ using UnityEngine;
 
 namespace AppSQL {
   /// <summary>
-  /// Add always inserts a new Images row and then renames the image from its new ID.
+  /// Add inserts a new Images row for an unsaved image and then renames the image from its new ID;
+  /// an image that already has an ID is only listed.
   /// </summary>
   public class Images : List<Image> {
 
@@ -29,6 +30,7 @@ namespace AppSQL {
     }
 
     public void Add( Image image ) {
+      if ( image.ID != 0 ) { base.Add( image ); return; }
       long lastID =  new InsertQuery( "Images" )
         .Add( "Name",   image.Name )
         .Add( "Small",  image.GetSmallImageAsString() )
