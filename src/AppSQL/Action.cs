@@ -149,10 +149,9 @@ namespace AppSQL {
     } set {
       this.image = value;
       if ( ID != 0 ) {
-        // Writes value.ID, so an unsaved image stores 0 here, while Category below stores DBID and
-        // so stores NULL.
+        // Writes DBID, like Category below, so an unsaved image stores NULL.
         new UpdateQuery( "Actions" )
-          .Add( "ImageID", value.ID )
+          .Add( "ImageID", value.DBID )
           .Where( "ID=", ID )
           .Execute();
       }

@@ -93,7 +93,7 @@ namespace AppSQL {
       this.image = value;
       if ( ID != 0 ) {
         new UpdateQuery( "Locations" )
-          .Add( "ImageID", value.ID )
+          .Add( "ImageID", value.DBID )
           .Where( "ID=", ID )
           .Execute();
       }

@@ -130,7 +130,7 @@ namespace AppSQL
 				if(ID != 0)
 				{
 					new UpdateQuery("Positions").
-						Add("ImageID",value.ID).
+						Add("ImageID",value.DBID).
 						Where("ID=",ID).
 						Execute();
 				}

@@ -231,7 +231,7 @@ namespace AppSQL
 				if(ID != 0)
 				{
 					new UpdateQuery("Profiles").
-						Add("ImageID",value.ID).
+						Add("ImageID",value.DBID).
 						Where("ID=",ID).
 						Execute();
 				}
@@ -568,7 +568,7 @@ namespace AppSQL
 				if(ID != 0)
 				{
 					new UpdateQuery("Regulations").
-						Add("ImageID",value.ID).
+						Add("ImageID",value.DBID).
 						Where("ID=",ID).
 						Execute();
 				}

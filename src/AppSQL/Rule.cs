@@ -127,9 +127,8 @@ namespace AppSQL {
         /// </summary>
         public Image Image {
             get { return this.image; }
-            // Writes value.ID, unlike Category, which writes DBID, so an unsaved image stores 0
-            // rather than null.
-            set { this.image = value; if (ID != 0) new UpdateQuery("Rules").Add("ImageID", value.ID).Where("ID=", ID).Execute(); }
+            // Writes DBID, like Category, so an unsaved image stores null.
+            set { this.image = value; if (ID != 0) new UpdateQuery("Rules").Add("ImageID", value.DBID).Where("ID=", ID).Execute(); }
         }
 
 

@@ -96,9 +96,8 @@ namespace AppSQL {
         /// </summary>
         public Image Image {
             get { return this.image; }
-            // Stores value.ID, while Category stores DBID, so an unsaved image becomes 0 rather
-            // than null.
-            set { this.image = value; if (ID != 0) new UpdateQuery("Tools").Add("ImageID", value.ID).Where("ID=", ID).Execute(); }
+            // Stores DBID, like Category, so an unsaved image becomes null.
+            set { this.image = value; if (ID != 0) new UpdateQuery("Tools").Add("ImageID", value.DBID).Where("ID=", ID).Execute(); }
         }
 
         /// <summary>
