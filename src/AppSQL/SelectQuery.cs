@@ -104,9 +104,12 @@ namespace AppSQL
         }
         public bool HasRows()
         {
-            // This advances the reader by one row, so a following Fetch reads the second row, not
-            // the first.
-            this.Fetch();
+            // This opens the reader without reading a row, so a following Fetch reads the first row.
+            if (this.reader == null)
+            {
+                this.BuildQuery();
+                this.reader = this.query.ExecuteReader();
+            }
             return this.reader.HasRows;
         }
         public byte[] GetBytes(string name)
