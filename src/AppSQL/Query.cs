@@ -8,8 +8,8 @@ using UnityEngine;
 namespace AppSQL
 {
 	/// <summary>
-	/// Wraps one command on the shared connection. After Execute, FetchScalar, or a Fetch that runs
-	/// out of rows, the command is disposed and this object should not be reused.
+	/// Wraps one command on the shared connection. After Execute, FetchScalar, or a Fetch that fails
+	/// or runs out of rows, the command is disposed and this object should not be reused.
 	/// </summary>
 	public class Query
 	{
@@ -47,6 +47,7 @@ namespace AppSQL
 			} catch( SqliteException e ) {
 				Debug.LogError( e.Message );
 				Debug.Log( e.StackTrace );
+				Close();
 				return null;
 			}
 		}
@@ -64,6 +65,7 @@ namespace AppSQL
 					Debug.LogError( e.Message );
 					Debug.LogError( getQueryString() );
 					Debug.Log( e.StackTrace );
+					Close();
 					return false;
 				}
 			}
