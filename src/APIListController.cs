@@ -93,7 +93,7 @@ public class APIListController : Controller {
     }
 
     private void Update() {
-        if (Input.GetKeyDown(KeyCode.Return) && GetEngine.Invoke().GetModalHolder().transform.childCount == 0) {
+        if (Input.GetKeyDown(KeyCode.Return) && GetEngine.Invoke().IsInFront(transform)) {
             // Return acts as the Find button while no modal is open.
             findButton.buttonComponent.onClick.Invoke();
         }

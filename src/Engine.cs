@@ -167,6 +167,15 @@ public class Engine : MonoBehaviour {
     }
 
     /// <summary>
+    /// {IS} The view at t in front: no modal is open, or t lies in the topmost one (a modal closed
+    /// in this frame stays on top until it is gone).
+    /// </summary>
+    public bool IsInFront(Transform t) {
+        Transform modals = modalHolder.transform;
+        return modals.childCount == 0 || t.IsChildOf(modals.GetChild(modals.childCount - 1));
+    }
+
+    /// <summary>
     /// {GET} Holder of the web requests that outlive screen changes.
     /// </summary>
     public View GetWebViewHolder() {

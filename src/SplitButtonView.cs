@@ -30,9 +30,8 @@ public class SplitButtonView : View
 	void Update() {
 		// Return without left Shift runs the right action while the right button may be pressed,
 		// and only in the topmost modal (or on the screen when no modal is open).
-		Transform modals = GetEngine().GetModalHolder().transform;
 		if (!Input.GetKey(KeyCode.LeftShift) && Input.GetKeyDown(KeyCode.Return) && rightAction != null && rightInteractable
-			&& (modals.childCount == 0 || transform.IsChildOf(modals.GetChild(modals.childCount - 1)))) {
+			&& GetEngine().IsInFront(transform)) {
 			rightAction();
 		}
 	}
