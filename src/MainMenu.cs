@@ -144,7 +144,7 @@ public class MainMenu : Controller
         });
 
         // Set main title
-        GetEngine().SetTitle(@_.APP_TITLE);
+        GetEngine().SetTitle(_.APP_TITLE);
 
         // Display voting panel
         if (GetEngine().settings.ContainsKey("SeenAftercare") && !GetEngine().settings.ContainsKey("Voted"))
@@ -153,23 +153,23 @@ public class MainMenu : Controller
 
             PanelView panel = AddView<PanelView>();
             VerticalLayoutView vertical = panel.AddView<VerticalLayoutView>();
-            TextView text = vertical.AddView<TextView>().SetText(@_.LIKE_THE_APP);
+            TextView text = vertical.AddView<TextView>().SetText(_.LIKE_THE_APP);
             HorizontalLayoutView horizontal = vertical.AddView<HorizontalLayoutView>();
-            horizontal.AddView<IconButtonView>().SetIcon(FontAwesome.FA.THUMBS_DOWN).SetText(@_.NO).OnClick(() =>
+            horizontal.AddView<IconButtonView>().SetIcon(FontAwesome.FA.THUMBS_DOWN).SetText(_.NO).OnClick(() =>
                 {
                     GetEngine().SendAnalytics("VotingPanel", "Dislike");
 
-                    text.SetText(@_.LEAVE_FEEDBACK);
+                    text.SetText(_.LEAVE_FEEDBACK);
                     horizontal.Close();
                     // Replaces the yes/no row. The variable is reassigned, so later code refers to
                     // the new row.
                     horizontal = vertical.AddView<HorizontalLayoutView>();
-                    horizontal.AddView<IconButtonView>().SetIcon(AppIcon.DISMISS).SetText(@_.DISMISS).OnClick(() =>
+                    horizontal.AddView<IconButtonView>().SetIcon(AppIcon.DISMISS).SetText(_.DISMISS).OnClick(() =>
                         {
                             GetEngine().settings.Add("Voted", false);
                             ResetToController<MainMenu>();
                         });
-                    horizontal.AddView<IconButtonView>().SetIcon(FontAwesome.FA.STICKY_NOTE).SetText(@_.FEEDBACK).OnClick(() =>
+                    horizontal.AddView<IconButtonView>().SetIcon(FontAwesome.FA.STICKY_NOTE).SetText(_.FEEDBACK).OnClick(() =>
                         {
                             GetEngine().SendAnalytics("ShowFeedbackModal", String.Empty);
 
@@ -180,19 +180,19 @@ public class MainMenu : Controller
                             });
                         });
                 });
-            horizontal.AddView<IconButtonView>().SetIcon(AppIcon.THUMBS_UP).SetText(@_.YES).OnClick(() =>
+            horizontal.AddView<IconButtonView>().SetIcon(AppIcon.THUMBS_UP).SetText(_.YES).OnClick(() =>
                 {
                     GetEngine().SendAnalytics("VotingPanel", "Like");
 
-                    text.SetText(@_.RATE_THE_APP);
+                    text.SetText(_.RATE_THE_APP);
                     horizontal.Close();
                     horizontal = vertical.AddView<HorizontalLayoutView>();
-                    horizontal.AddView<IconButtonView>().SetIcon(AppIcon.DISMISS).SetText(@_.DISMISS).OnClick(() =>
+                    horizontal.AddView<IconButtonView>().SetIcon(AppIcon.DISMISS).SetText(_.DISMISS).OnClick(() =>
                         {
                             GetEngine().settings.Add("Voted", false);
                             ResetToController<MainMenu>();
                         });
-                    horizontal.AddView<IconButtonView>().SetIcon(AppIcon.RATE).SetText(@_.RATE).OnClick(() =>
+                    horizontal.AddView<IconButtonView>().SetIcon(AppIcon.RATE).SetText(_.RATE).OnClick(() =>
                         {
                             GetEngine().SendAnalytics("SentToStore", String.Empty);
 
@@ -205,17 +205,17 @@ public class MainMenu : Controller
         }
 
         // Navigation buttons
-        this.AddView<IconButtonView>().SetIcon(AppIcon.PROFILES).SetText(@_.PROFILE.S).OnClick(() =>
+        this.AddView<IconButtonView>().SetIcon(AppIcon.PROFILES).SetText(_.PROFILE.S).OnClick(() =>
             {
                 ChangeController<ProfilesController>();
             });
-        this.AddView<IconButtonView>().SetIcon(AppIcon.CONTENT).SetText(@_.CONTENT.S).OnClick(() => {
+        this.AddView<IconButtonView>().SetIcon(AppIcon.CONTENT).SetText(_.CONTENT.S).OnClick(() => {
             ChangeController<ContentOverview>();
         });
-        this.AddView<IconButtonView>().SetIcon(AppIcon.SETTINGS).SetText(@_.SETTING.S).OnClick(() => {
+        this.AddView<IconButtonView>().SetIcon(AppIcon.SETTINGS).SetText(_.SETTING.S).OnClick(() => {
             ChangeController<SettingsManager>();
         });
-        this.AddView<IconButtonView>().SetIcon(AppIcon.QUIT).SetText(@_.QUIT).OnClick(() =>
+        this.AddView<IconButtonView>().SetIcon(AppIcon.QUIT).SetText(_.QUIT).OnClick(() =>
             {
                 Application.Quit();
             });
@@ -224,7 +224,7 @@ public class MainMenu : Controller
         if (!GetConfig().proVersion)
         {
             this.AddView<TextView>().SetText(String.Empty);
-            this.AddView<IconButtonView>().SetIcon(AppIcon.GET_PREMIUM).SetText(@_.GET_PREMIUM).OnClick(() =>
+            this.AddView<IconButtonView>().SetIcon(AppIcon.GET_PREMIUM).SetText(_.GET_PREMIUM).OnClick(() =>
                 {
                     GetEngine().GetAppLimits().BuyPremium();
                 });
