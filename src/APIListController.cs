@@ -25,17 +25,17 @@ public class APIListController : Controller {
 
 	void Start () {
 		// Analytics
-		GetEngine.Invoke().SendAnalytics("APIList", GetAPIContext());
+		GetEngine().SendAnalytics("APIList", GetAPIContext());
 
 		try {
 			// Called to check the context; an unsupported type reports the error and closes this
 			// screen.
 			GetAPIContext();
 		} catch(Exception ex) {
-			GetEngine.Invoke().GetErrorNotification().Notify(ex.Message);
-			CloseController.Invoke();
+			GetEngine().GetErrorNotification().Notify(ex.Message);
+			CloseController();
 		}
-		GetEngine.Invoke().SetTitle(PrintContext().S + " » " + (string)_.PRESET_API);
+		GetEngine().SetTitle(PrintContext().S + " » " + (string)_.PRESET_API);
         AddFilterPanel();
         LoadResults();
 	}
@@ -66,7 +66,7 @@ public class APIListController : Controller {
 
         HorizontalLayoutView hLayout = modifierPanel.AddView<HorizontalLayoutView>();
         search = hLayout.AddView<InputView>();
-        search.GetComponent<LayoutElement>().preferredWidth = GetConfig.Invoke().defaultPreferedWidth;
+        search.GetComponent<LayoutElement>().preferredWidth = GetConfig().defaultPreferedWidth;
         findButton = hLayout.AddView<IconButtonView>().SetIcon(AppIcon.SEARCH);
         findButton.GetComponent<LayoutElement>().minWidth = 30f;
         search.SetDescription((string)_.SEARCH).SetContentType(InputField.ContentType.Alphanumeric);
@@ -93,7 +93,7 @@ public class APIListController : Controller {
     }
 
     private void Update() {
-        if (Input.GetKeyDown(KeyCode.Return) && GetEngine.Invoke().IsInFront(transform)) {
+        if (Input.GetKeyDown(KeyCode.Return) && GetEngine().IsInFront(transform)) {
             // Return acts as the Find button while no modal is open.
             findButton.buttonComponent.onClick.Invoke();
         }
@@ -200,7 +200,7 @@ public class APIListController : Controller {
 	public void FixedUpdate() {
 		// Thumbnail loading pauses while the content holder is inactive and resumes from the same
 		// queue position.
-		if (!GetEngine.Invoke().GetContentHolder().isActiveAndEnabled) return;
+		if (!GetEngine().GetContentHolder().isActiveAndEnabled) return;
 		// Thumbnails are fetched one at a time, in the order items were added.
 		if (!loading && loadImageQueue.Count > 0) {
 			loading = true;

@@ -14,22 +14,22 @@ public class ActionManager : Controller
 
     private void Start()
     {
-        GetEngine.Invoke().SendAnalytics("Actions", string.Empty);
+        GetEngine().SendAnalytics("Actions", string.Empty);
         // The tour shows once; the key is recorded after the first display.
-        if (GetEngine.Invoke().settings.ShowTour && !GetEngine.Invoke().settings.ContainsKey("Tour_Actions"))
+        if (GetEngine().settings.ShowTour && !GetEngine().settings.ContainsKey("Tour_Actions"))
         {
             Tour(_.TOUR_ACTIONS);
-            GetEngine.Invoke().settings.Add("Tour_Actions", true);
+            GetEngine().settings.Add("Tour_Actions", true);
         }
-        GetEngine.Invoke().GetAdManager().TryInterstitial();
-        GetEngine.Invoke().SetTitle(_.CONTENT.S + " » " + _.ACTION.S);
+        GetEngine().GetAdManager().TryInterstitial();
+        GetEngine().SetTitle(_.CONTENT.S + " » " + _.ACTION.S);
         // Name is the default order; the sort methods below re-sort this same list.
         actions = (AppSQL.Actions)new AppSQL.Actions(AppSQL.ActionSource.Actions).SortAsc(SortType.Name);
         if (actions.Count > 0)
         {
             // SORT_METHODS is indexed by SortMethod, so it needs one entry per SortType name.
-            AddView<IconTextView>().SetAlign(TextAnchor.MiddleCenter).SetIcon(AppIcon.FILTER).SetText((string)_.SORT_METHOD + _.SORT_METHODS[GetEngine.Invoke().settings.SortMethod]);
-            if (GetEngine.Invoke().settings.SortMethod == 2)
+            AddView<IconTextView>().SetAlign(TextAnchor.MiddleCenter).SetIcon(AppIcon.FILTER).SetText((string)_.SORT_METHOD + _.SORT_METHODS[GetEngine().settings.SortMethod]);
+            if (GetEngine().settings.SortMethod == 2)
             {
                 actions.SortAsc(SortType.Category);
                 AppSQL.Category curCategory = null;
@@ -73,7 +73,7 @@ public class ActionManager : Controller
             }
             else
             {
-                if (GetEngine.Invoke().settings.SortMethod == 1)
+                if (GetEngine().settings.SortMethod == 1)
                 {
                     actions.SortAsc(SortType.Description);
                 }
@@ -92,21 +92,21 @@ public class ActionManager : Controller
                     });
                 }
             }
-            if (GetEngine.Invoke().settings.ApiEnabled)
+            if (GetEngine().settings.ApiEnabled)
             {
-                GetEngine.Invoke().GetActionHolder().AddView<ActionButtonView>().SetIcon(AppIcon.BDSM_DB).OnClick(() =>
+                GetEngine().GetActionHolder().AddView<ActionButtonView>().SetIcon(AppIcon.BDSM_DB).OnClick(() =>
                 {
                     ChangeController<APIListController>().SetContext<AppSQL.Action>();
                 });
                 // Spacer between buttons in the action bar.
-                GetEngine.Invoke().GetActionHolder().AddView<FloatView>();
+                GetEngine().GetActionHolder().AddView<FloatView>();
             }
-            GetEngine.Invoke().GetActionHolder().AddView<ActionButtonView>().SetIcon(AppIcon.FILTER).OnClick(() =>
+            GetEngine().GetActionHolder().AddView<ActionButtonView>().SetIcon(AppIcon.FILTER).OnClick(() =>
             {
                 SwitchSortMethod();
             });
-            GetEngine.Invoke().GetActionHolder().AddView<FloatView>();
-            GetEngine.Invoke().GetActionHolder().AddView<ActionButtonView>().SetIcon(AppIcon.ADD).OnClick(() =>
+            GetEngine().GetActionHolder().AddView<FloatView>();
+            GetEngine().GetActionHolder().AddView<ActionButtonView>().SetIcon(AppIcon.ADD).OnClick(() =>
             {
                 AddNewAction();
             });
@@ -121,13 +121,13 @@ public class ActionManager : Controller
             {
                 AddNewAction();
             });
-            if (GetEngine.Invoke().settings.ApiEnabled)
+            if (GetEngine().settings.ApiEnabled)
             {
-                GetEngine.Invoke().GetActionHolder().AddView<ActionButtonView>().SetIcon(AppIcon.BDSM_DB).OnClick(() =>
+                GetEngine().GetActionHolder().AddView<ActionButtonView>().SetIcon(AppIcon.BDSM_DB).OnClick(() =>
                 {
                     ChangeController<APIListController>().SetContext<AppSQL.Action>();
                 });
-                GetEngine.Invoke().GetActionHolder().AddView<FloatView>();
+                GetEngine().GetActionHolder().AddView<FloatView>();
             }
         }
     }
@@ -136,12 +136,12 @@ public class ActionManager : Controller
     {
         // Free users may create while below the limit. With a limit of 10, the 10th action is
         // allowed and the 11th opens the limit dialog.
-        if (GetConfig.Invoke().proVersion || actions.Count < GetEngine.Invoke().GetConfig().actionLimit)
+        if (GetConfig().proVersion || actions.Count < GetEngine().GetConfig().actionLimit)
         {
             // Starts as an empty image rather than null, so an action saved without a choice still
             // gets an Image.
             AppSQL.Image selectedImage = new AppSQL.Image();
-            ModalView modal = GetEngine.Invoke().GetModalHolder().AddView<ModalView>();
+            ModalView modal = GetEngine().GetModalHolder().AddView<ModalView>();
             modal.AddView<IconTextView>().SetIcon(AppIcon.ACTIONS).SetText(_.CREATE(_.ACTION));
             InputView name = modal.AddView<InputView>().SetDescription(_.NAME);
             TextareaView desc = modal.AddView<TextareaView>().SetDescription(_.DESCRIPTION);
@@ -247,10 +247,10 @@ public class ActionManager : Controller
                         new AppSQL.Tools(AppSQL.ToolSource.Actions, action.ID, false).Update(toolsChanged);
                     }
                     modal.Close();
-                    GetEngine.Invoke().SendAnalytics("NewAction", action.Name);
+                    GetEngine().SendAnalytics("NewAction", action.Name);
                     // Refresh so the new action shows up and the count used for the limit is
                     // reloaded.
-                    GetEngine.Invoke().RefreshController();
+                    GetEngine().RefreshController();
                 }
             });
         }
@@ -258,13 +258,13 @@ public class ActionManager : Controller
         {
             ModalView limitModal = AddModal<ModalView>();
             limitModal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(_.LIMIT_REACHED);
-            limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.ACTION, actions.Count, GetEngine.Invoke().GetConfig().actionLimit));
+            limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.ACTION, actions.Count, GetEngine().GetConfig().actionLimit));
             limitModal.AddView<SplitButtonView>().SetLeftText(_.BACK).SetRightText(_.GET_PREMIUM).OnClickLeftButton(() =>
             {
                 limitModal.Close();
             }).OnClickRightButton(() =>
             {
-                GetEngine.Invoke().GetAppLimits().BuyPremium();
+                GetEngine().GetAppLimits().BuyPremium();
             });
         }
     }
@@ -273,7 +273,7 @@ public class ActionManager : Controller
     {
         // Null means "keep the current image"; it is only set when the user picks one.
         AppSQL.Image newImage = null;
-        ModalView modal = GetEngine.Invoke().GetModalHolder().AddView<ModalView>();
+        ModalView modal = GetEngine().GetModalHolder().AddView<ModalView>();
         modal.AddView<IconTextView>().SetIcon(AppIcon.EDIT).SetText(_.EDIT(_.ACTION));
         InputView name = modal.AddView<InputView>().SetDescription(_.NAME).SetValue(action.RawName);
         TextareaView desc = modal.AddView<TextareaView>().SetDescription(_.DESCRIPTION).SetValue(action.RawDescription);
@@ -372,7 +372,7 @@ public class ActionManager : Controller
                     new AppSQL.Tools(AppSQL.ToolSource.Actions, action.ID, false).Update(toolsChanged);
                 }
                 modal.Close();
-                GetEngine.Invoke().RefreshController();
+                GetEngine().RefreshController();
             }
         });
     }
@@ -383,7 +383,7 @@ public class ActionManager : Controller
     /// </summary>
     void SwitchSortMethod()
     {
-        GetEngine.Invoke().settings.SortMethod = GetEngine.Invoke().settings.SortMethod + 1 >= Enum.GetNames(typeof(SortType)).Length ? 0 : GetEngine.Invoke().settings.SortMethod + 1;
+        GetEngine().settings.SortMethod = GetEngine().settings.SortMethod + 1 >= Enum.GetNames(typeof(SortType)).Length ? 0 : GetEngine().settings.SortMethod + 1;
         // Start reads SortMethod, so refreshing applies the new order.
         RefreshController();
     }

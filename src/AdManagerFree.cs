@@ -52,9 +52,9 @@ public class AdManagerFree : AppUtils, IAdManager {
 		if (isLandscape) {
 			// The height is a fraction of the screen, not pixels. For example, with ScreenScale 1
 			// and a 1080-pixel height, the result is 96/1080, about 0.089.
-			bannerHeight = (GetEngine.Invoke().settings.ScreenScale / (float) Screen.height) * 96f;
+			bannerHeight = (GetEngine().settings.ScreenScale / (float) Screen.height) * 96f;
 		} else {
-			bannerHeight = (GetEngine.Invoke().settings.ScreenScale / (float) Screen.width) * 150f;
+			bannerHeight = (GetEngine().settings.ScreenScale / (float) Screen.width) * 150f;
 		}
 
 		// The old banner is destroyed before the new one is created, so only one banner stays
@@ -71,7 +71,7 @@ public class AdManagerFree : AppUtils, IAdManager {
 	public void TryInterstitial ()
 	{
 		// If the call returns 0 to 100, then 10 of 101 values pass, about a 10% chance.
-		if (mayDisplayInterstitial && Randomize.Int.Invoke(101) < 10) {
+		if (mayDisplayInterstitial && Randomize.Int(101) < 10) {
 			ShowGoogleInterstitial();
 			// The flag is cleared before the delay is scheduled, so calls made during the next 300
 			// seconds (five minutes) show nothing.

@@ -17,18 +17,18 @@ public class CategoryManager : Controller
 
     private void Start()
     {
-        GetEngine.Invoke().SendAnalytics("Categories", string.Empty);
+        GetEngine().SendAnalytics("Categories", string.Empty);
 
         // The tour runs at most once: the settings key is added right after, so later visits skip
         // it while the key stays present.
-        if (GetEngine.Invoke().settings.ShowTour && !GetEngine.Invoke().settings.ContainsKey("Tour_Categories"))
+        if (GetEngine().settings.ShowTour && !GetEngine().settings.ContainsKey("Tour_Categories"))
         {
             Tour(_.TOUR_CATEGORIES);
-            GetEngine.Invoke().settings.Add("Tour_Categories", true);
+            GetEngine().settings.Add("Tour_Categories", true);
         }
 
-        GetEngine.Invoke().GetAdManager().TryInterstitial();
-        GetEngine.Invoke().SetTitle(_.CONTENT.S + " » " + _.CATEGORY.S);
+        GetEngine().GetAdManager().TryInterstitial();
+        GetEngine().SetTitle(_.CONTENT.S + " » " + _.CATEGORY.S);
 
         // Kept in a field because AddNewCategory checks its Count against the limit and the name
         // checks scan it for duplicates.
@@ -50,8 +50,8 @@ public class CategoryManager : Controller
 
             // When the list is not empty the add button goes into the floating action holder; when
             // it is empty an inline add button sits under the empty-state text instead.
-            GetEngine.Invoke().GetActionHolder().AddView<FloatView>();
-            GetEngine.Invoke().GetActionHolder().AddView<ActionButtonView>()
+            GetEngine().GetActionHolder().AddView<FloatView>();
+            GetEngine().GetActionHolder().AddView<ActionButtonView>()
                 .SetIcon(AppIcon.ADD)
                 .OnClick(() => AddNewCategory());
         }
@@ -70,9 +70,9 @@ public class CategoryManager : Controller
         // Pro users have no limit; otherwise creation is allowed only while Count is below
         // categoryLimit, e.g. with a limit of 5, four categories allow one more and five show the
         // upgrade dialog.
-        if (GetConfig().proVersion || this.categories.Count < GetEngine.Invoke().GetConfig().categoryLimit)
+        if (GetConfig().proVersion || this.categories.Count < GetEngine().GetConfig().categoryLimit)
         {
-            ModalView modal = GetEngine.Invoke().GetModalHolder().AddView<ModalView>();
+            ModalView modal = GetEngine().GetModalHolder().AddView<ModalView>();
             modal.AddView<IconTextView>()
                 .SetIcon(AppIcon.CATEGORY)
                 .SetText(_.CREATE(_.CATEGORY));
@@ -86,7 +86,7 @@ public class CategoryManager : Controller
                 ModalView colorModal = AddModal<ModalView>();
 
                 GridLayoutView colorView = colorModal.AddView<GridLayoutView>().SetCellSize(new Vector3(40, 40));
-                foreach (Color color in GetEngine.Invoke().GetColorManager().colors)
+                foreach (Color color in GetEngine().GetColorManager().colors)
                 {
                     Color curColor = color;
                     // Each swatch writes its colour into the button tint and closes only the
@@ -127,8 +127,8 @@ public class CategoryManager : Controller
                         new AppSQL.Categories().Add(category);
                         modal.Close();
 
-                        GetEngine.Invoke().SendAnalytics("NewCategory", category.Name);
-                        GetEngine.Invoke().RefreshController();
+                        GetEngine().SendAnalytics("NewCategory", category.Name);
+                        GetEngine().RefreshController();
                     }
                 });
         }
@@ -138,18 +138,18 @@ public class CategoryManager : Controller
             limitModal.AddView<IconTextView>()
                 .SetIcon(AppIcon.LIMIT_REACHED)
                 .SetText(_.LIMIT_REACHED);
-            limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.CATEGORY, this.categories.Count, GetEngine.Invoke().GetConfig().categoryLimit));
+            limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.CATEGORY, this.categories.Count, GetEngine().GetConfig().categoryLimit));
             limitModal.AddView<SplitButtonView>()
                 .SetLeftText(_.BACK)
                 .SetRightText(_.GET_PREMIUM)
                 .OnClickLeftButton(() => limitModal.Close())
-                .OnClickRightButton(() => GetEngine.Invoke().GetAppLimits().BuyPremium());
+                .OnClickRightButton(() => GetEngine().GetAppLimits().BuyPremium());
         }
     }
 
     private void EditCategory(AppSQL.Category category)
     {
-        ModalView modal = GetEngine.Invoke().GetModalHolder().AddView<ModalView>();
+        ModalView modal = GetEngine().GetModalHolder().AddView<ModalView>();
         modal.AddView<IconTextView>()
             .SetIcon(AppIcon.EDIT)
             .SetText(_.EDIT(_.CATEGORY));
@@ -164,7 +164,7 @@ public class CategoryManager : Controller
             ModalView colorModal = AddModal<ModalView>();
 
             GridLayoutView colorView = colorModal.AddView<GridLayoutView>().SetCellSize(new Vector3(40, 40));
-            foreach (Color color in GetEngine.Invoke().GetColorManager().colors)
+            foreach (Color color in GetEngine().GetColorManager().colors)
             {
                 Color curColor = color;
                 SpriteButtonView curColorButton = colorButton;
@@ -198,7 +198,7 @@ public class CategoryManager : Controller
                     category.Color = colorButton.spriteComponent.color;
 
                     modal.Close();
-                    GetEngine.Invoke().RefreshController();
+                    GetEngine().RefreshController();
                 }
             });
     }

@@ -13,17 +13,17 @@ public class ContentOverview : Controller
 
     private void Start()
     {
-        GetEngine.Invoke().GetAdManager().TryInterstitial();
-        GetEngine.Invoke().SendAnalytics("ContentOverview", string.Empty);
+        GetEngine().GetAdManager().TryInterstitial();
+        GetEngine().SendAnalytics("ContentOverview", string.Empty);
 
         // Shown once: the "Tour_Content" key is stored right after the tour starts.
-        if (GetEngine.Invoke().settings.ShowTour && !GetEngine.Invoke().settings.ContainsKey("Tour_Content"))
+        if (GetEngine().settings.ShowTour && !GetEngine().settings.ContainsKey("Tour_Content"))
         {
             Tour(_.TOUR_CONTENT);
-            GetEngine.Invoke().settings.Add("Tour_Content", true);
+            GetEngine().settings.Add("Tour_Content", true);
         }
 
-        GetEngine.Invoke().SetTitle(_.CONTENT.S);
+        GetEngine().SetTitle(_.CONTENT.S);
         // Each button switches the active controller to that content type's manager screen.
         AddView<IconButtonView>().SetIcon(AppIcon.CATEGORIES).SetText(_.CATEGORY.S).OnClick(() => ChangeController<CategoryManager>());
         AddView<IconButtonView>().SetIcon(AppIcon.IMAGES).SetText(_.IMAGE.S).OnClick(() => ChangeController<ImageManager>());

@@ -4,7 +4,7 @@ public class Controller : AppUtils
 {
     public T AddView<T>() where T : View, new()
     {
-        return GetEngine.Invoke().GetContentHolder().AddView<T>();
+        return GetEngine().GetContentHolder().AddView<T>();
     }
 
     /// <summary>

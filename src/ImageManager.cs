@@ -17,16 +17,16 @@ public class ImageManager : Controller
 
     private void Start()
     {
-        GetEngine.Invoke().SendAnalytics("Images", string.Empty);
+        GetEngine().SendAnalytics("Images", string.Empty);
 
-        if (GetEngine.Invoke().settings.ShowTour && !GetEngine.Invoke().settings.ContainsKey("Tour_Images"))
+        if (GetEngine().settings.ShowTour && !GetEngine().settings.ContainsKey("Tour_Images"))
         {
             Tour(_.TOUR_IMAGES);
-            GetEngine.Invoke().settings.Add("Tour_Images", true);
+            GetEngine().settings.Add("Tour_Images", true);
         }
 
-        GetEngine.Invoke().GetAdManager().TryInterstitial();
-        GetEngine.Invoke().SetTitle(_.CONTENT.S + " » " + _.IMAGE.S);
+        GetEngine().GetAdManager().TryInterstitial();
+        GetEngine().SetTitle(_.CONTENT.S + " » " + _.IMAGE.S);
         this.images = new AppSQL.Images(AppSQL.ImageSource.Images);
 
         if (this.images.Count > 0)
@@ -54,7 +54,7 @@ public class ImageManager : Controller
         // Stays null unless a replacement is picked; the last pick before accept wins.
         AppSQL.Image newImage = null;
 
-        ModalView modal = GetEngine.Invoke().GetModalHolder().AddView<ModalView>();
+        ModalView modal = GetEngine().GetModalHolder().AddView<ModalView>();
         modal.AddView<IconTextView>().SetIcon(AppIcon.EDIT).SetText(_.EDIT(_.IMAGE));
 
         InputView name = modal.AddView<InputView>().SetDescription(_.NAME).SetValue(image.Name);
@@ -100,7 +100,7 @@ public class ImageManager : Controller
                     }
 
                     modal.Close();
-                    GetEngine.Invoke().RefreshController();
+                    GetEngine().RefreshController();
                 }
             });
     }

@@ -19,10 +19,10 @@ public class SettingsManager : Controller
 
     void Start()
     {
-        GetEngine.Invoke().SendAnalytics("Settings");
-        GetEngine.Invoke().GetAdManager().TryInterstitial();
+        GetEngine().SendAnalytics("Settings");
+        GetEngine().GetAdManager().TryInterstitial();
 
-        GetEngine.Invoke().SetTitle(_.SETTING.S);
+        GetEngine().SetTitle(_.SETTING.S);
 
         AddView<TextView>().SetText(_.DATABASE);
         AddView<IconButtonView>()
@@ -33,7 +33,7 @@ public class SettingsManager : Controller
         AddView<TextView>().SetText(_.VIEW);
         AddView<IconButtonView>()
             .SetIcon(AppIcon.IMAGE_RESOLUTION)
-            .SetText(_.MAX_IMAGE_RESOLUTION + " (" + GetEngine.Invoke().settings.MaxImageResolution + "px)")
+            .SetText(_.MAX_IMAGE_RESOLUTION + " (" + GetEngine().settings.MaxImageResolution + "px)")
             .OnClick(delegate { ImageSizeModal(); });
         AddView<IconButtonView>()
             .SetIcon(AppIcon.SCREEN_ORIENTATION)
@@ -43,19 +43,19 @@ public class SettingsManager : Controller
             ModalView modal = AddModal<ModalView>();
             modal.AddView<ButtonView>().SetText(_.AUTO_ROTATE).OnClick(delegate
                 {
-                    GetEngine.Invoke().settings.ScreenOrientation = (int) ScreenOrientation.AutoRotation;
+                    GetEngine().settings.ScreenOrientation = (int) ScreenOrientation.AutoRotation;
                     Screen.orientation = ScreenOrientation.AutoRotation;
                     modal.Close();
                 });
             modal.AddView<ButtonView>().SetText(_.LANDSCAPE).OnClick(delegate
                 {
-                    GetEngine.Invoke().settings.ScreenOrientation = (int) ScreenOrientation.Landscape;
+                    GetEngine().settings.ScreenOrientation = (int) ScreenOrientation.Landscape;
                     Screen.orientation = ScreenOrientation.Landscape;
                     modal.Close();
                 });
             modal.AddView<ButtonView>().SetText(_.PORTRAIT).OnClick(delegate
                 {
-                    GetEngine.Invoke().settings.ScreenOrientation = (int) ScreenOrientation.Portrait;
+                    GetEngine().settings.ScreenOrientation = (int) ScreenOrientation.Portrait;
                     Screen.orientation = ScreenOrientation.Portrait;
                     modal.Close();
                 });
@@ -64,16 +64,16 @@ public class SettingsManager : Controller
         panel.AddView<IconTextView>().SetIcon(AppIcon.UI_SCALE).SetText(_.UI_SCALE).SetAlign(TextAnchor.MiddleLeft);
         HorizontalLayoutView layout = panel.AddView<HorizontalLayoutView>();
         SliderView slider = layout.AddView<SliderView>()
-            .SetMin(50).SetMax(300).SetValue(500 - GetEngine.Invoke().settings.ScreenScale);
-        slider.GetComponent<LayoutElement>().preferredWidth = GetConfig.Invoke().defaultPreferedWidth;
-        TextView sliderText = layout.AddView<TextView>().SetAlign(TextAnchor.MiddleCenter).SetText(Mathf.Floor(((500 - GetEngine.Invoke().settings.ScreenScale) - 50) / 2.5f + 20) + " %");
+            .SetMin(50).SetMax(300).SetValue(500 - GetEngine().settings.ScreenScale);
+        slider.GetComponent<LayoutElement>().preferredWidth = GetConfig().defaultPreferedWidth;
+        TextView sliderText = layout.AddView<TextView>().SetAlign(TextAnchor.MiddleCenter).SetText(Mathf.Floor(((500 - GetEngine().settings.ScreenScale) - 50) / 2.5f + 20) + " %");
         sliderText.GetComponent<LayoutElement>().minWidth = 45;
         slider.OnChange(delegate (float value)
         {
-            GetEngine.Invoke().settings.ScreenScale = (500 - (int)value);
+            GetEngine().settings.ScreenScale = (500 - (int)value);
             sliderText.SetText(Mathf.Floor((value - 50) / 2.5f + 20) + " %");        
-            GetEngine.Invoke().GetComponent<CanvasScaler>().referenceResolution = new Vector2(1, 1) * GetEngine.Invoke().settings.ScreenScale;
-            GetEngine.Invoke().CheckScreenAfterSecond();
+            GetEngine().GetComponent<CanvasScaler>().referenceResolution = new Vector2(1, 1) * GetEngine().settings.ScreenScale;
+            GetEngine().CheckScreenAfterSecond();
         });
 
         AddView<TextView>().SetText("Preset API");
@@ -86,14 +86,14 @@ public class SettingsManager : Controller
             .SetIcon(AppIcon.FAQ)
             .SetText(_.FAQ)
             .OnClick(delegate {
-                GetEngine.Invoke().SendAnalytics("Open FAQ");
-                Application.OpenURL(GetEngine.Invoke().GetConfig().faqURL);
+                GetEngine().SendAnalytics("Open FAQ");
+                Application.OpenURL(GetEngine().GetConfig().faqURL);
             });
 
 
 
         AddView<TextView>().SetText(_.SECURITY);
-        bool pinProtectionStatus = GetEngine.Invoke().settings.ProtectionEnabled;
+        bool pinProtectionStatus = GetEngine().settings.ProtectionEnabled;
         AddView<IconButtonView>()
             .SetIcon(pinProtectionStatus ? AppIcon.PROTECTED : AppIcon.UNPROTECTED)
             .SetText(_.PIN_PROTECTION + " (" + (pinProtectionStatus ? _.ENABLED : _.DISABLED)+")")
@@ -106,16 +106,16 @@ public class SettingsManager : Controller
             .OnClick(delegate { AddModal<LanguageChooserModal>(); });
 
         AddView<TextView>().SetText(_.HELP);
-        if (GetEngine.Invoke().settings.ShowTour)
+        if (GetEngine().settings.ShowTour)
         {
             AddView<IconButtonView>()
                 .SetIcon(FontAwesome.FA.EYE_SLASH)
                 .SetText(_.DISABLE_TOUR)
                 .OnClick(delegate
                 {
-                    GetEngine.Invoke().settings.ShowTour = false;
+                    GetEngine().settings.ShowTour = false;
                     Tour(_.NOW_DISABLED_TOUR);
-                    RefreshController.Invoke();
+                    RefreshController();
                 });
         }
         else
@@ -125,9 +125,9 @@ public class SettingsManager : Controller
                 .SetText(_.ENABLE_TOUR)
                 .OnClick(delegate
                 {
-                    GetEngine.Invoke().settings.ShowTour = true;
+                    GetEngine().settings.ShowTour = true;
                     Tour(_.NOW_ENABLED_TOUR);
-                    RefreshController.Invoke();
+                    RefreshController();
                 });
         }
         AddView<IconButtonView>()
@@ -135,24 +135,24 @@ public class SettingsManager : Controller
             .SetText(_.RESTART_TOUR)
             .OnClick(delegate
             {
-                KeyValuePair<string, string>[] query = GetEngine.Invoke().settings.Where((KeyValuePair<string,string> f) => f.Key.Contains("Tour_")).ToArray();
+                KeyValuePair<string, string>[] query = GetEngine().settings.Where((KeyValuePair<string,string> f) => f.Key.Contains("Tour_")).ToArray();
                 foreach (KeyValuePair<string, string> pair in query)
                 {
-                    GetEngine.Invoke().settings.Remove(pair.Key);
+                    GetEngine().settings.Remove(pair.Key);
                 }
                 Tour(_.NOW_RESTART);
-                RefreshController.Invoke();
+                RefreshController();
             });
         AddView<IconButtonView>()
             .SetIcon(AppIcon.HELP)
             .SetText(_.WEB_HELP)
             .OnClick(delegate
             {
-                GetEngine.Invoke().SendAnalytics("OpenHelp");
-                Application.OpenURL(GetEngine.Invoke().GetConfig().helpURL);
+                GetEngine().SendAnalytics("OpenHelp");
+                Application.OpenURL(GetEngine().GetConfig().helpURL);
             });
 
-        if (!GetConfig.Invoke().proVersion)
+        if (!GetConfig().proVersion)
         {
             AddView<TextView>().SetText(_.PREMIUM_FEATURES);
             AddView<IconButtonView>()
@@ -160,7 +160,7 @@ public class SettingsManager : Controller
                 .SetText(_.GET_PREMIUM)
                 .OnClick(delegate
                 {
-                    GetEngine.Invoke().GetAppLimits().BuyPremium();
+                    GetEngine().GetAppLimits().BuyPremium();
                 });
         }
 
@@ -171,22 +171,22 @@ public class SettingsManager : Controller
             .SetText(_.PRIVACY)
             .OnClick(delegate
             {
-                GetEngine.Invoke().SendAnalytics("OpenPrivacy");
-                Application.OpenURL(GetEngine.Invoke().GetConfig().privacyURL);
+                GetEngine().SendAnalytics("OpenPrivacy");
+                Application.OpenURL(GetEngine().GetConfig().privacyURL);
             });
         AddView<IconButtonView>()
             .SetIcon(AppIcon.NOTE)
             .SetText(_.FEEDBACK)
             .OnClick(delegate
             {
-                GetEngine.Invoke().SendAnalytics("ShowFeedbackModal");
+                GetEngine().SendAnalytics("ShowFeedbackModal");
                 AddModal<FeedbackModal>();
             });
         AddView<IconButtonView>()
             .SetIcon(AppIcon.APP_INFO)
             .SetText(_.APP_INFO)
             .OnClick(delegate { AppInfo(); });
-        if(GetConfig.Invoke().developerMode)
+        if(GetConfig().developerMode)
         {
             AddView<SpacerView>();
             AddView<IconButtonView>()
@@ -198,14 +198,14 @@ public class SettingsManager : Controller
 
     private void ClearDatabaseModal()
     {
-        GetEngine.Invoke().SendAnalytics("ClearDatabase");
+        GetEngine().SendAnalytics("ClearDatabase");
         ModalView infoModal = AddModal<ModalView>();
         infoModal.AddView<DynamicTextView>().SetText(_.DATABASE_DELETION_MSG);
         ToggleView switcher = infoModal.AddView<ToggleView>().SetText(_.YES_IM_SURE).SetValue(false);
         SplitButtonView splitbutton = infoModal.AddView<SplitButtonView>().SetLeftText(_.CANCEL)
             .OnClickLeftButton(delegate { infoModal.Close(); })
             .SetRightText(_.ACCEPT)
-            .OnClickRightButton(delegate { ClearDatabase(); GetEngine.Invoke().RefreshController(); })
+            .OnClickRightButton(delegate { ClearDatabase(); GetEngine().RefreshController(); })
             .SetRightInteractable(false);
         switcher.OnChange(delegate (bool value) {  splitbutton.SetRightInteractable(value);  });
     }
@@ -245,21 +245,21 @@ public class SettingsManager : Controller
         while (rules.Count != 0) { rules.Remove(rules[0]); }
         while (tools.Count != 0) { tools.Remove(tools[0]); }
         while (images.Count != 0) { images.Remove(images[0]); }
-        GetEngine.Invoke().settings.Clear();
-        GetEngine.Invoke().SendAnalytics("DatabaseDeleted");
-        NotifyRegular.Invoke((string)_.DATABASE_DELETED);
+        GetEngine().settings.Clear();
+        GetEngine().SendAnalytics("DatabaseDeleted");
+        NotifyRegular((string)_.DATABASE_DELETED);
     }
 
 
     private void ImageSizeModal()
     {
-        GetEngine.Invoke().SendAnalytics("ChangeImageSize");
+        GetEngine().SendAnalytics("ChangeImageSize");
         ModalView resolutionModal = AddModal<ModalView>();
         resolutionModal.AddView<IconTextView>().SetIcon(AppIcon.IMAGES).SetText(_.MAX_IMAGE_RESOLUTION);
         HorizontalLayoutView view = resolutionModal.AddView<HorizontalLayoutView>();
         InputView input = view.AddView<InputView>().SetDescription(_.MAX_IMAGE_RESOLUTION)
         .SetContentType(InputField.ContentType.IntegerNumber)
-        .SetValue(GetEngine.Invoke().settings.MaxImageResolution.ToString());
+        .SetValue(GetEngine().settings.MaxImageResolution.ToString());
 
         input.inputComponent.characterLimit = 4;
         view.AddView<ButtonView>().SetText(_.ACCEPT).OnClick(delegate
@@ -269,16 +269,16 @@ public class SettingsManager : Controller
                 int value = Int32.Parse(input.GetValue());
                 if (value >= 64)
                 {
-                    GetEngine.Invoke().SendAnalytics("ChangeImageSize",value.ToString());
-                    GetEngine.Invoke().settings.MaxImageResolution = value;
+                    GetEngine().SendAnalytics("ChangeImageSize",value.ToString());
+                    GetEngine().settings.MaxImageResolution = value;
                     resolutionModal.Close();
-                    RefreshController.Invoke();
+                    RefreshController();
                 }
-                else NotifyError.Invoke((string)_.MIN_RES_64);
+                else NotifyError((string)_.MIN_RES_64);
             }
             catch (Exception)
             {
-                NotifyError.Invoke((string)_.ONLY_NUMBERS_ALLOWED);
+                NotifyError((string)_.ONLY_NUMBERS_ALLOWED);
             }
         });
     }
@@ -286,15 +286,15 @@ public class SettingsManager : Controller
 
     private void APIConfigModal()
     {
-        if(GetEngine.Invoke().settings.ShowTour && !GetEngine.Invoke().settings.ContainsKey("Tour_API"))
+        if(GetEngine().settings.ShowTour && !GetEngine().settings.ContainsKey("Tour_API"))
         {
             Tour(_.TOUR_API);
-            GetEngine.Invoke().settings.Add("Tour_API", true);
+            GetEngine().settings.Add("Tour_API", true);
         }
-        GetEngine.Invoke().SendAnalytics("ConfigureAPI");
-        bool apiEnabled = GetEngine.Invoke().settings.ApiEnabled;
-        string apiURL = GetEngine.Invoke().settings.ApiURL;
-        string token = GetEngine.Invoke().settings.ApiToken;
+        GetEngine().SendAnalytics("ConfigureAPI");
+        bool apiEnabled = GetEngine().settings.ApiEnabled;
+        string apiURL = GetEngine().settings.ApiURL;
+        string token = GetEngine().settings.ApiToken;
 
         ModalView apiConfigureModal = AddModal<ModalView>();
         apiConfigureModal.AddView<IconTextView>().SetIcon(AppIcon.API).SetText(_.CONFIGURE(_.PRESET_API));
@@ -307,12 +307,12 @@ public class SettingsManager : Controller
             controlButton.SetRightInteractable(false);
             if (inputAPIURL.GetValue().Length < 1)
             {
-                GetEngine.Invoke().SendAnalytics("ConfigureAPI","Clear");
-                GetEngine.Invoke().settings.ApiURL = string.Empty;
-                GetEngine.Invoke().settings.ApiToken = string.Empty;
-                GetEngine.Invoke().settings.ApiEnabled = false;
-                GetEngine.Invoke().settings = new AppSQL.Settings();
-                NotifyRegular.Invoke((string)_.API_DISABLED);
+                GetEngine().SendAnalytics("ConfigureAPI","Clear");
+                GetEngine().settings.ApiURL = string.Empty;
+                GetEngine().settings.ApiToken = string.Empty;
+                GetEngine().settings.ApiEnabled = false;
+                GetEngine().settings = new AppSQL.Settings();
+                NotifyRegular((string)_.API_DISABLED);
                 apiConfigureModal.Close();
             }
             else
@@ -341,14 +341,14 @@ public class SettingsManager : Controller
                                         errorMessage = _.ERROR_948;
                                         break;
                                 }
-                                GetEngine.Invoke().SendAnalytics("ConfigureAPI", "Error [" + inputAPIURL.GetValue() + "] - " + errorMessage);
-                                NotifyError.Invoke((string)_.SERVER_RESPONDED(new WORD(error.error.code + ": " + errorMessage)));
+                                GetEngine().SendAnalytics("ConfigureAPI", "Error [" + inputAPIURL.GetValue() + "] - " + errorMessage);
+                                NotifyError((string)_.SERVER_RESPONDED(new WORD(error.error.code + ": " + errorMessage)));
                                 controlButton.SetRightInteractable(true);
                             }
                             catch (Exception)
                             {
-                                GetEngine.Invoke().SendAnalytics("ConfigureAPI", "Invalid API URL [" + inputAPIURL.GetValue() + "]");
-                                NotifyError.Invoke(_.INVALID_API_URL);
+                                GetEngine().SendAnalytics("ConfigureAPI", "Invalid API URL [" + inputAPIURL.GetValue() + "]");
+                                NotifyError(_.INVALID_API_URL);
                                 controlButton.SetRightInteractable(true);
                             }
                         }
@@ -359,28 +359,28 @@ public class SettingsManager : Controller
                                 DBCheckResponse checkResponse = JsonUtility.FromJson<DBCheckResponse>(response);
                                 if(checkResponse.status.code == 0 && checkResponse.status.message.Equals("OK"))
                                 {
-                                    GetEngine.Invoke().SendAnalytics("ConfigureAPI", "API configured! [" + inputAPIURL.GetValue() + "]");
-                                    GetEngine.Invoke().settings.ApiURL = inputAPIURL.GetValue();
-                                    GetEngine.Invoke().settings.ApiToken = inputToken.GetValue();
-                                    GetEngine.Invoke().settings.ApiEnabled = true;
-                                    GetEngine.Invoke().settings = new AppSQL.Settings();
-                                    NotifyRegular.Invoke((string)_.API_CONFIGURED);
+                                    GetEngine().SendAnalytics("ConfigureAPI", "API configured! [" + inputAPIURL.GetValue() + "]");
+                                    GetEngine().settings.ApiURL = inputAPIURL.GetValue();
+                                    GetEngine().settings.ApiToken = inputToken.GetValue();
+                                    GetEngine().settings.ApiEnabled = true;
+                                    GetEngine().settings = new AppSQL.Settings();
+                                    NotifyRegular((string)_.API_CONFIGURED);
                                     apiConfigureModal.Close();
                                 }
                                 else throw new Exception();
                             }
                             catch (Exception)
                             {
-                                GetEngine.Invoke().SendAnalytics("ConfigureAPI", "Invalid API URL [" + inputAPIURL.GetValue() + "]");
-                                NotifyError.Invoke(_.INVALID_API_URL);
+                                GetEngine().SendAnalytics("ConfigureAPI", "Invalid API URL [" + inputAPIURL.GetValue() + "]");
+                                NotifyError(_.INVALID_API_URL);
                                 controlButton.SetRightInteractable(true);
                             }
                         }
                         webview.Remove();
                     })
                     .OnTimeout(delegate {
-                        GetEngine.Invoke().SendAnalytics("ConfigureAPI", "Timeout [" + inputAPIURL.GetValue() + "]");
-                        NotifyError.Invoke(_.INVALID_API_URL);
+                        GetEngine().SendAnalytics("ConfigureAPI", "Timeout [" + inputAPIURL.GetValue() + "]");
+                        NotifyError(_.INVALID_API_URL);
                         controlButton.SetRightInteractable(true);
                     });
             }
@@ -392,13 +392,13 @@ public class SettingsManager : Controller
     {
         ModalView pinSetter = AddModal<ModalView>();
         IconTextView modalHeader = pinSetter.AddView<IconTextView>()
-            .SetIcon(GetEngine.Invoke().settings.ProtectionEnabled ? AppIcon.PROTECTED : AppIcon.UNPROTECTED)
+            .SetIcon(GetEngine().settings.ProtectionEnabled ? AppIcon.PROTECTED : AppIcon.UNPROTECTED)
             .SetText(_.PIN_PROTECTION);
-        ToggleView pinActivator = pinSetter.AddView<ToggleView>().SetText(_.PIN_ACTIVE).SetValue(GetEngine.Invoke().settings.ProtectionEnabled);
+        ToggleView pinActivator = pinSetter.AddView<ToggleView>().SetText(_.PIN_ACTIVE).SetValue(GetEngine().settings.ProtectionEnabled);
         InputView pinInput = pinSetter.AddView<InputView>().SetDescription(_.NEW(_.PIN))
             .SetContentType(InputField.ContentType.Pin)
             .SetValue("")
-            .SetInteractable(GetEngine.Invoke().settings.ProtectionEnabled)
+            .SetInteractable(GetEngine().settings.ProtectionEnabled)
             .SetValidation(InputField.CharacterValidation.Integer);
         pinInput.inputComponent.characterLimit = 8;
         pinActivator.OnChange(delegate (bool value) {
@@ -409,9 +409,9 @@ public class SettingsManager : Controller
             .OnClickRightButton(delegate {
                 if (!pinActivator.GetValue())
                 {
-                    GetEngine.Invoke().settings.ProtectionEnabled = false;
+                    GetEngine().settings.ProtectionEnabled = false;
                     pinSetter.Close();
-                    RefreshController.Invoke();
+                    RefreshController();
                 }
                 else
                 {
@@ -419,18 +419,18 @@ public class SettingsManager : Controller
                     try
                     {
                         value = Int32.Parse(pinInput.GetValue());
-                        if (pinInput.GetValue().Length > 8) NotifyError.Invoke((string)_.PIN_CONSTRAINT);
+                        if (pinInput.GetValue().Length > 8) NotifyError((string)_.PIN_CONSTRAINT);
                         else
                         {
-                            GetEngine.Invoke().settings.ProtectionEnabled = true;
-                            GetEngine.Invoke().settings.ApplicationPIN = EncryptionUtility.ToSHA1(pinInput.GetValue());
+                            GetEngine().settings.ProtectionEnabled = true;
+                            GetEngine().settings.ApplicationPIN = EncryptionUtility.ToSHA1(pinInput.GetValue());
                             pinSetter.Close();
-                            RefreshController.Invoke();
+                            RefreshController();
                         }
                     }
                     catch (Exception)
                     {
-                        NotifyError.Invoke((string)_.PIN_CONSTRAINT);
+                        NotifyError((string)_.PIN_CONSTRAINT);
                     }
                 }
             }
@@ -464,7 +464,7 @@ public class SettingsManager : Controller
         modal.AddView<HorizontalLayoutView>()
             .SetPadding(new RectOffset(0,20,0,0))
             .AddView<ButtonView>()
-            .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), GetConfig.Invoke().proVersion ? _.Colorize(new Color(0f, 0.75f, 0f, 0.75f), (string)_.PREMIUM) : _.Colorize(new Color(1f, 0f, 0f), (string)_.FREE)))
+            .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), GetConfig().proVersion ? _.Colorize(new Color(0f, 0.75f, 0f, 0.75f), (string)_.PREMIUM) : _.Colorize(new Color(1f, 0f, 0f), (string)_.FREE)))
             .SetAlign(TextAnchor.MiddleRight)
             .GetComponent<Image>().color = new Color(0, 0, 0, 0);
         modal.AddView<VerticalLayoutView>();
@@ -477,7 +477,7 @@ public class SettingsManager : Controller
         modal.AddView<HorizontalLayoutView>()
             .SetPadding(new RectOffset(0,20,0,0))
             .AddView<ButtonView>()
-            .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), GetConfig.Invoke().bundleVersion))
+            .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), GetConfig().bundleVersion))
             .SetAlign(TextAnchor.MiddleRight)
             .GetComponent<Image>().color = new Color(0, 0, 0, 0);
         modal.AddView<VerticalLayoutView>();
@@ -491,7 +491,7 @@ public class SettingsManager : Controller
         modal.AddView<HorizontalLayoutView>()
             .SetPadding(new RectOffset(0,20,0,0))
             .AddView<ButtonView>()
-            .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), GetConfig.Invoke().bundleVersionCode.ToString()))
+            .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), GetConfig().bundleVersionCode.ToString()))
             .SetAlign(TextAnchor.MiddleRight)
             .GetComponent<Image>().color = new Color(0, 0, 0, 0);
         modal.AddView<VerticalLayoutView>();
@@ -523,10 +523,10 @@ public class SettingsManager : Controller
             if (code.Length == index)
             {
                 InternalSettings.Add("DeveloperMode", true);
-                GetConfig.Invoke().developerMode = true;
-                GetEngine.Invoke().SendAnalytics("DeveloperMode","Enabled");
-                NotifyRegular.Invoke(_.DEVELOPER_MODE(_.ENABLED));
-                RefreshController.Invoke();
+                GetConfig().developerMode = true;
+                GetEngine().SendAnalytics("DeveloperMode","Enabled");
+                NotifyRegular(_.DEVELOPER_MODE(_.ENABLED));
+                RefreshController();
             }
         }
         else index = 10;

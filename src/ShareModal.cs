@@ -161,7 +161,7 @@ public class ShareModal : ModalView
         // callback has no error branch.
         AddView<WebView>().SetParent(this).LoadAPI(ApiType.External, Endpoint.Import, form, string.Empty).OnLoaded((string value) => {
 		Debug.Log(value);
-		NotifyRegular.Invoke(_.HAS_BEEN_SHARED(PrintContext()));
+		NotifyRegular(_.HAS_BEEN_SHARED(PrintContext()));
 			successEvent.Invoke();
 			Close();
         });
