@@ -48,7 +48,7 @@ public class APIListController : Controller {
         });
         PanelView modifierPanel = filterLayout.AddView<PanelView>();
         modifierPanel.GetComponent<VerticalLayoutGroup>().spacing = 5f;
-        modifierPanel.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
+        modifierPanel.GetComponent<Image>().color = Color.clear;
         modifierPanel.GetComponent<VerticalLayoutGroup>().padding = new RectOffset(10, 10, 0, 20);
 
         DropdownView orderBy = modifierPanel.AddView<DropdownView>();
@@ -62,7 +62,7 @@ public class APIListController : Controller {
             // directly.
             currentOrder = (Endpoint)value;
             Reload();
-        }).SetValue(0);
+        }).SetValue((int)Endpoint.New);
 
         HorizontalLayoutView hLayout = modifierPanel.AddView<HorizontalLayoutView>();
         search = hLayout.AddView<InputView>();

@@ -29,7 +29,7 @@ public class ActionManager : Controller
         {
             // SORT_METHODS is indexed by SortMethod, so it needs one entry per SortType name.
             AddView<IconTextView>().SetAlign(TextAnchor.MiddleCenter).SetIcon(AppIcon.FILTER).SetText((string)_.SORT_METHOD + _.SORT_METHODS[GetEngine().settings.SortMethod]);
-            if (GetEngine().settings.SortMethod == 2)
+            if (GetEngine().settings.SortMethod == (int)SortType.Category)
             {
                 actions.SortAsc(SortType.Category);
                 AppSQL.Category curCategory = null;
@@ -73,7 +73,7 @@ public class ActionManager : Controller
             }
             else
             {
-                if (GetEngine().settings.SortMethod == 1)
+                if (GetEngine().settings.SortMethod == (int)SortType.Description)
                 {
                     actions.SortAsc(SortType.Description);
                 }

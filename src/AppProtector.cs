@@ -118,7 +118,7 @@ public class AppProtector : Controller
                 forgotPin.AddView<IconTextView>().SetIcon(AppIcon.FORGOT_PIN).SetText(_.FORGOT_PIN);
                 forgotPin.AddView<DynamicTextView>().SetText(_.FORGOT_PIN_MESSAGE);
                 forgotPin.AddView<ButtonView>().SetText(_.OK).OnClick(forgotPin.Close);
-            }).GetComponent<Image>().color = new Color(0, 0, 0, 0);
+            }).GetComponent<Image>().color = Color.clear;
         }
     }
 

@@ -1,6 +1,5 @@
 /// <summary>
-/// Content API endpoints; the lower-cased name is the URL segment. New must stay first (0), since
-/// the list screen selects value 0 of its order dropdown at start.
+/// Content API endpoints; the lower-cased name is the URL segment.
 /// </summary>
 public enum Endpoint
 {

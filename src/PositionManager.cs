@@ -46,7 +46,7 @@ public class PositionManager : Controller
                 .SetIcon(AppIcon.FILTER)
                 .SetText((string)_.SORT_METHOD + _.SORT_METHODS[GetEngine().settings.SortMethod]);
 
-            if (GetEngine().settings.SortMethod == 2)
+            if (GetEngine().settings.SortMethod == (int)SortType.Category)
             {
                 // Sorting by category puts equal categories next to each other. The grouping below
                 // depends on this: it starts a new header only when the ID differs from the
@@ -104,7 +104,7 @@ public class PositionManager : Controller
             } else
             {
                 // Mode 1 re-sorts by description. Mode 0 keeps the name order from Start.
-                if (GetEngine().settings.SortMethod == 1)
+                if (GetEngine().settings.SortMethod == (int)SortType.Description)
                 {
                     positions.SortAsc(SortType.Description);
                 }

@@ -42,7 +42,7 @@ public class RegulationManager : Controller {
             this.AddView<IconTextView>().SetAlign(TextAnchor.MiddleCenter).SetIcon(AppIcon.FILTER)
             .SetText(_.SORT_METHOD + _.SORT_METHODS[GetEngine().settings.SortMethod]);
 
-            if (GetEngine().settings.SortMethod == 2) {
+            if (GetEngine().settings.SortMethod == (int)SortType.Category) {
                 // Grouping below relies on this order. Only the previous rule's category is
                 // compared, so rules of one category must be adjacent or the category gets a
                 // second header.
@@ -81,7 +81,7 @@ public class RegulationManager : Controller {
                     .OnLongPress(()=>this.AddModal<RuleContextModal>().SetContext(r).OnEdit(()=>EditRule(r)));
                 }
             } else {
-                if (GetEngine().settings.SortMethod == 1)
+                if (GetEngine().settings.SortMethod == (int)SortType.Description)
                     rules.SortAsc(SortType.Description);
                 foreach (AppSQL.Regulation rule in rules) {
                     AppSQL.Regulation curRule = rule;

@@ -34,7 +34,7 @@ public class RuleManager : Controller {
             this.AddView<IconTextView>().SetAlign(TextAnchor.MiddleCenter).SetIcon(AppIcon.FILTER)
             .SetText(_.SORT_METHOD + _.SORT_METHODS[GetEngine().settings.SortMethod]);
 
-            if (GetEngine().settings.SortMethod == 2) {
+            if (GetEngine().settings.SortMethod == (int)SortType.Category) {
                 // Rules of one category must be adjacent, because only the previous rule's
                 // category is compared when opening a group.
                 rules.SortAsc(SortType.Category);
@@ -66,7 +66,7 @@ public class RuleManager : Controller {
                     .OnLongPress(() => this.AddModal<TempRuleContextModal>().SetContext(r).OnEdit(() => EditRule(r)));
                 }
             } else {
-                if (GetEngine().settings.SortMethod == 1)
+                if (GetEngine().settings.SortMethod == (int)SortType.Description)
                     rules.SortAsc(SortType.Description);
                 foreach (AppSQL.Rule rule in rules) {
                     AppSQL.Rule curRule = rule;

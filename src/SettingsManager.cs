@@ -454,7 +454,7 @@ public class SettingsManager : Controller
             .AddView<ButtonView>()
             .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), (string)_.RAW_APP_TITLE))
             .SetAlign(TextAnchor.MiddleRight)
-            .GetComponent<Image>().color = new Color(0,0,0,0);
+            .GetComponent<Image>().color = Color.clear;
         modal.AddView<VerticalLayoutView>();
 
         modal.AddView<IconButtonView>()
@@ -466,7 +466,7 @@ public class SettingsManager : Controller
             .AddView<ButtonView>()
             .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), GetConfig().proVersion ? _.Colorize(new Color(0f, 0.75f, 0f, 0.75f), (string)_.PREMIUM) : _.Colorize(new Color(1f, 0f, 0f), (string)_.FREE)))
             .SetAlign(TextAnchor.MiddleRight)
-            .GetComponent<Image>().color = new Color(0, 0, 0, 0);
+            .GetComponent<Image>().color = Color.clear;
         modal.AddView<VerticalLayoutView>();
 
 
@@ -479,7 +479,7 @@ public class SettingsManager : Controller
             .AddView<ButtonView>()
             .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), GetConfig().bundleVersion))
             .SetAlign(TextAnchor.MiddleRight)
-            .GetComponent<Image>().color = new Color(0, 0, 0, 0);
+            .GetComponent<Image>().color = Color.clear;
         modal.AddView<VerticalLayoutView>();
 
 
@@ -493,7 +493,7 @@ public class SettingsManager : Controller
             .AddView<ButtonView>()
             .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), GetConfig().bundleVersionCode.ToString()))
             .SetAlign(TextAnchor.MiddleRight)
-            .GetComponent<Image>().color = new Color(0, 0, 0, 0);
+            .GetComponent<Image>().color = Color.clear;
         modal.AddView<VerticalLayoutView>();
 
 
@@ -507,7 +507,7 @@ public class SettingsManager : Controller
             .AddView<ButtonView>()
             .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), InternalSettings.DatabaseVersion.ToString()))
             .SetAlign(TextAnchor.MiddleRight)
-            .GetComponent<Image>().color = new Color(0, 0, 0, 0);
+            .GetComponent<Image>().color = Color.clear;
         modal.AddView<VerticalLayoutView>();
 
         modal.AddView<ButtonView>()

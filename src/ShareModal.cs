@@ -104,8 +104,8 @@ public class ShareModal : ModalView
             h.AddView<TextView>().SetText(_.FAILED(_.KARMA)).SetAlign(TextAnchor.MiddleLeft);
 
             h = layout.AddView<HorizontalLayoutView>();
-            h.AddView<DynamicTextView>().SetText(_.Colorize(new Color(0, 1, 0, 1), action.GoodKarma.ToString()));
-            h.AddView<DynamicTextView>().SetText(_.Colorize(new Color(1, 0, 0, 1), action.BadKarma.ToString()));
+            h.AddView<DynamicTextView>().SetText(_.Colorize(Color.green, action.GoodKarma.ToString()));
+            h.AddView<DynamicTextView>().SetText(_.Colorize(Color.red, action.BadKarma.ToString()));
         }
 
         if(context is Regulation) {
