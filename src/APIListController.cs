@@ -123,7 +123,7 @@ public class APIListController : Controller {
     private string BuildURL() {
         // A non-empty search uses the search endpoint and ignores the chosen sort order.
         if (search.GetValue().Equals(string.Empty)) {
-            string url = (string)(WORD)new APIURL(ApiType.External, currentOrder);
+            string url = (string)new APIURL(ApiType.External, currentOrder);
             url += "?type=" + GetAPIContext();
             // The page offset is the number of items already shown, so "load more" after 20 items
             // requests p=20; a reload must clear the list first to restart at 0.
@@ -131,7 +131,7 @@ public class APIListController : Controller {
             if (category.GetValue() != 0) url += "&cat=" + category.GetValue();
             return url;
         }
-        string filteredURL = (string)(WORD)new APIURL(ApiType.External, Endpoint.Search);
+        string filteredURL = (string)new APIURL(ApiType.External, Endpoint.Search);
         filteredURL += "?type=" + GetAPIContext();
         filteredURL += "&p=" + DBContent.Count;
         filteredURL += "&q=" + search.GetValue();

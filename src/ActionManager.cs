@@ -24,7 +24,7 @@ public class ActionManager : Controller
         GetEngine().GetAdManager().TryInterstitial();
         GetEngine().SetTitle(_.CONTENT.S + " » " + _.ACTION.S);
         // Name is the default order; the sort methods below re-sort this same list.
-        actions = (AppSQL.Actions)new AppSQL.Actions(AppSQL.ActionSource.Actions).SortAsc(SortType.Name);
+        actions = new AppSQL.Actions(AppSQL.ActionSource.Actions).SortAsc(SortType.Name);
         if (actions.Count > 0)
         {
             // SORT_METHODS is indexed by SortMethod, so it needs one entry per SortType name.

@@ -648,7 +648,7 @@ public class DE : Language {
     public override WORD YOU_HAVE_REACHED_LIMIT(WORD TYPE, int actual, int limit)
     {
         // The limit is reported with the plural form, e.g. "(3/3)" when actual equals limit.
-        return new WORD("Du hast das Limit für " + (string)TYPE.S + " erreicht (" + actual + "/" + limit + "). " + (string)PLEASE_BUY);
+        return new WORD("Du hast das Limit für " + TYPE.S + " erreicht (" + actual + "/" + limit + "). " + (string)PLEASE_BUY);
     }
 
     public override WORD START(WORD TYPE)

@@ -493,7 +493,7 @@ DROP TABLE [ProfileRules];
         string version = newVersionNumber.ToString("0.00");
         // Written after each script, not once at the end. If a later script is not applied, the
         // stored version still reflects the last one that was.
-        InternalSettings.Add("DatabaseVersion", (SettingsValue)version);
+        InternalSettings.Add("DatabaseVersion", version);
     }
 
     /// <summary>

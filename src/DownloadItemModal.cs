@@ -90,7 +90,7 @@ public class DownloadItemModal : ModalView
 		if (!Uri.TryCreate(url, UriKind.Absolute, out target)) {
 			return false;
 		}
-		if (!Uri.TryCreate((string)(WORD)new APIURL ( ApiType.External, Endpoint.Item), UriKind.Absolute, out api)) {
+		if (!Uri.TryCreate((string)new APIURL ( ApiType.External, Endpoint.Item), UriKind.Absolute, out api)) {
 			return false;
 		}
 		// The port is compared too, so the same host on another port is treated as a different

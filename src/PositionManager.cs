@@ -36,7 +36,7 @@ public class PositionManager : Controller
 
         // Name order is the baseline for mode 0. The modes below re-sort by calling SortAsc on
         // positions and then iterate positions directly.
-        positions = (Positions)new Positions(PositionSource.Positions).SortAsc(SortType.Name);
+        positions = new Positions(PositionSource.Positions).SortAsc(SortType.Name);
 
         // Create views for each item
         if (positions.Count > 0)

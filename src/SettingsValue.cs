@@ -24,8 +24,8 @@ public class SettingsValue {
   public static implicit operator bool(    SettingsValue obj ) { return Boolean.Parse( obj.value ); }
 
   public static implicit operator SettingsValue( string obj ) { return new SettingsValue( obj ); }
-  public static implicit operator SettingsValue( int obj ) { return new SettingsValue( (object)obj ); }
-  public static implicit operator SettingsValue( float obj ) { return new SettingsValue( (object)obj ); }
-  public static implicit operator SettingsValue( bool obj ) { return new SettingsValue( (object)obj ); }
+  public static implicit operator SettingsValue( int obj ) { return new SettingsValue( obj ); }
+  public static implicit operator SettingsValue( float obj ) { return new SettingsValue( obj ); }
+  public static implicit operator SettingsValue( bool obj ) { return new SettingsValue( obj ); }
 
 }

@@ -68,7 +68,7 @@ public class WORD
 
     public WORD(string pre, string middle, WORD post)
     {
-        singular = pre + (string)middle + (string)post;
+        singular = pre + middle + (string)post;
         plural = pre + middle + post.S;
     }
 

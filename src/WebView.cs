@@ -142,17 +142,17 @@ public class WebView : View
 		// Internal calls use the configured internal token. Any other type uses the token from
 		// engine settings.
 		if (type == ApiType.Internal) {
-			return SetToken(GetConfig().Internal_API_Token).LoadURL ((string)(WORD)new APIURL ( ApiType.Internal, endpoint)+get);
+			return SetToken(GetConfig().Internal_API_Token).LoadURL ((string)new APIURL ( ApiType.Internal, endpoint)+get);
 		} else {
-			return SetToken(GetEngine().settings.ApiToken).LoadURL ((string)(WORD)new APIURL ( ApiType.External, endpoint)+get);
+			return SetToken(GetEngine().settings.ApiToken).LoadURL ((string)new APIURL ( ApiType.External, endpoint)+get);
 		}
 	}
 
 	public WebView LoadAPI (ApiType type, Endpoint endpoint, WWWForm form, string get="") {
 		if (type == ApiType.Internal) {
-			return SetToken(GetConfig().Internal_API_Token).LoadURL ((string)(WORD)new APIURL ( ApiType.Internal, endpoint)+get, form);
+			return SetToken(GetConfig().Internal_API_Token).LoadURL ((string)new APIURL ( ApiType.Internal, endpoint)+get, form);
 		} else {
-			return SetToken(GetEngine().settings.ApiToken).LoadURL ((string)(WORD)new APIURL ( ApiType.External, endpoint)+get, form);
+			return SetToken(GetEngine().settings.ApiToken).LoadURL ((string)new APIURL ( ApiType.External, endpoint)+get, form);
 		}
 	}
 	
