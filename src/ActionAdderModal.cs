@@ -79,7 +79,7 @@ public class ActionAdderModal : ModalView
 
 			InputView karma = AddView<InputView>().SetDescription(_.KARMA).SetValue(actionKarma.ToString());
 
-			SpriteButtonView fbview = AddView<SpriteButtonView>().SetText(_.DOWNLOADED_IMAGE).SetSprite(downloadedImage.GetSmallImage());
+			AddView<SpriteButtonView>().SetText(_.DOWNLOADED_IMAGE).SetSprite(downloadedImage.GetSmallImage());
 
 			// Filled by the chooser modal; it stays empty unless the user opens the chooser, and
 			// then no link update runs.
@@ -109,7 +109,7 @@ public class ActionAdderModal : ModalView
 					}
 				});
 
-			SplitButtonView bview = AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT).OnClickLeftButton(() => { Close(); }).OnClickRightButton(() =>
+			AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT).OnClickLeftButton(() => { Close(); }).OnClickRightButton(() =>
 				{
 					// Names shorter than three characters keep the form open with an error.
 					if(name.GetValue().Length < 3)

@@ -35,7 +35,7 @@ public class Aftercare : Controller
 		AddView<TextView>().SetText(string.Empty);
 		
 		
-		SplitButtonView btnView = AddView<SplitButtonView>().SetLeftText(_.EXITSAVE).SetRightText(_.EXITONLY)
+		AddView<SplitButtonView>().SetLeftText(_.EXITSAVE).SetRightText(_.EXITONLY)
 					.OnClickLeftButton(delegate(){
                     // The session is captured from TempData before date, note and rating are
                     // filled in and it is saved.

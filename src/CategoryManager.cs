@@ -243,7 +243,6 @@ public class CategoryManager : Controller
     /// </summary>
     private string ColorToHex(float value)
     {
-        float first = (value * 256);
-        return ((int)first).ToString("X");
+        return ((int)(value * 256)).ToString("X");
     }
 }

@@ -474,11 +474,9 @@ DROP TABLE [ProfileRules];
     /// </summary>
     private bool UpdateNextVersion(KeyValuePair <float,string> update)
     {
-        Query updateQuery = null;
         try
         {
-            updateQuery = new Query(update.Value);
-            updateQuery.Execute();
+            new Query(update.Value).Execute();
             return true;
         }
         catch (Exception)

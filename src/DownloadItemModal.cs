@@ -21,7 +21,7 @@ public class DownloadItemModal : ModalView
 	void Start () {
 		var layout = AddView <VerticalLayoutView>();
 		var loader = layout.AddView<LoaderView>().SetText(_.LOADING);
-		var textui = AddView<TextView> ();
+		AddView<TextView> ();
 		// The download button stays disabled until the picture has loaded and texImage is set.
 		var buttons = AddView<SplitButtonView>().SetLeftText(_.CLOSE).OnClickLeftButton(Close).SetRightText(_.DOWNLOAD(null)).OnClickRightButton(delegate () {
 			AddNewEntity();

@@ -60,7 +60,7 @@ public class PositionAdderModal : ModalView
 			}
 			category.SetValue(positionCategory);
 
-			SpriteButtonView fbview = AddView<SpriteButtonView>().SetText(_.DOWNLOADED_IMAGE).SetSprite(downloadedImage.GetSmallImage());
+			AddView<SpriteButtonView>().SetText(_.DOWNLOADED_IMAGE).SetSprite(downloadedImage.GetSmallImage());
 
 			// Holds the choices made in the chooser; if it stays empty, no tool links are written.
 			System.Collections.Generic.Dictionary<Tool, bool> toolsChanged = new System.Collections.Generic.Dictionary<Tool, bool>();
@@ -93,7 +93,7 @@ public class PositionAdderModal : ModalView
 					}
 				});
 
-			SplitButtonView bview = AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT).OnClickLeftButton(() => { Close(); }).OnClickRightButton(() =>
+			AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT).OnClickLeftButton(() => { Close(); }).OnClickRightButton(() =>
 				{
 					// Names shorter than three characters are rejected and the form stays open.
 					if(name.GetValue().Length < 3)

@@ -64,9 +64,9 @@ public class RegulationAdderModal : ModalView
 			// typed value cannot overflow.
 			karma.inputComponent.characterLimit = 8;
 
-			SpriteButtonView fbview = AddView<SpriteButtonView>().SetText(_.DOWNLOADED_IMAGE).SetSprite(downloadedImage.GetSmallImage());
+			AddView<SpriteButtonView>().SetText(_.DOWNLOADED_IMAGE).SetSprite(downloadedImage.GetSmallImage());
 
-			SplitButtonView bview = AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT).OnClickLeftButton(() => { Close(); }).OnClickRightButton(() =>
+			AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT).OnClickLeftButton(() => { Close(); }).OnClickRightButton(() =>
 				{
 					// Returns early on a short name and leaves the form open for correction.
 					if(name.GetValue().Length < 3)

@@ -77,7 +77,7 @@ public class RuleAdderModal : ModalView
 			InputView goodKarma = hview1.AddView<InputView>().SetDescription(_.SUCCEDED(_.KARMA)).SetValue(ruleGoodKarma.ToString());
 			InputView badKarma = hview1.AddView<InputView>().SetDescription(_.FAILED(_.KARMA)).SetValue(ruleBadKarma.ToString());
 
-			SpriteButtonView fbview = AddView<SpriteButtonView>().SetText(_.DOWNLOADED_IMAGE).SetSprite(downloadedImage.GetSmallImage());
+			AddView<SpriteButtonView>().SetText(_.DOWNLOADED_IMAGE).SetSprite(downloadedImage.GetSmallImage());
 
 			// Stays empty unless the chooser is used, and then no link update runs.
 			System.Collections.Generic.Dictionary<Tool, bool> toolsChanged = new System.Collections.Generic.Dictionary<Tool, bool>();
@@ -93,7 +93,7 @@ public class RuleAdderModal : ModalView
 				}
 			});
 
-			SplitButtonView bview = AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT).OnClickLeftButton(() => { Close(); }).OnClickRightButton(() =>
+			AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT).OnClickLeftButton(() => { Close(); }).OnClickRightButton(() =>
 				{
 					// Names shorter than three characters are rejected.
 					if(name.GetValue().Length < 3)

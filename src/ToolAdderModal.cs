@@ -83,7 +83,7 @@ public class ToolAdderModal : ModalView
             // already added.
             category.SetValue(toolCategory);
 
-            SpriteButtonView f = AddView<SpriteButtonView>()
+            AddView<SpriteButtonView>()
                 .SetText(Language.DOWNLOADED_IMAGE).SetSprite(downloadedImage.GetSmallImage());
 
             // Filled by the chooser modal and only read when Accept is pressed; an empty
@@ -120,7 +120,7 @@ public class ToolAdderModal : ModalView
                     }
                 });
 
-            SplitButtonView g = AddView<SplitButtonView>().SetLeftText(Language.CANCEL).SetRightText(Language.ACCEPT).OnClickLeftButton(delegate ()
+            AddView<SplitButtonView>().SetLeftText(Language.CANCEL).SetRightText(Language.ACCEPT).OnClickLeftButton(delegate ()
             {
                 Close();
             }).OnClickRightButton(delegate ()

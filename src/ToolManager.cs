@@ -69,7 +69,7 @@ public class ToolManager : Controller
                         last.Hide();
                     }
 
-                    ListItemView chore = last.AddView<ListItemView>().SetTitle(tool.Name).SetDescription(tool.Description).SetImage(tool.Image).OnClick(() =>
+                    last.AddView<ListItemView>().SetTitle(tool.Name).SetDescription(tool.Description).SetImage(tool.Image).OnClick(() =>
                     {
                         EditTool(_tool);
                     }).OnLongPress(() =>
