@@ -109,10 +109,10 @@ public class APIListController : Controller {
 		// for the next page.
 		loadImageQueue.Clear();
 		loading = false;
-		foreach(ListItemView D in DBContent){
+		foreach(ListItemView itemView in DBContent){
 			// A failed removal is ignored so the remaining items are still removed.
 			try{
-				D.Remove();
+				itemView.Remove();
 			}catch(Exception){
 				continue;
 			}

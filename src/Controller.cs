@@ -16,9 +16,9 @@ public class Controller : AppUtils
         var fields = GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
         foreach (var field in fields)
         {
-            var prF = previous.GetType().GetField(field.Name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
-            var obj = prF.GetValue(previous);
-            field.SetValue(this, obj);
+            var previousField = previous.GetType().GetField(field.Name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            var value = previousField.GetValue(previous);
+            field.SetValue(this, value);
         }
     }
 }

@@ -233,7 +233,7 @@ public class DE : Language {
             "Vanilla",          //37
             "Undecided" };      //38
 
-        // Parallel to ACTIONTYPESHORTSHORT: both arrays must keep the same length and order, with
+        // Parallel to ACTIONTYPESHORTS: both arrays must keep the same length and order, with
         // index 0 meaning no type.
         ACTIONTYPES = new string[]{
             "Keine",
@@ -245,7 +245,7 @@ public class DE : Language {
 
         // Short unit suffixes matching ACTIONTYPES by index; index 0 is empty so a typeless action
         // shows no suffix.
-        ACTIONTYPESHORTSHORT = new string[]{
+        ACTIONTYPESHORTS = new string[]{
             "",
             "x",
             "s",
@@ -347,7 +347,7 @@ public class DE : Language {
             new WORD("Der Ort nutzt die verlinkten Spielzeuge und Stellungen, um dir intelligent nur die Elemente anzuzeigen, die du auch zur Verfügung hast."),
             new WORD("Du kannst alle Elemente auch ohne Verknüpfungen erstellen, aber dann werden alle Elemente schlichtweg immer angezeigt.")
         };
-        TOUR_LIMTIS = new WORD[] {
+        TOUR_LIMITS = new WORD[] {
             new WORD("Du kanst pro Profil Limits vergeben. Dies sind Aktionen, bei denen dein Sub sich unwohl fühlt."),
             new WORD("Natürlich müssen hierfür erstmalig Aktionen in der Inhaltssektion erstellt werden."),
             new WORD("Soft Limits sind rein Informativ. Hard Limits werden allerdings automatisch für dieses Profil ausgeschlossen.")

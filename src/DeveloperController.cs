@@ -9,7 +9,7 @@ using UnityEngine.Events;
 /// </summary>
 public class DeveloperController : Controller
 {
-    ToggleView analyticsTogge;
+    ToggleView analyticsToggle;
 
     /// <summary>
     /// These Base64 lists are decoded only through Configuration.ConvertFromBase64 when an API
@@ -54,7 +54,7 @@ public class DeveloperController : Controller
         bool isToggleAnalytics = !InternalSettings.ContainsKey("DisableAnalytics");
         // The toggle starts on when no DisableAnalytics key exists. The key checks make a repeated
         // change with the same value do nothing.
-        analyticsTogge = AddView<ToggleView>().SetText(_.SEND(_.ANALYTICS)).SetValue(isToggleAnalytics).OnChange((value =>
+        analyticsToggle = AddView<ToggleView>().SetText(_.SEND(_.ANALYTICS)).SetValue(isToggleAnalytics).OnChange((value =>
         {
             if (value && InternalSettings.ContainsKey("DisableAnalytics"))
             {
@@ -82,10 +82,10 @@ public class DeveloperController : Controller
             modal.AddView<TextView>().SetText("All settings:").SetAlign(TextAnchor.MiddleCenter);
             // Keys are copied into a list and sorted alphabetically, so the view lists a fixed
             // snapshot that edits made here do not change.
-            var setings = GetEngine().settings.Keys.ToList();
-            setings.Sort((x, y) => x.CompareTo(y));
+            var keys = GetEngine().settings.Keys.ToList();
+            keys.Sort((x, y) => x.CompareTo(y));
             VerticalLayoutView vLayoutView = modal.AddView<VerticalLayoutView>();
-            foreach (var tmpKey in setings)
+            foreach (var tmpKey in keys)
             {
                 // Each row's handlers capture their own copy of the key.
                 var key = tmpKey;
@@ -96,7 +96,7 @@ public class DeveloperController : Controller
                 {
                     ModalView changeModal = AddView<ModalView>();
                     changeModal.AddView<DynamicTextView>().SetText(key);
-                    var npt = changeModal.AddView<InputView>()
+                    var valueInput = changeModal.AddView<InputView>()
                         .SetDescription("Value")
                         .SetValue(GetEngine().settings[key]);
                     changeModal.AddView<SplitButtonView>()
@@ -107,9 +107,9 @@ public class DeveloperController : Controller
                         {
                             // A non-empty value is written with Add, which here serves for
                             // existing keys too. The row label is then refreshed.
-                            if (npt.GetValue().Length > 0)
+                            if (valueInput.GetValue().Length > 0)
                             {
-                                GetEngine().settings.Add(key, npt.GetValue());
+                                GetEngine().settings.Add(key, valueInput.GetValue());
                                 btn.SetText(key + ": " + GetEngine().settings[key]);
                                 changeModal.Close();
                             }
@@ -126,7 +126,7 @@ public class DeveloperController : Controller
                                     .SetRightText("Remove setting")
                                     .OnClickLeftButton(() =>
                                     {
-                                        GetEngine().settings.Add(key, npt.GetValue());
+                                        GetEngine().settings.Add(key, valueInput.GetValue());
                                         confirmation.Close();
                                         changeModal.Close();
                                         btn.SetText(key + ": " + GetEngine().settings[key]);
@@ -190,10 +190,10 @@ public class DeveloperController : Controller
             modal.AddView<TextView>().SetText("Internal settings:").SetAlign(TextAnchor.MiddleCenter);
             // Same editor as above, working on InternalSettings, whose values are read with
             // GetString.
-            var setings = InternalSettings.Instance.Keys.ToList();
-            setings.Sort((x, y) => x.CompareTo(y));
+            var keys = InternalSettings.Instance.Keys.ToList();
+            keys.Sort((x, y) => x.CompareTo(y));
             VerticalLayoutView vLayoutView = modal.AddView<VerticalLayoutView>();
-            foreach (var tmpKey in setings)
+            foreach (var tmpKey in keys)
             {
                 var key = tmpKey;
                 var btn = vLayoutView.AddView<ButtonView>()
@@ -203,7 +203,7 @@ public class DeveloperController : Controller
                 {
                     ModalView changeModal = AddView<ModalView>();
                     changeModal.AddView<DynamicTextView>().SetText(key);
-                    var npt = changeModal.AddView<InputView>()
+                    var valueInput = changeModal.AddView<InputView>()
                         .SetDescription("Value")
                         .SetValue(InternalSettings.GetString(key));
                     changeModal.AddView<SplitButtonView>()
@@ -212,9 +212,9 @@ public class DeveloperController : Controller
                         .SetRightText(_.ACCEPT)
                         .OnClickRightButton(() =>
                         {
-                            if (npt.GetValue().Length > 0)
+                            if (valueInput.GetValue().Length > 0)
                             {
-                                InternalSettings.Add(key, npt.GetValue());
+                                InternalSettings.Add(key, valueInput.GetValue());
                                 btn.SetText(key + ": " + InternalSettings.GetString(key));
                                 changeModal.Close();
                             }
@@ -229,7 +229,7 @@ public class DeveloperController : Controller
                                     .SetRightText("Remove setting")
                                     .OnClickLeftButton(() =>
                                     {
-                                        InternalSettings.Add(key, npt.GetValue());
+                                        InternalSettings.Add(key, valueInput.GetValue());
                                         confirmation.Close();
                                         changeModal.Close();
                                         btn.SetText(key + ": " + InternalSettings.GetString(key));

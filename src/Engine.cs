@@ -171,8 +171,8 @@ public class Engine : MonoBehaviour {
     /// in this frame stays on top until it is gone).
     /// </summary>
     public bool IsInFront(Transform t) {
-        Transform modals = modalHolder.transform;
-        return modals.childCount == 0 || t.IsChildOf(modals.GetChild(modals.childCount - 1));
+        Transform holder = modalHolder.transform;
+        return holder.childCount == 0 || t.IsChildOf(holder.GetChild(holder.childCount - 1));
     }
 
     /// <summary>

@@ -79,22 +79,22 @@ public class EntityChooserModal<T> : ModalView, IEntityChooser<T> where T : IEnt
             VerticalLayoutView collapseContainer = null;
             IconButtonButtonView collapseButton = null;
 
-            foreach (T theEnt in allEntities)
+            foreach (T entity in allEntities)
             {
                 // Copied so each closure captures its own entity and not the loop variable.
-                T curCurEnt = theEnt;
+                T curEntity = entity;
                 VerticalLayoutView last = collapseContainer;
-                IconButtonButtonView lastI = collapseButton;
-                ISortable cur = theEnt as ISortable;
+                IconButtonButtonView lastButton = collapseButton;
+                ISortable sortable = entity as ISortable;
 
-                if (lastCategory == null || lastCategory.ID != cur.Category.ID)
+                if (lastCategory == null || lastCategory.ID != sortable.Category.ID)
                 {
-                    lastCategory = cur.Category;
+                    lastCategory = sortable.Category;
                     collapseButton = AddView<IconButtonButtonView>().SetRightIcon(AppIcon.CHECKBOX_CHECKED)
-                        .SetText(cur.Category.Name == string.Empty ? Language.NONE : cur.Category.Name).SetIcon(Language.Colorize(cur.Category.Color, AppIcon.CATEGORY));
+                        .SetText(sortable.Category.Name == string.Empty ? Language.NONE : sortable.Category.Name).SetIcon(Language.Colorize(sortable.Category.Color, AppIcon.CATEGORY));
                     collapseContainer = AddView<VerticalLayoutView>().SetIndent(15);
                     last = collapseContainer;
-                    lastI = collapseButton;
+                    lastButton = collapseButton;
                     collapseButton.OnClick(delegate ()
                     {
                         last.Toggle();
@@ -104,7 +104,6 @@ public class EntityChooserModal<T> : ModalView, IEntityChooser<T> where T : IEnt
                     bool lastClick = true;
                     collapseButton.OnRightButtonClick(delegate ()
                     {
-                        IconButtonButtonView icont = lastI;
                         foreach (ListItemToggleView v in last.GetComponentsInChildren<ListItemToggleView>())
                         {
                             // Fires the change handler only for items that really change, so dict
@@ -118,11 +117,11 @@ public class EntityChooserModal<T> : ModalView, IEntityChooser<T> where T : IEnt
                         lastClick = !lastClick;
                         if (lastClick == true)
                         {
-                            icont.SetRightIcon(AppIcon.CHECKBOX_UNCHECKED);
+                            lastButton.SetRightIcon(AppIcon.CHECKBOX_UNCHECKED);
                         }
                         else
                         {
-                            icont.SetRightIcon(AppIcon.CHECKBOX_CHECKED);
+                            lastButton.SetRightIcon(AppIcon.CHECKBOX_CHECKED);
                         }
 
                     });
@@ -132,55 +131,55 @@ public class EntityChooserModal<T> : ModalView, IEntityChooser<T> where T : IEnt
 
                 // An edit already stored in dict wins over the initial chosen list, so reopening
                 // the chooser with the same dict shows earlier edits.
-                bool value = dict.ContainsKey(theEnt) ? dict[theEnt] : chosenEntities.Contains(theEnt);
+                bool value = dict.ContainsKey(entity) ? dict[entity] : chosenEntities.Contains(entity);
                 // One unchecked item is enough to show the group's checkbox as unchecked.
                 if (value == false)
                 {
-                    lastI.SetRightIcon(AppIcon.CHECKBOX_UNCHECKED);
+                    lastButton.SetRightIcon(AppIcon.CHECKBOX_UNCHECKED);
                 }
 
-                ListItemToggleView toggler = last.AddView<ListItemToggleView>().SetTitle(theEnt.Name).
-                    SetDescription(theEnt.Description).SetImage(theEnt.Image).
+                ListItemToggleView toggler = last.AddView<ListItemToggleView>().SetTitle(entity.Name).
+                    SetDescription(entity.Description).SetImage(entity.Image).
                     SetValue(value).OnChange(delegate (bool val)
                     {
                         // Any single change sets the group checkbox to unchecked, whatever the new
                         // value is.
-                        lastI.SetRightIcon(AppIcon.CHECKBOX_UNCHECKED);
+                        lastButton.SetRightIcon(AppIcon.CHECKBOX_UNCHECKED);
 
-                        if (dict.ContainsKey(curCurEnt))
+                        if (dict.ContainsKey(curEntity))
                         {
-                            dict[curCurEnt] = val;
+                            dict[curEntity] = val;
                         }
                         else
                         {
-                            dict.Add(curCurEnt, val);
+                            dict.Add(curEntity, val);
                         }
                     });
 
                 // Ignored entities are shown but cannot be toggled.
-                toggler.toggleComponent.interactable = !ignoredEntities.Contains(curCurEnt);
+                toggler.toggleComponent.interactable = !ignoredEntities.Contains(curEntity);
             }
         }
         else
         {
-            foreach (T theEnt in allEntities)
+            foreach (T entity in allEntities)
             {
-                T cur = theEnt;
-                bool value = dict.ContainsKey(theEnt) ? dict[theEnt] : chosenEntities.Contains(theEnt);
-                ListItemToggleView toggler = AddView<ListItemToggleView>().SetTitle(theEnt.Name).
-                    SetDescription(theEnt.Description).SetImage(theEnt.Image).
+                T curEntity = entity;
+                bool value = dict.ContainsKey(entity) ? dict[entity] : chosenEntities.Contains(entity);
+                ListItemToggleView toggler = AddView<ListItemToggleView>().SetTitle(entity.Name).
+                    SetDescription(entity.Description).SetImage(entity.Image).
                     SetValue(value).OnChange(delegate (bool val)
                     {
-                        if (dict.ContainsKey(cur))
+                        if (dict.ContainsKey(curEntity))
                         {
-                            dict[cur] = val;
+                            dict[curEntity] = val;
                         }
                         else
                         {
-                            dict.Add(cur, val);
+                            dict.Add(curEntity, val);
                         }
                     });
-                toggler.toggleComponent.interactable = !ignoredEntities.Contains(theEnt);
+                toggler.toggleComponent.interactable = !ignoredEntities.Contains(entity);
             }
         }
 

@@ -261,7 +261,7 @@ public partial class Language : AppUtils
     };
     /// <summary>
     /// ACTIONTYPE() indexes this array with (int)ActionType. It must keep the same length and order
-    /// as ACTIONTYPESHORTSHORT, which is indexed the same way.
+    /// as ACTIONTYPESHORTS, which is indexed the same way.
     /// </summary>
     public string[] ACTIONTYPES = new string[] {
         "None",
@@ -275,7 +275,7 @@ public partial class Language : AppUtils
     /// These are unit suffixes that match ACTIONTYPES entry by entry. The empty first entry means
     /// the "None" type gets no unit when Parse fills $num.
     /// </summary>
-    public string[] ACTIONTYPESHORTSHORT = new string[] {
+    public string[] ACTIONTYPESHORTS = new string[] {
         string.Empty,
         "x",
         "s",
@@ -399,10 +399,10 @@ public partial class Language : AppUtils
     /// array's range throws IndexOutOfRangeException.
     /// </summary>
     public string GENDER(GenderType g) => GENDERS[(int)g];
-    public string ORIENTATIONTYPE(OrientationType g) => ORIENTATIONTYPES[(int)g];
-    public string ROLETYPE(RoleType g) => ROLETYPES[(int)g];
-    public string ACTIONTYPE(ActionType g) => ACTIONTYPES[(int)g];
-    public string ACTIONTYPESHORT(ActionType g) => ACTIONTYPESHORTSHORT[(int)g];
+    public string ORIENTATIONTYPE(OrientationType type) => ORIENTATIONTYPES[(int)type];
+    public string ROLETYPE(RoleType type) => ROLETYPES[(int)type];
+    public string ACTIONTYPE(ActionType type) => ACTIONTYPES[(int)type];
+    public string ACTIONTYPESHORT(ActionType type) => ACTIONTYPESHORTS[(int)type];
     #endregion
     /// <summary>
     /// Wraps the text in a Unity rich-text color tag, which shows as color only where the UI text
@@ -604,7 +604,7 @@ public partial class Language : AppUtils
         new WORD("The Location will use the linked Toys to determine which Toys, Positions and Actions you can use at this Location."),
         new WORD("If you really want to, you can skip linking Items, so the App will just display everything without Filtering."),
     };
-    public WORD[] TOUR_LIMTIS = new WORD[]
+    public WORD[] TOUR_LIMITS = new WORD[]
     {
         new WORD("You can select Limits per Profile. These are Actions that your sub does not feel comfortable with."),
         new WORD("You will have to create Actions in the content section before you can select them here."),

@@ -36,15 +36,15 @@ public class LocationManager : Controller
         // Create views for each item
         if (locations.Count > 0)
         {
-            foreach (var t in locations)
+            foreach (var location in locations)
             {
                 // Each row's closures capture curLocation, so a click or long press always acts on
                 // that row's entry.
-                var curLocation = t;
+                var curLocation = location;
                 AddView<ListItemView>()
-                    .SetImage(t.Image)
-                    .SetTitle(t.Name)
-                    .SetDescription(t.Description)
+                    .SetImage(location.Image)
+                    .SetTitle(location.Name)
+                    .SetDescription(location.Description)
                     .OnClick(() =>
                     {
                         EditLocation(curLocation);
@@ -294,9 +294,9 @@ public class LocationManager : Controller
     /// </summary>
     private bool NameAddValid(string name)
     {
-        foreach (AppSQL.Location t in locations)
+        foreach (AppSQL.Location location in locations)
         {
-            if (t.Name.Equals(name))
+            if (location.Name.Equals(name))
                 return false;
         }
 
@@ -309,9 +309,9 @@ public class LocationManager : Controller
     /// </summary>
     private bool NameEditValid(string name, Location current)
     {
-        foreach (AppSQL.Location t in locations)
+        foreach (AppSQL.Location location in locations)
         {
-            if (t.Name.Equals(name) && current != t)
+            if (location.Name.Equals(name) && current != location)
                 return false;
         }
 

@@ -275,15 +275,15 @@ public class MainMenu : Controller
             {
                 GetEngine().SendAnalytics("ShowMOTD", response.motd.id.ToString());
 
-                var modw = AddModal<ModalView>();
-                modw.AddView<DynamicIconTextView>().SetIcon(AppIcon.MOTD).SetText(response.motd.title).SetAlign(TextAnchor.MiddleCenter);
-                modw.AddView<DynamicTextView>().SetText(response.motd.message);
-                modw.AddView<TextView>();
-                modw.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(_.CLOSE).OnClick(() =>
+                var motdModal = AddModal<ModalView>();
+                motdModal.AddView<DynamicIconTextView>().SetIcon(AppIcon.MOTD).SetText(response.motd.title).SetAlign(TextAnchor.MiddleCenter);
+                motdModal.AddView<DynamicTextView>().SetText(response.motd.message);
+                motdModal.AddView<TextView>();
+                motdModal.AddView<IconButtonView>().SetIcon(AppIcon.CLOSE).SetText(_.CLOSE).OnClick(() =>
                     {
                         // The ID is recorded only through the close button.
                         InternalSettings.LastMotdID = response.motd.id;
-                        modw.Close();
+                        motdModal.Close();
                     });
             }
         }

@@ -56,23 +56,23 @@ public class PositionManager : Controller
                 AppSQL.Category lastCategory = null;
                 VerticalLayoutView positionList = null;
 
-                foreach (Position t in positions)
+                foreach (Position position in positions)
                 {
                     // listToUse is declared inside the loop. Each header's toggle closure
                     // therefore keeps the list created for that header. Capturing positionList
                     // instead would make every header toggle the last group.
                     VerticalLayoutView listToUse = positionList;
-                    var t1 = t;
+                    var curPosition = position;
 
                     //So there are no categorys created that have no items in
-                    if (lastCategory == null || lastCategory.ID != t1.Category.ID)
+                    if (lastCategory == null || lastCategory.ID != curPosition.Category.ID)
                     {
                         //Assign the category of the previous position in thelist
-                        lastCategory = t1.Category;
+                        lastCategory = curPosition.Category;
 
                         IconButtonView categoryToggle = AddView<IconButtonView>()
-                            .SetText((t1.Category.Name == string.Empty) ? _.NONE : t1.Category.Name)
-                            .SetIcon(_.Colorize(t1.Category.Color, AppIcon.CATEGORY));
+                            .SetText((curPosition.Category.Name == string.Empty) ? _.NONE : curPosition.Category.Name)
+                            .SetIcon(_.Colorize(curPosition.Category.Color, AppIcon.CATEGORY));
                         positionList = AddView<VerticalLayoutView>().SetIndent(15);
                         listToUse = positionList;
                         categoryToggle.OnClick(() =>
@@ -84,20 +84,20 @@ public class PositionManager : Controller
                     }
 
                     listToUse.AddView<ListItemView>()
-                        .SetTitle(t.Name)
-                        .SetDescription(t.Description)
-                        .SetImage(t.Image)
+                        .SetTitle(position.Name)
+                        .SetDescription(position.Description)
+                        .SetImage(position.Image)
                         .OnClick(() =>
                         {
-                            EditPosition(t1);
+                            EditPosition(curPosition);
                         })
                         .OnLongPress(() =>
                         {
                             AddModal<PositionContextModal>()
-                                .SetContext(t1)
+                                .SetContext(curPosition)
                                 .OnEdit(() =>
                                 {
-                                    EditPosition(t1);
+                                    EditPosition(curPosition);
                                 });
                         });
                 }
@@ -109,24 +109,24 @@ public class PositionManager : Controller
                     positions.SortAsc(SortType.Description);
                 }
 
-                foreach (Position t in positions)
+                foreach (Position position in positions)
                 {
-                    var t1 = t;
+                    var curPosition = position;
                     AddView<ListItemView>()
-                        .SetImage(t.Image)
-                        .SetTitle(t.Name)
-                        .SetDescription(t.Description)
+                        .SetImage(position.Image)
+                        .SetTitle(position.Name)
+                        .SetDescription(position.Description)
                         .OnClick(() =>
                         {
-                            EditPosition(t1);
+                            EditPosition(curPosition);
                         })
                         .OnLongPress(() =>
                         {
                             AddModal<PositionContextModal>()
-                                .SetContext(t1)
+                                .SetContext(curPosition)
                                 .OnEdit(() =>
                                 {
-                                    EditPosition(t1);
+                                    EditPosition(curPosition);
                                 });
                         });
                 }
@@ -209,18 +209,18 @@ public class PositionManager : Controller
             // Option 0 means no category. On accept, 0 leaves the new position's Category unset.
             category.AddOption(0, _.NONE);
             category.SetValue(0);
-            foreach (AppSQL.Category t in new Categories(CategorySource.Categories).SortByName())
+            foreach (AppSQL.Category cat in new Categories(CategorySource.Categories).SortByName())
             {
                 // Names without a colon are top-level categories and get a "▼ " marker.
-                if (!t.Name.Contains(":"))
+                if (!cat.Name.Contains(":"))
                 {
-                    category.AddOption(t.ID, _.Colorize(t.Color, "▼ " + t.Name));
+                    category.AddOption(cat.ID, _.Colorize(cat.Color, "▼ " + cat.Name));
                 } else
                 {
                     // The lazy pattern replaces each prefix ending in a colon with four spaces, so
                     // nesting depth becomes indent. "A:B" turns into 8 spaces + "B", and "A:B:C"
                     // into 12 spaces + "C".
-                    category.AddOption(t.ID, _.Colorize(t.Color, "    " + Regex.Replace(t.Name, ".*?\\:", "    ")));
+                    category.AddOption(cat.ID, _.Colorize(cat.Color, "    " + Regex.Replace(cat.Name, ".*?\\:", "    ")));
                 }
             }
 
@@ -365,14 +365,14 @@ public class PositionManager : Controller
         // No SetValue(0) here, because the position's own category is selected once all options
         // exist.
         category.AddOption(0, _.NONE);
-        foreach (AppSQL.Category t in new Categories(CategorySource.Categories).SortByName())
+        foreach (AppSQL.Category cat in new Categories(CategorySource.Categories).SortByName())
         {
-            if (!t.Name.Contains(":"))
+            if (!cat.Name.Contains(":"))
             {
-                category.AddOption(t.ID, _.Colorize(t.Color, "▼ " + t.Name));
+                category.AddOption(cat.ID, _.Colorize(cat.Color, "▼ " + cat.Name));
             } else
             {
-                category.AddOption(t.ID, _.Colorize(t.Color, "    " + Regex.Replace(t.Name, ".*?\\:", "    ")));
+                category.AddOption(cat.ID, _.Colorize(cat.Color, "    " + Regex.Replace(cat.Name, ".*?\\:", "    ")));
             }
         }
         // This must follow the option loop, so the stored category ID can match one of the added

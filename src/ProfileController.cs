@@ -113,7 +113,7 @@ public class ProfileController : Controller
 				// shows the tour for both.
 				if (GetEngine().settings.ShowTour && !GetEngine().settings.ContainsKey("Tour_Limits"))
 				{
-					Tour(_.TOUR_LIMTIS);
+					Tour(_.TOUR_LIMITS);
 					GetEngine().settings.Add("Tour_Limits", true);
 				}
 			AppSQL.Actions actions = new AppSQL.Actions(AppSQL.ActionSource.Actions);
@@ -158,7 +158,7 @@ public class ProfileController : Controller
 		AddView<IconButtonView>().SetIcon(AppIcon.HARD_LIMITS).SetText(_.HARD_LIMIT.S).OnClick(delegate(){
 				if (GetEngine().settings.ShowTour && !GetEngine().settings.ContainsKey("Tour_Limits"))
 				{
-					Tour(_.TOUR_LIMTIS);
+					Tour(_.TOUR_LIMITS);
 					GetEngine().settings.Add("Tour_Limits", true);
 				}
 			AppSQL.Actions actions = new AppSQL.Actions(AppSQL.ActionSource.Actions);
@@ -228,13 +228,13 @@ public class ProfileController : Controller
 			// adds nothing.
 			if (limitHistory++ < 50)
 			{
-				AppSQL.SerialSession temp = AppSQL.TempData.serial.history[i];
-				AppSQL.Location location = new AppSQL.Location(temp.location.ID);
-				modalSessionHistory.AddView<ListItemView>().SetImage(location.Image).SetTitle("[" + temp.rating + "] " + temp.date).SetDescription(temp.note).OnClick(delegate(){
+				AppSQL.SerialSession session = AppSQL.TempData.serial.history[i];
+				AppSQL.Location location = new AppSQL.Location(session.location.ID);
+				modalSessionHistory.AddView<ListItemView>().SetImage(location.Image).SetTitle("[" + session.rating + "] " + session.date).SetDescription(session.note).OnClick(delegate(){
 						// Restores the chosen session into TempData, then rebuilds the stack from
 						// the menu to PlanRules so back steps through the profile screens in
 						// order.
-						AppSQL.TempData.ReloadSession(temp);
+						AppSQL.TempData.ReloadSession(session);
 						ResetToController<MainMenu>()
 								.ChangeController<ProfilesController>()
 								.ChangeController<ProfileController>()

@@ -123,18 +123,18 @@ public class RuleManager : Controller {
             }
 
 
-            HorizontalLayoutView r2 = modal.AddView<HorizontalLayoutView>();
-            InputView value = r2.AddView<InputView>().SetDescription(_.NUMBER_OF(new WORD())).SetValidation(InputField.CharacterValidation.Integer);
+            HorizontalLayoutView valueRow = modal.AddView<HorizontalLayoutView>();
+            InputView value = valueRow.AddView<InputView>().SetDescription(_.NUMBER_OF(new WORD())).SetValidation(InputField.CharacterValidation.Integer);
 
-            DropdownView dropdown = r2.AddView<DropdownView>();
+            DropdownView dropdown = valueRow.AddView<DropdownView>();
             // Rule.Type is cast straight from the selected value, so the option values loaded here
             // must match ActionType values.
             AppSQL.Action.LoadActionTypes(dropdown);
             dropdown.SetValue(0);
 
-            HorizontalLayoutView r1 = modal.AddView<HorizontalLayoutView>();
-            InputView goodKarma = r1.AddView<InputView>().SetDescription(_.SUCCEDED(_.KARMA));
-            InputView badKarma = r1.AddView<InputView>().SetDescription(_.FAILED(_.KARMA));
+            HorizontalLayoutView karmaRow = modal.AddView<HorizontalLayoutView>();
+            InputView goodKarma = karmaRow.AddView<InputView>().SetDescription(_.SUCCEDED(_.KARMA));
+            InputView badKarma = karmaRow.AddView<InputView>().SetDescription(_.FAILED(_.KARMA));
 
             SpriteButtonView spriteBtn = modal.AddView<SpriteButtonView>().SetText(_.NOTHING_CHOSEN(_.IMAGE));
             spriteBtn.OnClick(() => this.AddModal<SpriteChooserModal>().OnImageSelected((img) => {
@@ -210,18 +210,18 @@ public class RuleManager : Controller {
         }
         category.SetValue(rule.Category.ID);
 
-        HorizontalLayoutView r2 = modal.AddView<HorizontalLayoutView>();
-        InputView value = r2.AddView<InputView>().SetDescription(_.NUMBER_OF(new WORD())).SetValidation(InputField.CharacterValidation.Integer)
+        HorizontalLayoutView valueRow = modal.AddView<HorizontalLayoutView>();
+        InputView value = valueRow.AddView<InputView>().SetDescription(_.NUMBER_OF(new WORD())).SetValidation(InputField.CharacterValidation.Integer)
             .SetValue(rule.Value.ToString());
-        DropdownView dropdown = r2.AddView<DropdownView>();
+        DropdownView dropdown = valueRow.AddView<DropdownView>();
         AppSQL.Action.LoadActionTypes(dropdown);
         // Selects the stored type by its integer value, which must match the option values loaded
         // above.
         dropdown.SetValue((int)rule.Type);
 
-        HorizontalLayoutView r1 = modal.AddView<HorizontalLayoutView>();
-        InputView goodKarma = r1.AddView<InputView>().SetDescription(_.SUCCEDED(_.KARMA)).SetValue(rule.GoodKarma.ToString());
-        InputView badKarma = r1.AddView<InputView>().SetDescription(_.FAILED(_.KARMA)).SetValue(rule.BadKarma.ToString());
+        HorizontalLayoutView karmaRow = modal.AddView<HorizontalLayoutView>();
+        InputView goodKarma = karmaRow.AddView<InputView>().SetDescription(_.SUCCEDED(_.KARMA)).SetValue(rule.GoodKarma.ToString());
+        InputView badKarma = karmaRow.AddView<InputView>().SetDescription(_.FAILED(_.KARMA)).SetValue(rule.BadKarma.ToString());
 
         SpriteButtonView spriteBtn = modal.AddView<SpriteButtonView>().SetText(rule.Image.Name).SetSprite(rule.Image.GetSmallImage());
         spriteBtn.OnClick(() => this.AddModal<SpriteChooserModal>().OnImageSelected((img) => {

@@ -84,10 +84,10 @@ public class RulesController : Controller
 		modalNewHistoryItem.AddView<SplitButtonView>().SetLeftText(_.CANCEL).SetRightText(_.ACCEPT)
 				.OnClickLeftButton(delegate(){modalNewHistoryItem.Close();})
 				.OnClickRightButton(delegate(){
-            	AppSQL.RegulationHistory address = new AppSQL.RegulationHistory();
-                address.Note = note.GetValue();
-                address.Date = DateTime.Now;
-                new AppSQL.RegulationHistories(AppSQL.RuleHistorySource.RegulationHistory, rule.ID, AppSQL.TempData.profile.ID).Add(address);
+            	AppSQL.RegulationHistory entry = new AppSQL.RegulationHistory();
+                entry.Note = note.GetValue();
+                entry.Date = DateTime.Now;
+                new AppSQL.RegulationHistories(AppSQL.RuleHistorySource.RegulationHistory, rule.ID, AppSQL.TempData.profile.ID).Add(entry);
                 // Each violation adds the rule's karma to both the rule and the profile, so a rule
                 // worth -5 logged twice moves each by -10.
                 rule.CurrentKarma += rule.Karma;
@@ -100,10 +100,10 @@ public class RulesController : Controller
 	{
 		ModalView modal = AddModal<ModalView>();
 		AppSQL.RegulationHistories histories = new AppSQL.RegulationHistories(AppSQL.RuleHistorySource.RegulationHistory, rule.ID, AppSQL.TempData.profile.ID);
-		foreach (AppSQL.RegulationHistory address in histories)
+		foreach (AppSQL.RegulationHistory entry in histories)
 		{
-			AppSQL.RegulationHistory curHist = address;
-			ListItemView curItem = modal.AddView<ListItemView>().SetImage(rule.Image).SetTitle(address.Date.ToString()).SetDescription(address.Note).SetKarma(rule.Karma);
+			AppSQL.RegulationHistory curHist = entry;
+			ListItemView curItem = modal.AddView<ListItemView>().SetImage(rule.Image).SetTitle(entry.Date.ToString()).SetDescription(entry.Note).SetKarma(rule.Karma);
 			curItem.OnLongPress(delegate(){
 				ConfirmationModal confirmation = AddModal<ConfirmationModal>().SetText(_.ACCEPT);
 				// Deleting an entry undoes exactly one violation's karma on both rule and profile.

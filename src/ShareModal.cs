@@ -93,19 +93,19 @@ public class ShareModal : ModalView
         // Rule shows count and type like Action, plus separate karma values for success and
         // failure.
         if(context is Rule) {
-            Rule action = context as Rule;
+            Rule rule = context as Rule;
             layout.AddView<TextView>().SetText(_.COUNT).SetAlign(TextAnchor.MiddleLeft);
             HorizontalLayoutView h = layout.AddView<HorizontalLayoutView>();
-            h.AddView<DynamicTextView>().SetText(action.Value.ToString());
-            h.AddView<DynamicTextView>().SetText(_.ACTIONTYPE(action.Type));
+            h.AddView<DynamicTextView>().SetText(rule.Value.ToString());
+            h.AddView<DynamicTextView>().SetText(_.ACTIONTYPE(rule.Type));
 
             h = layout.AddView<HorizontalLayoutView>();
             h.AddView<TextView>().SetText(_.SUCCEDED(_.KARMA)).SetAlign(TextAnchor.MiddleLeft);
             h.AddView<TextView>().SetText(_.FAILED(_.KARMA)).SetAlign(TextAnchor.MiddleLeft);
 
             h = layout.AddView<HorizontalLayoutView>();
-            h.AddView<DynamicTextView>().SetText(_.Colorize(Color.green, action.GoodKarma.ToString()));
-            h.AddView<DynamicTextView>().SetText(_.Colorize(Color.red, action.BadKarma.ToString()));
+            h.AddView<DynamicTextView>().SetText(_.Colorize(Color.green, rule.GoodKarma.ToString()));
+            h.AddView<DynamicTextView>().SetText(_.Colorize(Color.red, rule.BadKarma.ToString()));
         }
 
         if(context is Regulation) {

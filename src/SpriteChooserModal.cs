@@ -51,9 +51,9 @@ public class SpriteChooserModal : ModalView
     {
         this.AddView<IconTextView>().SetIcon(AppIcon.IMAGES).SetText(Language.CHOOSE(Language.IMAGE));
 
-        HorizontalLayoutView imputs = this.AddView<HorizontalLayoutView>();
+        HorizontalLayoutView inputs = this.AddView<HorizontalLayoutView>();
 
-        imputs.AddView<ButtonView>().SetText(Language.FROM_CAMERA).OnClick(delegate ()
+        inputs.AddView<ButtonView>().SetText(Language.FROM_CAMERA).OnClick(delegate ()
         {
             GetEngine().LoadSpriteFromCamera().OnLoaded(delegate (TextureImage texImage)
             {
@@ -71,7 +71,7 @@ public class SpriteChooserModal : ModalView
             });
         });
 
-        imputs.AddView<ButtonView>().SetText(Language.FROM_GALLERY).OnClick(delegate ()
+        inputs.AddView<ButtonView>().SetText(Language.FROM_GALLERY).OnClick(delegate ()
         {
             GetEngine().LoadSpriteFromGallery().OnLoaded(delegate (TextureImage texImage)
             {
@@ -89,7 +89,7 @@ public class SpriteChooserModal : ModalView
             });
         });
 
-        imputs.AddView<ButtonView>().SetText(Language.URL).OnClick(delegate ()
+        inputs.AddView<ButtonView>().SetText(Language.URL).OnClick(delegate ()
         {
             GetEngine().LoadSpriteFromURL().OnLoaded(delegate (TextureImage texImage)
             {

@@ -19,9 +19,9 @@ public class SwipeManager : MonoBehaviour {
     /// {EVENT} Called every frame of a pinch with the change of the distance between the two
     /// fingers in pixels (positive when they move apart).
     /// </summary>
-    public SwipeManager OnPinch(UnityAction<float> delta) {
-        if (delta != null) {
-            pinchHandlers.Add(delta);
+    public SwipeManager OnPinch(UnityAction<float> handler) {
+        if (handler != null) {
+            pinchHandlers.Add(handler);
         }
         return this;
     }

@@ -112,7 +112,7 @@ public class WebView : View
 		return this;
 	}
 
-	public WebView LoadURL (string www) {
+	public WebView LoadURL (string url) {
 
 		// With no parent set, the view acts as its own parent, so result and timeout events still
 		// fire.
@@ -120,17 +120,17 @@ public class WebView : View
 			parent = this;
 		}
 
-		StartCoroutine(LoadFromWebHandler(www));
+		StartCoroutine(LoadFromWebHandler(url));
 		return this;
 	}
 
-	public WebView LoadURL (string www, WWWForm formData) {
+	public WebView LoadURL (string url, WWWForm formData) {
 
 		if (parent == null) {
 			parent = this;
 		}
 
-		StartCoroutine(LoadFromWebHandler(www, formData));
+		StartCoroutine(LoadFromWebHandler(url, formData));
 		return this;
 	}
 
