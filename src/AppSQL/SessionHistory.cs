@@ -26,7 +26,7 @@ namespace AppSQL {
         private int    rating;
         private DateTime date         = new DateTime();
         private string note = String.Empty;
-        private Location sharedspace  = new Location();
+        private Location location  = new Location();
 
         /// <summary>
         /// SessionHistory
@@ -47,9 +47,7 @@ namespace AppSQL {
                 this.date = q.GetDate("Date");
                 this.note = q.GetString("Note");
                 this.rating = q.GetInt("Rating");
-                // The field is named sharedspace but backs the Location property and the
-                // LocationID column.
-                this.sharedspace = new Location(q.GetInt("LocationID"));
+                this.location = new Location(q.GetInt("LocationID"));
 
             }
         }
@@ -70,7 +68,7 @@ namespace AppSQL {
 
         public object DBID {
             // Unsaved sessions give the query layer a NULL object instead of 0.
-            get { return (id == 0 ? (object)new NULL() : (object)id); }
+            get { return (id == 0 ? (object)new NULL() : id); }
         }
 
         /// <summary>
@@ -102,8 +100,8 @@ namespace AppSQL {
         /// {SET}
         /// </summary>
         public Location Location {
-            get { return this.sharedspace; }
-            set { this.sharedspace = value; if (ID != 0) new UpdateQuery("Sessions").Add("LocationID", value.DBID).Where("ID=", ID).Execute(); }
+            get { return this.location; }
+            set { this.location = value; if (ID != 0) new UpdateQuery("Sessions").Add("LocationID", value.DBID).Where("ID=", ID).Execute(); }
         }
 
 
