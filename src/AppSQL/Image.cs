@@ -107,9 +107,9 @@ namespace AppSQL
         public void UpdateImage(Image newImage)
         {
             new UpdateQuery("Images")
-                .Add("Small", newImage.GetSmallImageAsString())
-                .Add("Medium", newImage.GetMediumImageAsString())
-                .Add("Large", newImage.GetLargeImageAsString())
+                .Add("Small", newImage.GetSmallImageAsJpg())
+                .Add("Medium", newImage.GetMediumImageAsJpg())
+                .Add("Large", newImage.GetLargeImageAsJpg())
                 .Where("ID=", ID)
                 .Execute();
         }
@@ -188,7 +188,7 @@ namespace AppSQL
         /// Returns an empty array when this size is not in memory, for example on an image loaded
         /// by ID whose getter has not been called yet.
         /// </summary>
-        public byte[] GetSmallImageAsString()
+        public byte[] GetSmallImageAsJpg()
         {
             if (small == null)
             {
@@ -197,7 +197,7 @@ namespace AppSQL
             return small.GetTexture().EncodeToJPG();
         }
 
-        public byte[] GetMediumImageAsString()
+        public byte[] GetMediumImageAsJpg()
         {
             if (medium == null)
             {
@@ -206,7 +206,7 @@ namespace AppSQL
             return medium.GetTexture().EncodeToJPG();
         }
 
-        public byte[] GetLargeImageAsString()
+        public byte[] GetLargeImageAsJpg()
         {
             if (large == null)
             {

@@ -33,9 +33,9 @@ namespace AppSQL {
       if ( image.ID != 0 ) { base.Add( image ); return; }
       long lastID =  new InsertQuery( "Images" )
         .Add( "Name",   image.Name )
-        .Add( "Small",  image.GetSmallImageAsString() )
-        .Add( "Medium", image.GetMediumImageAsString() )
-        .Add( "Large",  image.GetLargeImageAsString() )
+        .Add( "Small",  image.GetSmallImageAsJpg() )
+        .Add( "Medium", image.GetMediumImageAsJpg() )
+        .Add( "Large",  image.GetLargeImageAsJpg() )
         .Execute()
         .GetLastID();
       image.InternalID = (int)lastID;

@@ -26,13 +26,13 @@ namespace AppSQL
 		/// Add calls are collected in order, and each name and its value share the same position in
 		/// the two lists. A NULL value is written as a literal NULL instead of a bound parameter.
 		/// </summary>
-		public InsertQuery Add( string rowName, object value)
+		public InsertQuery Add( string columnName, object value)
 		{
 			if (value is NULL) {
-				names.Add(rowName);
+				names.Add(columnName);
 				variables.Add("NULL");
 			} else {
-				names.Add(rowName);
+				names.Add(columnName);
 				variables.Add("@Var"+variableCounter);
 				this.Bind("@Var"+variableCounter, value);
 				variableCounter++;

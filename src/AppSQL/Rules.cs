@@ -76,27 +76,27 @@ namespace AppSQL {
         /// <summary>
         /// Add {rule}
         /// </summary>
-        public new void Add(Rule temporary) {
+        public new void Add(Rule rule) {
             // INSERT
             long id;
             // An unsaved rule is inserted first, so the link row below has a real ID.
-            if (temporary.ID == 0) {
+            if (rule.ID == 0) {
                 id = new InsertQuery("Rules")
-                      .Add("Name", temporary.RawName)
-                      .Add("Description", temporary.RawDescription)
-                      .Add("ImageID", temporary.Image.DBID)
-                      .Add("CategoryID", temporary.Category.DBID)
-                      .Add("GoodKarma", temporary.GoodKarma)
-                      .Add("BadKarma", temporary.BadKarma)
-                      .Add("Type", (int)temporary.Type)
-                      .Add("Value", temporary.Value)
+                      .Add("Name", rule.RawName)
+                      .Add("Description", rule.RawDescription)
+                      .Add("ImageID", rule.Image.DBID)
+                      .Add("CategoryID", rule.Category.DBID)
+                      .Add("GoodKarma", rule.GoodKarma)
+                      .Add("BadKarma", rule.BadKarma)
+                      .Add("Type", (int)rule.Type)
+                      .Add("Value", rule.Value)
                       .Execute()
                       .GetLastID();
                 // The new ID is written back into the caller's object, so later setters persist.
-                temporary.InternalID = (int)id;
+                rule.InternalID = (int)id;
             }
             else {
-                id = temporary.ID;
+                id = rule.ID;
             }
 
             // Only a Tools source writes a link row; adding an already linked rule inserts a
@@ -107,7 +107,7 @@ namespace AppSQL {
                     break;
             }
 
-            base.Add(temporary);
+            base.Add(rule);
         }
 
         /// <summary>

@@ -18,17 +18,17 @@ namespace AppSQL
             this.tableName = table;
             this.query = Database.GetInstance().GetConnection().CreateCommand();
         }
-        public UpdateQuery Add(String rowName, object value)
+        public UpdateQuery Add(String columnName, object value)
         {
             // A NULL marker writes a literal "=NULL" with no parameter, so the counter does not
             // advance for it.
             if (value is NULL)
             {
-                this.names.Add(rowName + "=NULL");
+                this.names.Add(columnName + "=NULL");
             }
             else
             {
-                this.names.Add( rowName + "=@Var" + this.variableCounter);
+                this.names.Add( columnName + "=@Var" + this.variableCounter);
                 this.Bind("@Var" + this.variableCounter, value);
                 this.variableCounter++;
             }
