@@ -95,10 +95,10 @@ namespace AppSQL
 			switch(currentSource)
 			{
 				case LocationSource.Tools:
-					InsertQuery query = new InsertQuery("LocationTools").
+					new InsertQuery("LocationTools").
 								Add("ToolID",sourceID).
-								Add("LocationID",locationID);
-					query.Execute();
+								Add("LocationID",locationID).
+								Execute();
 					break;
 			}
 			

@@ -338,22 +338,22 @@ namespace AppSQL
 			switch(currentSource)
 			{
 				case PositionSource.Tools:
-					InsertQuery query = new InsertQuery("ToolPositions").
+					new InsertQuery("ToolPositions").
 								Add("ToolID",sourceID).
-								Add("PositionID",positionID);
-					query.Execute();
+								Add("PositionID",positionID).
+								Execute();
 					break;
 				case PositionSource.Actions:
-					InsertQuery query2 = new InsertQuery("PositionActions").
+					new InsertQuery("PositionActions").
 								Add("ActionID",sourceID).
-								Add("PositionID",positionID);
-					query2.Execute();
+								Add("PositionID",positionID).
+								Execute();
 					break;
 				case PositionSource.Sessions:
-					InsertQuery query3 = new InsertQuery("SessionPositions").
+					new InsertQuery("SessionPositions").
 								Add("SessionID",sourceID).
-								Add("PositionID",positionID);
-					query3.Execute();
+								Add("PositionID",positionID).
+								Execute();
 					break;
 			}
 			

@@ -288,8 +288,7 @@ namespace AppSQL
 		
 		public static void LoadGenderTypes(DropdownView dropdown)
 		{
-			Array values = Enum.GetValues(typeof(GenderType));
-			foreach( GenderType val in values)
+			foreach( GenderType val in Enum.GetValues(typeof(GenderType)))
 			{
 				dropdown.AddOption((int)val,Engine.GetInstance().Translate().GENDER(val));
 			}
@@ -297,19 +296,17 @@ namespace AppSQL
 		
 		public static void LoadRoleTypes(DropdownView dropdown)
 		{
-			Array values = Enum.GetValues(typeof(RoleType));
-			foreach( RoleType val in values)
+			foreach( RoleType val in Enum.GetValues(typeof(RoleType)))
 			{
-				dropdown.AddOption((int)val,Engine.GetInstance().Translate().ROLETYPE((RoleType)val));
+				dropdown.AddOption((int)val,Engine.GetInstance().Translate().ROLETYPE(val));
 			}
 		}
 		
 		public static void LoadOrientationTypes(DropdownView dropdown)
 		{
-			Array values = Enum.GetValues(typeof(OrientationType));
-			foreach( OrientationType val in values)
+			foreach( OrientationType val in Enum.GetValues(typeof(OrientationType)))
 			{
-				dropdown.AddOption((int)val,Engine.GetInstance().Translate().ORIENTATIONTYPE((OrientationType)val));
+				dropdown.AddOption((int)val,Engine.GetInstance().Translate().ORIENTATIONTYPE(val));
 			}
 		}
 		
@@ -427,7 +424,7 @@ namespace AppSQL
 		/// The inner join requires a ProfileRegulations row; without one the rule stays empty with
 		/// ID 0 even if it exists globally.
 		/// </summary>
-		public Regulation(int ruleId,int profileId)
+		public Regulation(int regulationId,int profileId)
 		{
 			this.profileId = profileId;
 			SelectQuery query = new SelectQuery().
@@ -440,7 +437,7 @@ namespace AppSQL
 				S("R.CategoryID").
 				F("Regulations R").
 				F("ProfileRegulations PR").
-				W("R.ID=",ruleId).
+				W("R.ID=",regulationId).
 				W("R.ID=PR.RegulationID").
 				W("PR.ProfileID=",profileId);
 			if(query.Fetch())
@@ -948,11 +945,11 @@ namespace AppSQL
 			{
 				case RegulationSource.Profiles:
 					regulation.InternalProfileID = sourceID;
-					InsertQuery query = new InsertQuery("ProfileRegulations").
+					new InsertQuery("ProfileRegulations").
 								Add("ProfileID",sourceID).
 								Add("RegulationID",regulationId).
-								Add("CurrentKarma",regulation.CurrentKarma);
-					query.Execute();
+								Add("CurrentKarma",regulation.CurrentKarma).
+								Execute();
 					break;
 			}
 			

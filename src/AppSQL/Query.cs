@@ -69,8 +69,7 @@ namespace AppSQL
 					return false;
 				}
 			}
-			bool status = reader.Read();
-			if( status )
+			if( reader.Read() )
 				return true;
 			Close();
 			return false;

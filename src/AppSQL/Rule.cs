@@ -79,7 +79,7 @@ namespace AppSQL {
         public object DBID {
             // Unsaved rules hand the query layer a NULL object instead of 0, so a reference column
             // is stored as null.
-            get { return (id == 0 ? (object)new NULL() : (object)id); }
+            get { return (id == 0 ? (object)new NULL() : id); }
         }
 
         /// <summary>
