@@ -145,8 +145,7 @@ namespace AppSQL
 				category = value;
 				if(ID != 0)
 				{
-					// Uses DBID so that an unsaved category is stored as NULL, while Image above
-					// writes its plain ID.
+					// Uses DBID so that an unsaved category is stored as NULL, like Image above.
 					new UpdateQuery("Positions").
 						Add("CategoryID",value.DBID).
 						Where("ID=",ID).
