@@ -136,7 +136,7 @@ public class ActionManager : Controller
     {
         // Free users may create while below the limit. With a limit of 10, the 10th action is
         // allowed and the 11th opens the limit dialog.
-        if (GetConfig().proVersion || actions.Count < GetEngine().GetConfig().actionLimit)
+        if (GetConfig.Invoke().proVersion || actions.Count < GetEngine.Invoke().GetConfig().actionLimit)
         {
             // Starts as an empty image rather than null, so an action saved without a choice still
             // gets an Image.
@@ -258,13 +258,13 @@ public class ActionManager : Controller
         {
             ModalView limitModal = AddModal<ModalView>();
             limitModal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(_.LIMIT_REACHED);
-            limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.ACTION, actions.Count, GetEngine().GetConfig().actionLimit));
+            limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.ACTION, actions.Count, GetEngine.Invoke().GetConfig().actionLimit));
             limitModal.AddView<SplitButtonView>().SetLeftText(_.BACK).SetRightText(_.GET_PREMIUM).OnClickLeftButton(() =>
             {
                 limitModal.Close();
             }).OnClickRightButton(() =>
             {
-                GetEngine().GetAppLimits().BuyPremium();
+                GetEngine.Invoke().GetAppLimits().BuyPremium();
             });
         }
     }

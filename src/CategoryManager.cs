@@ -70,7 +70,7 @@ public class CategoryManager : Controller
         // Pro users have no limit; otherwise creation is allowed only while Count is below
         // categoryLimit, e.g. with a limit of 5, four categories allow one more and five show the
         // upgrade dialog.
-        if (GetConfig().proVersion || this.categories.Count < GetEngine().GetConfig().categoryLimit)
+        if (GetConfig().proVersion || this.categories.Count < GetEngine.Invoke().GetConfig().categoryLimit)
         {
             ModalView modal = GetEngine().GetModalHolder().AddView<ModalView>();
             modal.AddView<IconTextView>()
@@ -138,12 +138,12 @@ public class CategoryManager : Controller
             limitModal.AddView<IconTextView>()
                 .SetIcon(AppIcon.LIMIT_REACHED)
                 .SetText(_.LIMIT_REACHED);
-            limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.CATEGORY, this.categories.Count, GetEngine().GetConfig().categoryLimit));
+            limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.CATEGORY, this.categories.Count, GetEngine.Invoke().GetConfig().categoryLimit));
             limitModal.AddView<SplitButtonView>()
                 .SetLeftText(_.BACK)
                 .SetRightText(_.GET_PREMIUM)
                 .OnClickLeftButton(() => limitModal.Close())
-                .OnClickRightButton(() => GetEngine().GetAppLimits().BuyPremium());
+                .OnClickRightButton(() => GetEngine.Invoke().GetAppLimits().BuyPremium());
         }
     }
 

@@ -32,75 +32,75 @@ public class ContextModal<T> : ModalView where T : IDBObject
                 // The free-version limit applies when the stored count is already at or above the
                 // limit; with a limit of 10 and 10 saved entries the clone is refused. Pro users
                 // skip every check.
-                if(c is Location && !GetConfig().proVersion && (new Locations(LocationSource.Locations).Count >= GetEngine().GetConfig().locationLimit)) {
+                if(c is Location && !GetConfig.Invoke().proVersion && (new Locations(LocationSource.Locations).Count >= GetEngine.Invoke().GetConfig().locationLimit)) {
                     reached = true;
                     ModalView limitModal = this.AddModal<ModalView>();
                     limitModal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(_.LIMIT_REACHED);
-                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.LOCATION, new Locations(LocationSource.Locations).Count, GetEngine().GetConfig().locationLimit));
+                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.LOCATION, new Locations(LocationSource.Locations).Count, GetEngine.Invoke().GetConfig().locationLimit));
                     limitModal.AddView<SplitButtonView>().SetLeftText(_.BACK).SetRightText(_.GET_PREMIUM).OnClickLeftButton(() => {
                                                                                                                           limitModal.Close();
                     }).OnClickRightButton(() => {
-                                                                                                                          GetEngine().GetAppLimits().BuyPremium();
+                                                                                                                          GetEngine.Invoke().GetAppLimits().BuyPremium();
                                                                                                                           });                    
                 }
 
-                if(c is Tool && !GetConfig().proVersion && (new Tools(ToolSource.Tools).Count >= GetEngine().GetConfig().toolLimit)) {
+                if(c is Tool && !GetConfig.Invoke().proVersion && (new Tools(ToolSource.Tools).Count >= GetEngine.Invoke().GetConfig().toolLimit)) {
                     reached = true;
                     ModalView limitModal = this.AddModal<ModalView>();
                     limitModal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(_.LIMIT_REACHED);
-                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.TOY, new Tools(ToolSource.Tools).Count, GetEngine().GetConfig().toolLimit));
+                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.TOY, new Tools(ToolSource.Tools).Count, GetEngine.Invoke().GetConfig().toolLimit));
                     limitModal.AddView<SplitButtonView>().SetLeftText(_.BACK).SetRightText(_.GET_PREMIUM).OnClickLeftButton(() => {
                                                                                                                           limitModal.Close();
                     }).OnClickRightButton(() => {
-                                                                                                                          GetEngine().GetAppLimits().BuyPremium();
+                                                                                                                          GetEngine.Invoke().GetAppLimits().BuyPremium();
                                                                                                                           });                    
                 }
 
-                if(c is Position && !GetConfig().proVersion && (new Positions(PositionSource.Positions).Count >= GetEngine().GetConfig().positionLimit)) {
+                if(c is Position && !GetConfig.Invoke().proVersion && (new Positions(PositionSource.Positions).Count >= GetEngine.Invoke().GetConfig().positionLimit)) {
                     reached = true;
                     ModalView limitModal = this.AddModal<ModalView>();
                     limitModal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(_.LIMIT_REACHED);
-                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.POSITION, new Positions(PositionSource.Positions).Count, GetEngine().GetConfig().positionLimit));
+                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.POSITION, new Positions(PositionSource.Positions).Count, GetEngine.Invoke().GetConfig().positionLimit));
                     limitModal.AddView<SplitButtonView>().SetLeftText(_.BACK).SetRightText(_.GET_PREMIUM).OnClickLeftButton(() => {
                                                                                                                           limitModal.Close();
                     }).OnClickRightButton(() => {
-                                                                                                                          GetEngine().GetAppLimits().BuyPremium();
+                                                                                                                          GetEngine.Invoke().GetAppLimits().BuyPremium();
                                                                                                                           });                    
                 }
 
-                if(c is Action && !GetConfig().proVersion && (new Actions(AppSQL.ActionSource.Actions).Count >= GetEngine().GetConfig().actionLimit)) {
+                if(c is Action && !GetConfig.Invoke().proVersion && (new Actions(AppSQL.ActionSource.Actions).Count >= GetEngine.Invoke().GetConfig().actionLimit)) {
                     reached = true;
                     ModalView limitModal = this.AddModal<ModalView>();
                     limitModal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(_.LIMIT_REACHED);
-                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.ACTION, new Actions(AppSQL.ActionSource.Actions).Count, GetEngine().GetConfig().actionLimit));
+                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.ACTION, new Actions(AppSQL.ActionSource.Actions).Count, GetEngine.Invoke().GetConfig().actionLimit));
                     limitModal.AddView<SplitButtonView>().SetLeftText(_.BACK).SetRightText(_.GET_PREMIUM).OnClickLeftButton(() => {
                                                                                                                           limitModal.Close();
                     }).OnClickRightButton(() => {
-                                                                                                                          GetEngine().GetAppLimits().BuyPremium();
+                                                                                                                          GetEngine.Invoke().GetAppLimits().BuyPremium();
                                                                                                                           });                    
                 }
 
-                if(c is Regulation && !GetConfig().proVersion && (new Regulations(AppSQL.RegulationSource.Regulations).Count >= GetEngine().GetConfig().regulationLimit)) {
+                if(c is Regulation && !GetConfig.Invoke().proVersion && (new Regulations(AppSQL.RegulationSource.Regulations).Count >= GetEngine.Invoke().GetConfig().regulationLimit)) {
                     reached = true;
                     ModalView limitModal = this.AddModal<ModalView>();
                     limitModal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(_.LIMIT_REACHED);
-                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.REGULATION, new Regulations(AppSQL.RegulationSource.Regulations).Count, GetEngine().GetConfig().regulationLimit));
+                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.REGULATION, new Regulations(AppSQL.RegulationSource.Regulations).Count, GetEngine.Invoke().GetConfig().regulationLimit));
                     limitModal.AddView<SplitButtonView>().SetLeftText(_.BACK).SetRightText(_.GET_PREMIUM).OnClickLeftButton(() => {
                                                                                                                           limitModal.Close();
                     }).OnClickRightButton(() => {
-                                                                                                                          GetEngine().GetAppLimits().BuyPremium();
+                                                                                                                          GetEngine.Invoke().GetAppLimits().BuyPremium();
                                                                                                                           });                    
                 }
 
-                if(c is Rule && !GetConfig().proVersion && (new Rules(AppSQL.RuleSource.Rules).Count >= GetEngine().GetConfig().ruleLimit)) {
+                if(c is Rule && !GetConfig.Invoke().proVersion && (new Rules(AppSQL.RuleSource.Rules).Count >= GetEngine.Invoke().GetConfig().ruleLimit)) {
                     reached = true;
                     ModalView limitModal = this.AddModal<ModalView>();
                     limitModal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(_.LIMIT_REACHED);
-                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.RULE, new Rules(AppSQL.RuleSource.Rules).Count, GetEngine().GetConfig().ruleLimit));
+                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.RULE, new Rules(AppSQL.RuleSource.Rules).Count, GetEngine.Invoke().GetConfig().ruleLimit));
                     limitModal.AddView<SplitButtonView>().SetLeftText(_.BACK).SetRightText(_.GET_PREMIUM).OnClickLeftButton(() => {
                                                                                                                           limitModal.Close();
                     }).OnClickRightButton(() => {
-                                                                                                                          GetEngine().GetAppLimits().BuyPremium();
+                                                                                                                          GetEngine.Invoke().GetAppLimits().BuyPremium();
                                                                                                                           });                    
                 }
 
@@ -195,7 +195,7 @@ public class ContextModal<T> : ModalView where T : IDBObject
                                                                                       onEditClick.Invoke();
             });
             AddView<IconButtonView>().SetIcon(AppIcon.COPY).SetText(_.CLONE).OnClick(() => {
-                if(GetConfig().proVersion || (new Profiles(AppSQL.ProfileSource.Profiles).Count < GetEngine().GetConfig().profileLimit)) {
+                if(GetConfig.Invoke().proVersion || (new Profiles(AppSQL.ProfileSource.Profiles).Count < GetEngine.Invoke().GetConfig().profileLimit)) {
                     ModalView cloneModal = this.AddModal<ModalView>();
                     cloneModal.AddView<IconTextView>().SetIcon(AppIcon.COPY).SetText(_.NEW(_.NAME));
                     InputView newName = cloneModal.AddView<InputView>().SetValue(c.Name).SetDescription(_.NEW(_.NAME));
@@ -213,11 +213,11 @@ public class ContextModal<T> : ModalView where T : IDBObject
                 } else {
                     ModalView limitModal = this.AddModal<ModalView>();
                     limitModal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(_.LIMIT_REACHED);
-                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.PROFILE, new Profiles(AppSQL.ProfileSource.Profiles).Count, GetEngine().GetConfig().profileLimit));
+                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.PROFILE, new Profiles(AppSQL.ProfileSource.Profiles).Count, GetEngine.Invoke().GetConfig().profileLimit));
                     limitModal.AddView<SplitButtonView>().SetLeftText(_.BACK).SetRightText(_.GET_PREMIUM).OnClickLeftButton(() => {
                                                                                                                           limitModal.Close();
                     }).OnClickRightButton(() => {
-                                                                                                                          GetEngine().GetAppLimits().BuyPremium();
+                                                                                                                          GetEngine.Invoke().GetAppLimits().BuyPremium();
                                                                                                                           });
                 }
             });
@@ -267,7 +267,7 @@ public class ContextModal<T> : ModalView where T : IDBObject
             AddView<IconButtonView>().SetIcon(AppIcon.COPY).SetText(_.CLONE).OnClick(() => {
                 // Like profiles, cloning is allowed while the category count is strictly below
                 // categoryLimit.
-                if(GetConfig().proVersion || (new Categories(AppSQL.CategorySource.Categories).Count < GetEngine().GetConfig().categoryLimit)) {
+                if(GetConfig.Invoke().proVersion || (new Categories(AppSQL.CategorySource.Categories).Count < GetEngine.Invoke().GetConfig().categoryLimit)) {
                     ModalView cloneModal = this.AddModal<ModalView>();
                     cloneModal.AddView<IconTextView>().SetIcon(AppIcon.COPY).SetText(_.NEW(_.NAME));
                     InputView newName = cloneModal.AddView<InputView>().SetValue(c.Name).SetDescription(_.NEW(_.NAME));
@@ -283,11 +283,11 @@ public class ContextModal<T> : ModalView where T : IDBObject
                 } else {
                     ModalView limitModal = this.AddModal<ModalView>();
                     limitModal.AddView<IconTextView>().SetIcon(AppIcon.LIMIT_REACHED).SetText(_.LIMIT_REACHED);
-                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.CATEGORY, new Categories(AppSQL.CategorySource.Categories).Count, GetEngine().GetConfig().categoryLimit));
+                    limitModal.AddView<DynamicTextView>().SetText(_.YOU_HAVE_REACHED_LIMIT(_.CATEGORY, new Categories(AppSQL.CategorySource.Categories).Count, GetEngine.Invoke().GetConfig().categoryLimit));
                     limitModal.AddView<SplitButtonView>().SetLeftText(_.BACK).SetRightText(_.GET_PREMIUM).OnClickLeftButton(() => {
                                                                                                                           limitModal.Close();
                     }).OnClickRightButton(() => {
-                                                                                                                          GetEngine().GetAppLimits().BuyPremium();
+                                                                                                                          GetEngine.Invoke().GetAppLimits().BuyPremium();
                                                                                                                           });
                 }
             });

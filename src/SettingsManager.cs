@@ -152,7 +152,7 @@ public class SettingsManager : Controller
                 Application.OpenURL(GetEngine().GetConfig().helpURL);
             });
 
-        if (!GetConfig().proVersion)
+        if (!GetConfig.Invoke().proVersion)
         {
             AddView<TextView>().SetText(_.PREMIUM_FEATURES);
             AddView<IconButtonView>()
@@ -160,7 +160,7 @@ public class SettingsManager : Controller
                 .SetText(_.GET_PREMIUM)
                 .OnClick(delegate
                 {
-                    GetEngine().GetAppLimits().BuyPremium();
+                    GetEngine.Invoke().GetAppLimits().BuyPremium();
                 });
         }
 
@@ -464,7 +464,7 @@ public class SettingsManager : Controller
         modal.AddView<HorizontalLayoutView>()
             .SetPadding(new RectOffset(0,20,0,0))
             .AddView<ButtonView>()
-            .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), GetConfig().proVersion ? _.Colorize(new Color(0f, 0.75f, 0f, 0.75f), (string)_.PREMIUM) : _.Colorize(new Color(1f, 0f, 0f), (string)_.FREE)))
+            .SetText(_.Colorize(new Color(0.75f, 0.75f, 0.75f, 0.75f), GetConfig.Invoke().proVersion ? _.Colorize(new Color(0f, 0.75f, 0f, 0.75f), (string)_.PREMIUM) : _.Colorize(new Color(1f, 0f, 0f), (string)_.FREE)))
             .SetAlign(TextAnchor.MiddleRight)
             .GetComponent<Image>().color = Color.clear;
         modal.AddView<VerticalLayoutView>();
